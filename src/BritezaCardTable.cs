@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Xml;
 using System.Text.RegularExpressions;
-using FEWordsCtrl.FEWordEditMode;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -585,7 +584,7 @@ namespace CardModal
                             string attrDisplayName = this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].Key;
                             // Type "3" is boolean: it is shown as a checkbox with the default
                             // "False", and clearing sets it to false.
-                            this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].Style = ColumnStyle.CheckBox;
+                            this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.CheckBox;
                             this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].DefaultCellValue = "False";
                         }
                         string attrColWidth = tempAttrs[funcAttrIndex].ColumnWidth;

@@ -82,15 +82,15 @@ namespace CardModal
                     // the last segment is dropped, and finally E:\3DC\product\Debug after the
                     // 7-character "\3DCapp" suffix is stripped.
                     _AppPath = System.AppDomain.CurrentDomain.BaseDirectory;
-                    if (_AppPath.EndsWith("\\"))
+                    if (_AppPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                     {
                         _AppPath = _AppPath.Remove(_AppPath.Length - 1);
                     }
                     // The last path segment is always dropped, so the result is the parent of the
                     // base directory, not the base directory itself.
-                    int intEndPos = _AppPath.LastIndexOf("\\");
+                    int intEndPos = _AppPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     _AppPath = _AppPath.Substring(0, intEndPos);
-                    if (_AppPath.EndsWith("\\3DCapp"))
+                    if (_AppPath.EndsWith(System.IO.Path.DirectorySeparatorChar + "3DCapp"))
                     {
                         _AppPath = _AppPath.Remove(_AppPath.Length - 7);
                     }

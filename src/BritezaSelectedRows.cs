@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using DataModal;
-using DataModal.Excel;
 using Infragistics.Win.UltraWinGrid;
 namespace CardModal
 {

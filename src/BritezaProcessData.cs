@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Xml;
+
+namespace CardModal
+{
+    /// <summary>
+    /// 工艺数据:工艺卡所有表、当前工艺的状态、设置及顺序读写的数据流
+    /// </summary>
+    /// <!--eng>
+    ///  Process Data: all tables of the process card, the state of the current process, the settings and the sequential data stream
+    /// </eng-->
+    public class BritezaProcessData
+    {
+        #region "静态成员"
+        /// <summary>
+        /// 消息框标题
+        /// </summary>
+        public static string MessageTitle = "工艺卡片";
+        /// <summary>
+        /// 当前登录用户
+        /// </summary>
+        public static string CurrentUser = "";
+        /// <summary>
+        /// 数据库类型 0-布尔真值存为1,其它存为-1
+        /// </summary>
+        public static int DataBaseType = 0;
+        /// <summary>
+        /// 当前时间(yyyy-MM-dd HH:mm:ss)
+        /// </summary>
+        public static string CurrentDateTime
+        {
+            get { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+        }
+        #endregion
+
+        #region "设置"
+        public int AllowAddNew = 1;
+        public int BatchProcessModel = 0;
+        public int RouteNodeProcessModel = 0;
+        public string RouteNodeInClass = "";
+        public string RouteNodeName = "路线点";
+        public int GridRowHeight = 25;
+        public string ControlHandle = "";
+        public string BomTableName = "";
+        public string BomClassName = "";
+        public string FigureTemplate = "";
+        public string FigureExcelSheetName = "";
+        public string FigureTotalPage = "";
+        public string FigureNoPage = "";
+        /// <summary>
+        /// 零件属性
+        /// </summary>
+        public BritezaDataAttrs PartAttrs = new BritezaDataAttrs();
+        /// <summary>
+        /// 工艺属性
+        /// </summary>
+        public BritezaDataAttrs ProcessAttrs = new BritezaDataAttrs();
+        #endregion
+
+        #region "状态"
+        public DataSet ProcessDataSet = new DataSet();
+        /// <summary>
+        /// 工艺卡所有表(表名称,表)
+        /// </summary>
+        public Dictionary<string, BritezaDataTable> DataTableMap = new Dictionary<string, BritezaDataTable>();
+        public BritezaDataTable ProcessTable = null;
+        public BritezaDataTable AssemblyBodyTable = null;
+        public BritezaDataTable BomTable = null;
+        public string RegulationsName = "";
+        public string RegulationsType = "";
+        public int ProcessObjID = 0;
+        public int ParentObjID = 0;
+        public int ProcessLinkObjID = 0;
+        public int ProcessObjState = 1;
+        public int ProcessVersion = 0;
+        public Dictionary<string, int> ProcessVersionMap = new Dictionary<string, int>();
+        public string ProcessGUID = "";
+        public string ProcessName = "";
+        public string ProcessType = "";
+        public string EditProcessIDList = "";
+        public string NewProcessIDList = "";
+        public int IsUpdate = 0;
+        public bool EnableAutoSave = true;
+        public int RootNodeID = 0;
+        public string RelateModalName = "";
+        /// <summary>
+        /// PLM数据库
+        /// </summary>
+        public Interop.EAPLib.ICxDalDatabase PlmDatabase = null;
+        /// <summary>
+        /// 顺序写入的数据流
+        /// </summary>
+        public BinaryWriter Writer = null;
+        /// <summary>
+        /// 顺序读取的数据流
+        /// </summary>
+        public BinaryReader Reader = null;
+        private int _NewObjID = 0;
+        #endregion
+
+        /// <summary>
+        /// 按表名称取表,没有时返回null
+        /// </summary>
+        public BritezaDataTable GetDataTable(string tableName)
+        {
+            BritezaDataTable dataTable = null;
+            if (tableName != null && this.DataTableMap.TryGetValue(tableName, out dataTable))
+            {
+                return dataTable;
+            }
+            return null;
+        }
+        /// <summary>
+        /// 新对象的临时ID(负数,在本次会话中唯一)
+        /// </summary>
+        public int NewOBJID()
+        {
+            this._NewObjID--;
+            return this._NewObjID;
+        }
+
+        #region "数据流"
+        public void WriteString(string value)
+        {
+            this.Writer.Write(value == null ? "" : value);
+        }
+        public void WriteInt(int value)
+        {
+            this.Writer.Write(value);
+        }
+        public void WriteDouble(double value)
+        {
+            this.Writer.Write(value);
+        }
+        public void WriteBool(bool value)
+        {
+            this.Writer.Write(value);
+        }
+        public string ReadString()
+        {
+            return this.Reader.ReadString();
+        }
+        public int ReadInt()
+        {
+            return this.Reader.ReadInt32();
+        }
+        public double ReadDouble()
+        {
+            return this.Reader.ReadDouble();
+        }
+        public bool ReadBool()
+        {
+            return this.Reader.ReadBoolean();
+        }
+        #endregion
+
+        /// <summary>
+        /// 设置工艺的编辑用户(检出)
+        /// </summary>
+        /// <param name="processIDList">逗号分隔的工艺ID</param>
+        /// <param name="editUser">编辑用户</param>
+        public int UpdateProcessEditUser(string processIDList, string editUser)
+        {
+            if (this.PlmDatabase == null || processIDList == null || processIDList.Trim() == string.Empty) return 0;
+            try
+            {
+                this.PlmDatabase.initialize_sql("update T_Process set EditUser='" + editUser.Replace("'", "''") + "' where OBJ_ID in (" + processIDList + ")");
+                this.PlmDatabase.execute_sql();
+                return 1;
+            }
+            catch
+            {
+                return 0;
+            }
+        }
+    }
+}
