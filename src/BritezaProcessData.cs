@@ -102,6 +102,47 @@ namespace CardModal
         #endregion
 
         /// <summary>
+        /// 读取工艺卡片配置:设置(SETTINGS),零件属性(PARTATTRS),工艺属性(PROCESSATTRS),再由数据表节点(DATATABLE)创建工艺表
+        /// </summary>
+        /// <!--eng>
+        /// Reads the card configuration: the settings, the part and process attributes, then builds the
+        /// process table from the DATATABLE node
+        /// </eng-->
+        /// <param name="rootNode">配置文件根节点</param>
+        public int ReadConfigNode(XmlNode rootNode)
+        {
+            XmlElement settings = rootNode["SETTINGS"];
+            if (settings != null)
+            {
+                int n = 0;
+                this.RegulationsName = settings.GetAttribute("RegulationsName");
+                this.RegulationsType = settings.GetAttribute("RegulationsType");
+                this.BomTableName = settings.GetAttribute("BomTableName");
+                this.BomClassName = settings.GetAttribute("BomClassName");
+                this.AllowAddNew = BritezaDataType.StringToInt(settings.GetAttribute("AllowAddNew"), ref n);
+                this.BatchProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("BatchProcessModel"), ref n);
+                this.GridRowHeight = BritezaDataType.StringToInt(settings.GetAttribute("GridRowHeight"), ref n);
+                this.RouteNodeProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("RouteNodeProcessModel"), ref n);
+                this.RouteNodeInClass = settings.GetAttribute("RouteNodeInClass");
+                this.RouteNodeName = settings.GetAttribute("RouteNodeName");
+            }
+            if (rootNode["PARTATTRS"] != null)
+            {
+                this.PartAttrs.ReadAttributesConfigNode(rootNode["PARTATTRS"]);
+            }
+            if (rootNode["PROCESSATTRS"] != null)
+            {
+                this.ProcessAttrs.ReadAttributesConfigNode(rootNode["PROCESSATTRS"]);
+            }
+            this.ProcessTable = new BritezaDataTable();
+            this.ProcessTable.DataTableMap = this.DataTableMap;
+            this.ProcessTable.ProcessDataSet = this.ProcessDataSet;
+            this.ProcessTable.ProcessData = this;
+            this.ProcessTable.PlmDatabase = this.PlmDatabase;
+            this.ProcessDataSet.Tables.Add(this.ProcessTable.DtTable);
+            return this.ProcessTable.ReadDataTableConfigNode("", rootNode["DATATABLE"], "");
+        }
+        /// <summary>
         /// 按表名称取表,没有时返回null
         /// </summary>
         public BritezaDataTable GetDataTable(string tableName)
