@@ -143,14 +143,28 @@ namespace CardModal
             return this.ProcessTable.ReadDataTableConfigNode("", rootNode["DATATABLE"], "");
         }
         /// <summary>
-        /// 按表名称取表,没有时返回null
+        /// 按表名称取表;没有该名称时按类名称(不区分大小写)取第一个表,
+        /// 因为表名称(TabName_LinkTabName)含"_",卡片文本框名称"表_属性"中的表只能是类名称;都没有时返回null
         /// </summary>
+        /// <!--eng>
+        /// Gets a table by its name; failing that, the first table of that class name (case-insensitive),
+        /// because a table name (TabName_LinkTabName) holds "_", so the table part of a text box name
+        /// "Table_Attr" can only be a class name; null when neither matches
+        /// </eng-->
         public BritezaDataTable GetDataTable(string tableName)
         {
             BritezaDataTable dataTable = null;
-            if (tableName != null && this.DataTableMap.TryGetValue(tableName, out dataTable))
+            if (tableName == null) return null;
+            if (this.DataTableMap.TryGetValue(tableName, out dataTable))
             {
                 return dataTable;
+            }
+            foreach (BritezaDataTable table in this.DataTableMap.Values)
+            {
+                if (table.ClassName != string.Empty && string.Compare(table.ClassName, tableName, true) == 0)
+                {
+                    return table;
+                }
             }
             return null;
         }

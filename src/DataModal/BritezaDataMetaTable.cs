@@ -129,6 +129,10 @@ namespace DataModal
         {
             this.DtTable.Columns.Clear();
             AddColumns(SysColumns);
+            //新行:未保存的对象(roleB_id为0),可编辑状态,未修改
+            this.DtTable.Columns["roleB_id"].DefaultValue = 0;
+            this.DtTable.Columns["ObjState"].DefaultValue = 1;
+            this.DtTable.Columns["IsUpdate"].DefaultValue = 0;
             if (this.TabType == "0")
             {
                 AddColumns(ProcessColumns);
@@ -151,15 +155,17 @@ namespace DataModal
             return 1;
         }
         /// <summary>
-        /// 创建到子表的关系(父表roleB_id到子表roleA_id),已有的关系不重复创建;子表递归
+        /// 创建到子表的关系(父表roleB_id到子表roleA_id),已有的关系不重复创建;子表递归。
+        /// 表还不在数据集中时不创建(父表创建时再建);从数据流打开(OpenDataTable)后由根表调用
         /// </summary>
         /// <!--eng>
         /// Creates the relations to the child tables (parent roleB_id to child roleA_id), skipping those
-        /// that exist; recurses into the child tables
+        /// that exist; recurses into the child tables. A table not yet in the DataSet makes none (its
+        /// parent makes them later); after OpenDataTable the host calls this on the root table
         /// </eng-->
         public int CreateRelations()
         {
-            if (this.ProcessDataSet == null || !this.DtTable.Columns.Contains("roleB_id")) return 0;
+            if (this.ProcessDataSet == null || this.DtTable.DataSet != this.ProcessDataSet || !this.DtTable.Columns.Contains("roleB_id")) return 0;
             foreach (BritezaDataMetaTable childTable in this.ChildMetaList)
             {
                 string relName = this.DtTable.TableName + "_" + childTable.DtTable.TableName;
