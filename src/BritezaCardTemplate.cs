@@ -644,7 +644,7 @@ namespace CardModal
                 ProcessData.WriteInt(nTableCount);
 
                 //写路由表的数量
-                int routeTableCount = CardTables.Count;
+                int routeTableCount = TemplateTableList.Count;
                 ProcessData.WriteInt(routeTableCount);
 
                 foreach (BritezaCardTable dxSpreadTable in TemplateTableList)

@@ -231,6 +231,8 @@ namespace CardModal
                     // Reset for each child table, so an operation table is only written into a
                     // card created for that same child table.
                     cardElem = null;
+                    cardName = "";
+                    cardCtnName = "";
                     //按照roleA_id在子表中查找对应数据,一个主节点可以对应0/1/多个子表节点,也就是对应0/1/多个卡片
                     string rowFilter = "roleA_id=" + roleA_id;
                     DataRow[] childRows = childTable.DtTable.Select(rowFilter);
@@ -243,9 +245,6 @@ namespace CardModal
                             cardCtnName = childTable.CtnCardTmpName;
                         }
 
-                        // cardName is not cleared between child tables. A child table with no
-                        // template name reuses the name set by an earlier child table in this
-                        // loop.
                         if (cardName != "")
                         {
                             cardElem = xmlDoc.CreateElement("", "CARD", "");
