@@ -2438,7 +2438,7 @@ namespace CardModal
                 IDataObject dataObj = Clipboard.GetDataObject();
                 if (dataObj.GetDataPresent(DataFormats.Text))
                 {
-                    string pastText = (string)dataObj.GetData(DataFormats.Text);
+                    string pastText = (string)dataObj.GetData(DataFormats.UnicodeText);
                     List<string> lstData = new List<string>();
                     List<UltraGridRow> selectedRows = new List<UltraGridRow>();
                     UltraGridRow tRow;

@@ -159,7 +159,7 @@ namespace DataModal
         /// </eng-->
         public int CreateRelations()
         {
-            if (this.ProcessDataSet == null || !this.DtTable.Columns.Contains("roleB_id")) return 0;
+            if (this.ProcessDataSet == null || this.DtTable.DataSet != this.ProcessDataSet || !this.DtTable.Columns.Contains("roleB_id")) return 0;
             foreach (BritezaDataMetaTable childTable in this.ChildMetaList)
             {
                 string relName = this.DtTable.TableName + "_" + childTable.DtTable.TableName;
