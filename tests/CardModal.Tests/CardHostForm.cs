@@ -206,7 +206,7 @@ namespace CardModal.Tests
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                foreach (Form form in new List<Form>(Application.OpenForms.Count > 0 ? Forms() : new List<Form>()))
+                foreach (Form form in Forms())
                 {
                     if (form == this || answered) continue;
                     if (answer(form)) answered = true;
