@@ -15,8 +15,8 @@ namespace CardModal
         public int ExportOperationCardToExcel(ref XmlDocument xmlDoc, ref XmlElement parentTableElem,
             ref XmlElement parentRecordElem, string roleA_id, string modalID, int row, ref int recordNum)
         {
-            // Holds the last card created or reused; only this one is appended to the document
-            // after the loop.
+            // Holds the last card created or reused; every card in cardEleDic is appended to the
+            // document after the loop.
             XmlElement cardEle = null;
             int tableNum = 0;
 
@@ -84,18 +84,16 @@ namespace CardModal
                     }
                 }
 
-                // Only the final cardEle is appended: with two sheet names, the first card is
-                // built but never attached to the document.
                 if (tableNum > 0)
                 {
-                    if (cardEle != null)
+                    foreach (XmlElement ce in cardEleDic.Values)
                     {
                         // Cards are attached after filling, so header and tables are complete
                         // before they become part of the document.
-                        xmlDoc.DocumentElement.AppendChild(cardEle);
+                        xmlDoc.DocumentElement.AppendChild(ce);
                     }
                 }
-                else if (modalID != "0" && this.FigureTemplate != string.Empty)
+                else if (modalID != "0" && this.ProcessData.FigureTemplate != string.Empty)
                 {
                     // This card is attached at creation, unlike the data card, and carries only
                     // the header with no TABLE.
@@ -198,9 +196,9 @@ namespace CardModal
                         {
                             outColumnName = colmName;
                         }
-                        // Attributes with Order above 0 are not written as columns; their value is
+                        // Attributes with ExcelOrder above 0 are not written as columns; their value is
                         // kept for ExportMergeColumnToExcel to combine into one merged cell.
-                        if (this.DataAttrs[m].Order > 0)
+                        if (this.DataAttrs[m].ExcelOrder > 0)
                         {
                             // 记录该属性的缺省值，供合并列时使用
                             this.DataAttrs[m].AttrValue = attrValue;
@@ -340,9 +338,9 @@ namespace CardModal
                         {
                             outColumnName = colmName;
                         }
-                        // Attributes with OrderP above 0 only store their value for
-                        // ExportMergeColumnPToExcel, mirroring Order in the table export.
-                        if (this.DataAttrs[m].OrderP > 0)
+                        // Attributes with ExcelOrderP above 0 only store their value for
+                        // ExportMergeColumnPToExcel, mirroring ExcelOrder in the table export.
+                        if (this.DataAttrs[m].ExcelOrderP > 0)
                         {
                             // 记录该属性的缺省值，供合并列时使用
                             this.DataAttrs[m].AttrValue = attrValue;

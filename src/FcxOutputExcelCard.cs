@@ -53,8 +53,8 @@ namespace CardModal
         public Workbook ObjExcelWorkbook;//EXCEL 应用程序新的工作簿
         public Worksheet ObjExcelWorksheet;//EXCEL 应用程序新的工作表    
         /// <summary>
-        /// InsertPage returns 0 while this is null, and nothing shown assigns it, so callers must
-        /// set it first.
+        /// InsertPage returns 0 while this is null; it is set per card from ExcelSheetName, and from
+        /// ExcelCtnSheetName for continuation pages.
         /// </summary>
         public Worksheet ObjExcelTemplate;//EXCEL 应用程序模板工作表
 
@@ -106,8 +106,8 @@ namespace CardModal
                 ObjExcelApp.Workbooks.Close();
                 ObjExcelApp.Quit();
                 // ReleaseComObject returns the remaining reference count, so this loops until it
-                // reaches 0, pausing 500 ms between releases.
-                while (Marshal.ReleaseComObject(ObjExcelApp) != 0)
+                // reaches 0, pausing 500 ms between releases; only a COM object is released.
+                while (Marshal.IsComObject(ObjExcelApp) && Marshal.ReleaseComObject(ObjExcelApp) != 0)
                 {
                     Thread.Sleep(500);
                 }
@@ -143,9 +143,7 @@ namespace CardModal
 
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
-                    // Element names are compared exactly, including the trailing space, so
-                    // "CommonNode" without the space is skipped.
-                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "CommonNode ")
+                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "CommonNode")
                     {
                         continue;
                     }
@@ -217,7 +215,7 @@ namespace CardModal
 
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
-                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "COLUMN ")
+                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "COLUMN")
                     {
                         continue;
                     }
@@ -359,7 +357,7 @@ namespace CardModal
                 }
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
-                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "LINERECORD ")
+                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "LINERECORD")
                     {
                         continue;
                     }
@@ -378,9 +376,11 @@ namespace CardModal
         {
             try
             {
+                Int32 iValue = 0;
+                ContentColumnPosition.Clear();
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
-                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "COLUMN ")
+                    if (xnDoc.NodeType != XmlNodeType.Element || xnDoc.LocalName != "COLUMN")
                     {
                         continue;
                     }
@@ -399,18 +399,65 @@ namespace CardModal
                             BritezaDataAttr attr = new BritezaDataAttr();
                             attr.ColumnPosition = sValue;
                             attr.AttrValue = xnDoc.InnerText;
-                            // Row cells are appended to CommonColumnPosition, which
-                            // ReadCommonConfigNode clears on its next call.
-                            CommonColumnPosition.Add(attr);
+                            attr.StartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("StartPos"), ref iValue);
+                            attr.CtnColumnPosition = ((XmlElement)xnDoc).GetAttribute("CtnColumnPosition");
+                            attr.CtnStartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("CtnStartPos"), ref iValue);
+                            ContentColumnPosition.Add(attr);
                         }
                     }
                 }
-                return 1;
+                return ExportContentToExcelWorkbook();
             }
             catch
             {
             }
             return 0;
+        }
+        //导出数据行的内容项:当前页已输出RowNum行时,由续页模板插入新页;行号为StartPos+已输出行数*RowStep,续页用Ctn值
+        private Int32 ExportContentToExcelWorkbook()
+        {
+            bool isCtn = CurrentContinuePage > 0;
+            if (TemplateExportRows >= (isCtn && CtnRowNum > 0 ? CtnRowNum : RowNum))
+            {
+                ObjExcelTemplate = GetTemplateSheet(ExcelCtnSheetName);
+                if (InsertPage(UserPageName, TotalPage, NoPage) != 1)
+                {
+                    return 0;
+                }
+                ExportCommonToExcelWorkbook();
+                CurrentContinuePage++;
+                TemplateExportRows = 0;
+                isCtn = true;
+            }
+            Int32 iStartPos = isCtn && CtnStartPos > 0 ? CtnStartPos : StartPos;
+            Int32 iRowStep = isCtn && CtnRowStep > 0 ? CtnRowStep : RowStep;
+            foreach (BritezaDataAttr attr in ContentColumnPosition)
+            {
+                try
+                {
+                    // A COLUMN's own StartPos (CtnStartPos, CtnColumnPosition on continuation pages)
+                    // wins over the table's.
+                    string sCol = isCtn && attr.CtnColumnPosition != string.Empty ? attr.CtnColumnPosition : attr.ColumnPosition;
+                    Int32 iRow = isCtn ? attr.CtnStartPos : attr.StartPos;
+                    string sCell = sCol + ((iRow > 0 ? iRow : iStartPos) + TemplateExportRows * iRowStep).ToString();
+                    ObjExcelWorksheet.get_Range(sCell, sCell).Value2 = attr.AttrValue;
+                }
+                catch
+                {
+                }
+            }
+            TemplateExportRows++;
+            return 1;
+        }
+        //取模板SHEET页;模板中没有该页时(如模板文件不存在时的空白工作簿)取第一页
+        private Worksheet GetTemplateSheet(string sheetName)
+        {
+            string sSheetName = "SxSheetName1";
+            if (this._Dic_ExcelSheetName.ContainsKey(sheetName))
+            {
+                sSheetName = this._Dic_ExcelSheetName[sheetName];
+            }
+            return (Worksheet)this.ObjExcelApp.Worksheets[sSheetName];
         }
         //导出操作卡片
         public Int32 ExportCardToExcelWorkbook(XmlNode parentNode)
@@ -452,7 +499,11 @@ namespace CardModal
                     return 0;
                 }
                 //插入一个新的SHEET页
+                ObjExcelTemplate = GetTemplateSheet(ExcelSheetName);
                 InsertPage(UserPageName, TotalPage, NoPage);
+                ExportCommonToExcelWorkbook();
+                TemplateExportRows = 0;
+                CurrentContinuePage = 0;
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
                     if (xnDoc.NodeType != XmlNodeType.Element)
@@ -460,12 +511,16 @@ namespace CardModal
                         continue;
                     }
                     string sNodeName = xnDoc.LocalName;
-                    if (sNodeName == "HEAD ")
+                    if (sNodeName == "HEAD")
                     {
                         //读取表头部位属性
                         ReadHeadConfigNode(xnDoc);
                         //导出表头部件
                         ExportHeadToExcelWorkbook();
+                    }
+                    else if (sNodeName == "TABLE")
+                    {
+                        ExportTableToExcelWorkbook2(xnDoc);
                     }
 
                 }
@@ -532,6 +587,10 @@ namespace CardModal
                     {
                         //读取公共部位的位置
                         ReadCommonConfigNode(xnDoc);
+                    }
+                    else if (sNodeName == "CARD")
+                    {
+                        ExportCardToExcelWorkbook(xnDoc);
                     }
                 }
                 this._Dic_ExcelSheetName.Clear();
