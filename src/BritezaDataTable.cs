@@ -61,8 +61,7 @@ namespace CardModal
             {
                 if (null == this._ObjFactory)
                 {
-                    Type type = Type.GetTypeFromCLSID(new Guid("5CA1F183-96FA-4246-865E-680B00000014"));
-                    this._ObjFactory = (Interop.EAPLib.CxOtlObjectFactory)Activator.CreateInstance(type);
+                    this._ObjFactory = new Interop.EAPLib.CxOtlObjectFactory();
                 }
                 return this._ObjFactory;
             }
@@ -667,6 +666,7 @@ namespace CardModal
                 dr[1] = n;
                 dr[2] = parentID;
                 dr[3] = n;
+                dr["ParentObjID"] = parentID;
                 dr["procName"] = procName;
                 dr["reguName"] = reguName;
                 dr["reguType"] = reguType;
