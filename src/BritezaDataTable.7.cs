@@ -892,7 +892,7 @@ namespace CardModal
                                 DataRow[] drws = link_dt.DtTable.Select(str);
                                 if (drws.Length != 0)
                                 {
-                                    obj = drws[0]["roleA_id"];
+                                    obj = drws[0]["ParentObjID"];
                                     if (obj != System.DBNull.Value)
                                     {
                                         processObjID = obj.ToString();
@@ -905,7 +905,7 @@ namespace CardModal
                         }
                         else
                         {
-                            obj =drw["roleA_id"];
+                            obj =drw["ParentObjID"];
                         }
 
                         if (obj != System.DBNull.Value)

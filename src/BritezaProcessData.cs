@@ -140,7 +140,7 @@ namespace CardModal
             this.ProcessTable.ProcessData = this;
             this.ProcessTable.PlmDatabase = this.PlmDatabase;
             this.ProcessDataSet.Tables.Add(this.ProcessTable.DtTable);
-            return this.ProcessTable.ReadDataTableConfigNode("", rootNode["DATATABLE"], "");
+            return this.ProcessTable.ReadDataTableConfigNode(this.BomClassName, rootNode["DATATABLE"], "");
         }
         /// <summary>
         /// 按表名称取表,没有时返回null
@@ -208,7 +208,13 @@ namespace CardModal
             if (this.PlmDatabase == null || processIDList == null || processIDList.Trim() == string.Empty) return 0;
             try
             {
-                this.PlmDatabase.initialize_sql("update T_Process set EditUser='" + editUser.Replace("'", "''") + "' where OBJ_ID in (" + processIDList + ")");
+                // ICxDalDatabase takes no parameters: the ids go into the SQL only as parsed ints
+                List<int> ids = new List<int>();
+                foreach (string id in processIDList.Split(','))
+                {
+                    ids.Add(int.Parse(id));
+                }
+                this.PlmDatabase.initialize_sql("update T_Process set EditUser='" + editUser.Replace("'", "''") + "' where OBJ_ID in (" + string.Join(",", ids) + ")");
                 this.PlmDatabase.execute_sql();
                 return 1;
             }

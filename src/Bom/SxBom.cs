@@ -755,9 +755,20 @@ namespace CardModal.Bom
                         }
                     }
                     catch { }
+                    //设置重量
+                    try
+                    {
+                        object WeightValue = this.PlmDatabase.get_field(this.WeightFieldName);
+                        if (WeightValue != null && WeightValue.ToString() != string.Empty)
+                        {
+                            Weight = double.Parse(WeightValue.ToString());
+                        }
+                    }
+                    catch { }
                     // Only the first matching row is read.
                     break;
                 }
+                item.Weight = Weight;
                 SxBom<SxBomItem>.AssPath ++;
                 item.ObjID = roleA_id;
                 item.AssPath = SxBom<SxBomItem>.AssPath.ToString();
@@ -808,8 +819,6 @@ namespace CardModal.Bom
                     }
                     else
                     {
-                        // Weight is never read from the query, so a part with no weighted children
-                        // gets 0.
                         item.Weight = Weight;
                     }
                 }

@@ -129,6 +129,8 @@ namespace DataModal
         {
             this.DtTable.Columns.Clear();
             AddColumns(SysColumns);
+            // 新行是活动对象(ObjState 1),保存时写入PLM数据库
+            this.DtTable.Columns["ObjState"].DefaultValue = 1;
             if (this.TabType == "0")
             {
                 AddColumns(ProcessColumns);
@@ -159,7 +161,7 @@ namespace DataModal
         /// </eng-->
         public int CreateRelations()
         {
-            if (this.ProcessDataSet == null || !this.DtTable.Columns.Contains("roleB_id")) return 0;
+            if (this.ProcessDataSet == null || this.DtTable.DataSet != this.ProcessDataSet || !this.DtTable.Columns.Contains("roleB_id")) return 0;
             foreach (BritezaDataMetaTable childTable in this.ChildMetaList)
             {
                 string relName = this.DtTable.TableName + "_" + childTable.DtTable.TableName;
