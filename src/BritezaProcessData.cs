@@ -219,17 +219,21 @@ namespace CardModal
         /// <param name="editUser">编辑用户</param>
         public int UpdateProcessEditUser(string processIDList, string editUser)
         {
-            if (this.PlmDatabase == null || processIDList == null || processIDList.Trim() == string.Empty) return 0;
+            if (this.ProcessTable == null || processIDList == null || processIDList.Trim() == string.Empty) return 0;
             try
             {
-                // ICxDalDatabase takes no parameters: the ids go into the SQL only as parsed ints
-                List<int> ids = new List<int>();
-                foreach (string id in processIDList.Split(','))
+                // 通过OTL对象写入编辑用户(属性值不拼入SQL)
+                foreach (string processID in processIDList.Split(','))
                 {
-                    ids.Add(int.Parse(id));
+                    Interop.EAPLib.ICxOtlObject otl_obj = null;
+                    this.ProcessTable.GetOtlObject(UInt32.Parse(processID), this.ProcessTable.ClassName, out otl_obj);
+                    if (otl_obj == null) return 0;
+                    Interop.EAPLib.CxPropertySet propSet = new Interop.EAPLib.CxPropertySet();
+                    object value = editUser;
+                    propSet.define_property("EditUser", ref value);
+                    ((Interop.EAPLib.ICxOtlAttribute)otl_obj).info = propSet;
+                    ((Interop.EAPLib.ICxOtlPersistObject)otl_obj).update();
                 }
-                this.PlmDatabase.initialize_sql("update T_Process set EditUser='" + editUser.Replace("'", "''") + "' where OBJ_ID in (" + string.Join(",", ids) + ")");
-                this.PlmDatabase.execute_sql();
                 return 1;
             }
             catch
