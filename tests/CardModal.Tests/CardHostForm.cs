@@ -42,9 +42,7 @@ namespace CardModal.Tests
         /// </summary>
         public CardHostForm(int allowAddNew = 1)
         {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFile", "CardConfig.xml"));
-            ConfigRoot = doc.DocumentElement;
+            ConfigRoot = TestFiles.LoadConfig().DocumentElement;
             ProcessData.ReadConfigNode(ConfigRoot);
             ProcessData.AllowAddNew = allowAddNew;
             ClientSize = new Size(900, 560);

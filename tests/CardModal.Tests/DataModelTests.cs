@@ -28,13 +28,6 @@ namespace CardModal.Tests
             public const string ToolTab = "T_Tool_T_StepTool";
             public const string AssemblyTab = "T_AssemblyBody_T_ProcessAssemblyBody";
 
-            public static XmlDocument LoadConfig()
-            {
-                XmlDocument doc = new XmlDocument();
-                doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFile", "CardConfig.xml"));
-                return doc;
-            }
-
             public static BritezaProcessData Read(XmlDocument doc)
             {
                 BritezaProcessData processData = new BritezaProcessData();
@@ -48,7 +41,7 @@ namespace CardModal.Tests
 
             public static BritezaProcessData Read()
             {
-                return Read(LoadConfig());
+                return Read(TestFiles.LoadConfig());
             }
 
             /// <summary>Sets an attribute of the DATATABLE node whose TabName is given.</summary>
@@ -95,37 +88,6 @@ namespace CardModal.Tests
                 }
                 root.CreateRelations();
                 return reopened;
-            }
-        }
-
-        /// <summary>
-        /// Closes every modal form that opens while it lives (message boxes, dialogs) from a WinForms timer,
-        /// which ticks inside their modal loop, and records their captions; a test that meets one fails
-        /// instead of hanging.
-        /// </summary>
-        internal sealed class DialogGuard : IDisposable
-        {
-            public readonly List<string> Shown = new List<string>();
-            private readonly Timer _Timer = new Timer();
-
-            public DialogGuard()
-            {
-                _Timer.Interval = 100;
-                _Timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        Shown.Add(form.Text);
-                        form.Close();
-                    }
-                };
-                _Timer.Start();
-            }
-
-            public void Dispose()
-            {
-                _Timer.Stop();
-                _Timer.Dispose();
             }
         }
 
@@ -265,7 +227,7 @@ namespace CardModal.Tests
         [Fact]
         public void DuplicateTableNamesGetTheClassNameAppendedUntilFree()
         {
-            XmlDocument doc = Host.LoadConfig();
+            XmlDocument doc = TestFiles.LoadConfig();
             XmlElement equip = (XmlElement)doc.SelectSingleNode("//DATATABLE[@TabName='T_Equip']");
             for (int i = 0; i < 2; i++)
             {
@@ -308,7 +270,7 @@ namespace CardModal.Tests
         [Fact]
         public void AssemblyBodiesAndTheBomTreeAreEditedInMemory()
         {
-            XmlDocument doc = Host.LoadConfig();
+            XmlDocument doc = TestFiles.LoadConfig();
             ((XmlElement)doc.SelectSingleNode("//SETTINGS")).SetAttribute("RegulationsType", "装配工艺");
             BritezaProcessData processData = Host.Read(doc);
             BritezaDataTable bom = processData.BomTable;
@@ -375,7 +337,7 @@ namespace CardModal.Tests
         public void ExportGivesAChildTableWithoutCardTemplateNoCard()
         {
             // Equipment now has a card and the steps have none; the steps must not print on the equipment card.
-            XmlDocument config = Host.LoadConfig();
+            XmlDocument config = TestFiles.LoadConfig();
             Host.SetTableAttribute(config, "T_Equip", "CardTemplateName", "设备卡片");
             Host.SetTableAttribute(config, "T_Step", "CardTemplateName", "");
             BritezaProcessData processData = Host.Read(config);

@@ -343,8 +343,7 @@ namespace CardModal.Tests
         /// </summary>
         private static BritezaProcessData ReadCard(ICxDalDatabase db, params string[] settings)
         {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFile", "CardConfig.xml"));
+            XmlDocument doc = TestFiles.LoadConfig();
             for (int i = 0; i < settings.Length; i += 2)
             {
                 doc.DocumentElement["SETTINGS"].SetAttribute(settings[i], settings[i + 1]);

@@ -88,27 +88,16 @@ namespace CardModal.Tests
         private static XLWorkbook Export(int[] stepCounts, string templateFolder, Action<XmlDocument> edit = null)
         {
             string fileName = Path.Combine(TestFiles.NewFolder(), "Card.xlsx");
-            List<string> shown = new List<string>();
-            using (Timer timer = new Timer())
+            using (DialogGuard guard = new DialogGuard())
             {
-                timer.Interval = 200;
-                timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        shown.Add(form.Text);
-                        form.Close();
-                    }
-                };
-                timer.Start();
                 XmlDocument doc = ExportXml(NewProcess(stepCounts));
                 if (edit != null)
                 {
                     edit(doc);
                 }
                 new FcxOutputExcelCard().ExportCappDataToExcelFile(ref doc, fileName, templateFolder);
+                Assert.Empty(guard.Shown);
             }
-            Assert.Empty(shown);
             return new XLWorkbook(fileName);
         }
 
@@ -117,8 +106,7 @@ namespace CardModal.Tests
         /// </summary>
         private static BritezaProcessData NewProcess(int[] stepCounts)
         {
-            XmlDocument config = new XmlDocument();
-            config.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFile", "CardConfig.xml"));
+            XmlDocument config = TestFiles.LoadConfig();
             BritezaProcessData data = new BritezaProcessData();
             Assert.Equal(1, data.ReadConfigNode(config.DocumentElement));
             int processID = data.ProcessTable.NewProcess(0, "工艺1", "机加工艺", "1", "", "", "");
