@@ -1049,7 +1049,7 @@ namespace CardModal
                 bool canPaste = false;
                 // Paste items are enabled only when the clipboard holds text.
                 IDataObject dataObj = Clipboard.GetDataObject();
-                canPaste = dataObj.GetDataPresent(DataFormats.Text);
+                canPaste = dataObj != null && dataObj.GetDataPresent(DataFormats.Text);
 
                 //判断右击时是否有选择行（整行）
                 if (ultraGrid1.Rows.Count == 0)
@@ -2436,7 +2436,7 @@ namespace CardModal
                 _IsPaste = true;
                 ProcessData.EnableAutoSave = false;
                 IDataObject dataObj = Clipboard.GetDataObject();
-                if (dataObj.GetDataPresent(DataFormats.Text))
+                if (dataObj != null && dataObj.GetDataPresent(DataFormats.Text))
                 {
                     string pastText = (string)dataObj.GetData(DataFormats.UnicodeText);
                     List<string> lstData = new List<string>();

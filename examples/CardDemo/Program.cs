@@ -39,7 +39,7 @@ namespace CardDemo
                 if (processData.ReadConfigNode(config.XmlRootNode) != 1) return 1;
 
                 BritezaDataTable processTable = processData.ProcessTable;
-                processTable.NewProcess(processData.ParentObjID, processData.RegulationsName, processData.RegulationsName, "0", "", "", "");
+                processData.ProcessObjID = processTable.NewProcess(processData.ParentObjID, processData.RegulationsName, processData.RegulationsName, "0", "", "", "");
                 if (args.Length > 1 && processTable.OpenProcessDatabaseTable(args[1], 0) != 1)
                 {
                     Console.Error.WriteLine("process " + args[1] + " cannot be opened for editing");

@@ -133,6 +133,11 @@ namespace DataModal
             this.DtTable.Columns["roleB_id"].DefaultValue = 0;
             this.DtTable.Columns["ObjState"].DefaultValue = 1;
             this.DtTable.Columns["IsUpdate"].DefaultValue = 0;
+            //零件、工艺关联、路线节点ID及父序号:未设置时为0
+            this.DtTable.Columns["PartID"].DefaultValue = 0;
+            this.DtTable.Columns["ProcessLinkID"].DefaultValue = 0;
+            this.DtTable.Columns["RouteNodeID"].DefaultValue = 0;
+            this.DtTable.Columns["OrderNoL"].DefaultValue = 0;
             if (this.TabType == "0")
             {
                 AddColumns(ProcessColumns);

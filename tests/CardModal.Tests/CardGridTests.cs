@@ -103,6 +103,16 @@ namespace CardModal.Tests
                 Func<string> nos = () => CardHostForm.Column(host.Opers, "工序号");
                 Func<string> names = () => CardHostForm.Column(host.Opers, "工序名称");
 
+                // with nothing copied the row menu opens, its paste items off
+                Clipboard.Clear();
+                card.Position(2);
+                CardHostForm.Click(grid.Rows[1].Cells["工序号"], MouseButtons.Right);
+                ContextMenuStrip rowMenu = (ContextMenuStrip)typeof(BritezaCardTable).GetField("contextMenuStrip1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(card);
+                Assert.True(rowMenu.Visible);
+                Assert.False(rowMenu.Items["menuItemPasteRow"].Enabled);
+                rowMenu.Close();
+                // and a paste says it cannot paste
+                host.Answer(() => CardHostForm.Key(grid, Keys.Control | Keys.V), form => CardHostForm.Button(form, "OK"));
                 card.Position(2);
                 CardHostForm.Menu(card, "menuItemInsertRow");
                 Assert.Equal("10,,20,30", nos());
@@ -157,6 +167,18 @@ namespace CardModal.Tests
                 // activating a cell of the last row adds the row after it (AllowAddNew 0)
                 CardHostForm.Click(grid.Rows[4].Cells["工序号"]);
                 Assert.Equal(6, grid.Rows.Count);
+            }
+            // inserting on a process opened from the database
+            using (Interop.EAPLib.CxDalDatabase db = DatabaseTests.NewDatabase())
+            using (CardHostForm host = new CardHostForm(0, db))
+            {
+                DatabaseTests.SeedProcess(db);
+                host.ProcessData.ProcessTable.NewProcess(1, "", "", "0", "", "", "");
+                Assert.Equal(1, host.ProcessData.ProcessTable.OpenProcessDatabaseTable("11", 0));
+                host.ShowCard();
+                host.OperCard.Position(1);
+                CardHostForm.Menu(host.OperCard, "menuItemInsertRow");
+                Assert.Equal(",10,20", CardHostForm.Column(host.Opers, "工序号"));
             }
         }
 

@@ -38,11 +38,13 @@ namespace CardModal.Tests
         public int GetFormHandle() { return Handle.ToInt32(); }
 
         /// <summary>
-        /// Reads the shipped configuration into ProcessData (settings, attributes, data tables).
+        /// Reads the shipped configuration into ProcessData (settings, attributes, data tables), on the
+        /// PLM database when one is given.
         /// </summary>
-        public CardHostForm(int allowAddNew = 1)
+        public CardHostForm(int allowAddNew = 1, Interop.EAPLib.ICxDalDatabase db = null)
         {
             ConfigRoot = TestFiles.LoadConfig().DocumentElement;
+            ProcessData.PlmDatabase = db;
             ProcessData.ReadConfigNode(ConfigRoot);
             ProcessData.AllowAddNew = allowAddNew;
             ClientSize = new Size(900, 560);

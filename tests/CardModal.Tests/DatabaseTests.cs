@@ -78,11 +78,16 @@ namespace CardModal.Tests
 
                 opers2.DtTable.Rows[0]["工序名称"] = "精车";
                 opers2.DeleteObject(opers2.DtTable.Rows[1]["OBJ_ID"].ToString(), "1");
-                Row(opers2, opers2.NewObject(pd2.ProcessObjID))["工序名称"] = "磨";
+                DataRow grind = Row(opers2, opers2.NewObject(pd2.ProcessObjID));
+                grind["工序名称"] = "磨";
+                // numbered as the card's UpdateDataOrder numbers the rows before a save
+                opers2.DtTable.Rows[0]["OrderNo"] = 10001;
+                grind["OrderNo"] = 10002;
                 Assert.Equal(1, pd2.ProcessTable.SaveDatabaseTableEap(1, null));
 
                 BritezaProcessData pd3 = OpenProcess(db, pd.ProcessObjID);
-                Assert.Equal(new object[] { "磨", "精车" }, Column(pd3.DataTableMap[Opers].DtTable, "工序名称").OrderBy(s => (string)s, StringComparer.Ordinal));
+                // the operation added to the saved process comes back after the others
+                Assert.Equal(new object[] { "精车", "磨" }, Column(pd3.DataTableMap[Opers].DtTable, "工序名称"));
                 Assert.Equal(0L, Value(db, "select count(*) as v from T_Oper where Name='铣'"));
                 Assert.Equal("", Value(db, "select EditUser as v from T_Process"));
             });
@@ -330,7 +335,7 @@ namespace CardModal.Tests
         /// <summary>
         /// A new database file with the tables of the shipped schema (ConfigFile/Schema.sql).
         /// </summary>
-        private static CxDalDatabase NewDatabase()
+        internal static CxDalDatabase NewDatabase()
         {
             CxDalDatabase db = new CxDalDatabase(Path.Combine(TestFiles.NewFolder(), "Plm.db"));
             db.initialize_sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFile", "Schema.sql")));
@@ -379,7 +384,7 @@ namespace CardModal.Tests
         /// Part 1 with process 11 (T_PartProcess 101): operations 21 车外圆 and 22 铣键槽 (links 121, 122),
         /// under 21 step 31 (131) with tool 41 (141). Class ids as in Schema.sql.
         /// </summary>
-        private static void SeedProcess(ICxDalDatabase db)
+        internal static void SeedProcess(ICxDalDatabase db)
         {
             Exec(db, "insert into T_Part values(1,1,'P-001','轴',2.5)",
                 "insert into T_Process(OBJ_ID,CLASS_ID,SourceID,ObjState,nVer,EditUser,ProcessGUID,REGU,ReguType,Name,Code)"
