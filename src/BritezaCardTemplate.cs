@@ -695,12 +695,14 @@ namespace CardModal
                     }
                 }
                 int cnt = TemplateTableList.Count;
-                // Grids are added to Controls from last to first.
+                // Grids are added to Controls from last to first, so that docked at the top they
+                // lie one under another in their stored order.
                 for (int i = cnt; i > 0; i--)
                 {
                     ultraGrid1 = TemplateTableList[i - 1].ultraGrid1;
                     if (ultraGrid1 != null)
                     {
+                        ultraGrid1.Dock = DockStyle.Top;
                         this.Controls.Add(ultraGrid1);
                     }
                 }

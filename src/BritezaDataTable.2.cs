@@ -1351,6 +1351,7 @@ namespace CardModal
                         {
                             //对象ID
                             row["OBJ_ID"] = this.ProcessData.ReadInt();
+                            row["roleB_id"] = row["OBJ_ID"];
                         }
                         else if (i == 1)
                         {

@@ -86,6 +86,12 @@ namespace CardModal.Tests
                 Assert.Equal("300", host.Template.TemplateTableList[1].TabHeight);
                 host.Template.InitTemplate();
                 host.Show();
+                // the grids lie one under another at their stored heights
+                Rectangle process = host.Template.TemplateTableList[0].ultraGrid1.Bounds;
+                Rectangle opers = host.Template.TemplateTableList[1].ultraGrid1.Bounds;
+                Assert.Equal(0, process.Top);
+                Assert.Equal(process.Bottom, opers.Top);
+                Assert.Equal(300, opers.Height);
                 Assert.Equal(3, host.OperGrid.Rows.Count);
                 Assert.Equal(4, host.OperGrid.DisplayLayout.Bands.Count);
             }

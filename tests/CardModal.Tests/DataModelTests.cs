@@ -201,6 +201,10 @@ namespace CardModal.Tests
                     }
                 }
             }
+            // each operation's step comes back under it
+            DataTable opers2 = reopened.GetDataTable(Host.OperTab).DtTable;
+            Assert.Equal(oper.DtTable.Rows.Cast<DataRow>().Select(r => r["roleB_id"]), opers2.Rows.Cast<DataRow>().Select(r => r["roleB_id"]));
+            Assert.Equal(new[] { "车削外圆", "铣削外圆" }, opers2.Rows.Cast<DataRow>().Select(r => r.GetChildRows(opers2.ChildRelations[1]).Single()["工步内容"]));
             Assert.Equal("轴工艺", reopened.ProcessTable.DtTable.Rows[0]["procName"]);
             Assert.Equal(50, reopened.ProcessTable.DtTable.Rows[0]["批量"]);
             Assert.Same(reopened.GetDataTable(Host.AssemblyTab), reopened.AssemblyBodyTable);
