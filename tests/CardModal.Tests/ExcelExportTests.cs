@@ -70,6 +70,16 @@ namespace CardModal.Tests
         }
 
         [Fact]
+        public void AnOperationWhoseChildTablesUseTwoSheetsGetsACardForEach()
+        {
+            BritezaProcessData data = NewProcess(new[] { 1 });
+            int operID = (int)data.GetDataTable("T_Oper_T_ProcessOper").DtTable.Rows[0]["roleB_id"];
+            AddRow(data.GetDataTable("T_Equip_T_OperEquip"), operID, "设备名称", "车床");
+            XmlNodeList cards = ExportXml(data).DocumentElement.SelectNodes("CARD[@TypeID='20']");
+            Assert.Equal(new[] { "", "工序卡" }, cards.Cast<XmlElement>().Select(card => card.GetAttribute("ExcelSheetName")));
+        }
+
+        [Fact]
         public void MissingTemplateFileGivesABlankWorkbook()
         {
             using (XLWorkbook book = Export(new[] { 1 }, TestFiles.NewFolder()))
