@@ -226,8 +226,8 @@ namespace CardModal.Bom
                     strSQL = "INSERT INTO TPPMTempData(ClassID,ObjID,ParentObjID,Qnty,AssQnty,TotalQnty,HeapQnty,ParentQnty,Weight,Borrow,Layer,ChildCount,ParentName,ParentCode,AssSerialNO,AssPath,JianHao";
                     foreach (SxExpansionAttr sea in bi.UserAttrList)
                     {
-                        // LinkAttr 0 or 1 includes the item's own attribute here; the parent's
-                        // attributes are added below only for LinkAttr other than 1.
+                        // A LinkAttr other than 0 includes the item's own attribute here; the
+                        // parent's attributes are added below only for LinkAttr other than 1.
                         if (sea.LinkAttr != 0)
                         {
                             strSQL = strSQL + "," + sea.AttrName;
@@ -235,7 +235,7 @@ namespace CardModal.Bom
                     }
                     if (bi.ParentItem != null)
                     {
-                        foreach (SxExpansionAttr sea in bi.UserAttrList)
+                        foreach (SxExpansionAttr sea in bi.ParentItem.UserAttrList)
                         {
                             if (sea.LinkAttr != 1)
                             {
@@ -248,14 +248,12 @@ namespace CardModal.Bom
                     valueSQL = valueSQL + SqlNumber(bi.ClassID) + ",";
                     valueSQL = valueSQL + SqlNumber(bi.ObjID) + ",";
                     valueSQL = valueSQL + SqlNumber(bi.ParentObjID) + ",";
-                    // The doubles are formatted with the current culture, so a comma decimal
-                    // separator would add extra SQL values.
-                    valueSQL = valueSQL + bi.Qnty.ToString() + ",";
-                    valueSQL = valueSQL + bi.AssQnty.ToString() + ",";
-                    valueSQL = valueSQL + bi.TotalQnty.ToString() + ",";
-                    valueSQL = valueSQL + bi.HeapQnty.ToString() + ",";
-                    valueSQL = valueSQL + bi.ParentQnty.ToString() + ",";
-                    valueSQL = valueSQL + bi.Weight.ToString() + ",";
+                    valueSQL = valueSQL + bi.Qnty.ToString(CultureInfo.InvariantCulture) + ",";
+                    valueSQL = valueSQL + bi.AssQnty.ToString(CultureInfo.InvariantCulture) + ",";
+                    valueSQL = valueSQL + bi.TotalQnty.ToString(CultureInfo.InvariantCulture) + ",";
+                    valueSQL = valueSQL + bi.HeapQnty.ToString(CultureInfo.InvariantCulture) + ",";
+                    valueSQL = valueSQL + bi.ParentQnty.ToString(CultureInfo.InvariantCulture) + ",";
+                    valueSQL = valueSQL + bi.Weight.ToString(CultureInfo.InvariantCulture) + ",";
                     valueSQL = valueSQL + bi.Borrow.ToString() + ",";
                     valueSQL = valueSQL + bi.Layer.ToString() + ",";
                     valueSQL = valueSQL + bi.ChildCount.ToString() + ",'";
@@ -482,7 +480,7 @@ namespace CardModal.Bom
                 list.Add("IdentityNo");
                 list.Add("name");
                 list.Add("Weight");
-                this._PartToPartSQL = "select T_PartPartLink.roleB_id,T_PartPartLink.AssemblyQuantity,T_PartPartLink.reference";
+                this._PartToPartSQL = "select T_PartPartLink.roleB_id,T_PartPartLink.AssemblyQuantity,T_PartPartLink.reference,T_PartPartLink.SerialNO";
                 this._PartToPartSQL += "," + this.BomTableName + ".IdentityNo," + this.BomTableName + ".name," + this.BomTableName + ".Weight";
                 list.Clear();
                 this._PartToPartSQL = this._PartToPartSQL + " from T_PartPartLink," + this.BomTableName;

@@ -44,7 +44,7 @@ CREATE TABLE T_PrdClassPrdBase (OBJ_ID INTEGER PRIMARY KEY, roleA_id INTEGER, ro
 CREATE TABLE T_ProductPartLink (OBJ_ID INTEGER PRIMARY KEY, roleA_id INTEGER, roleB_id INTEGER, ROLEB_CLASS_ID INTEGER,
   AssemblyQuantity DOUBLE, reference BOOLEAN);
 CREATE TABLE T_PartPartLink (OBJ_ID INTEGER PRIMARY KEY, roleA_id INTEGER, roleB_id INTEGER, ROLEB_CLASS_ID INTEGER,
-  AssemblyQuantity DOUBLE, reference BOOLEAN);
+  AssemblyQuantity DOUBLE, reference BOOLEAN, SerialNO TEXT);
 
 -- BOM展开结果(按报表ID) / the BOM expansion result, by report id
 CREATE TABLE TPPMTempData (ClassID INTEGER, ObjID INTEGER, ParentObjID INTEGER, Qnty DOUBLE, AssQnty DOUBLE, TotalQnty DOUBLE,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -224,21 +225,34 @@ namespace CardModal.Tests
             {
                 Exec(db, "insert into T_Part values(2,1,'A-100','部件',9),(3,1,'B-300','轴',1.5),(4,1,'B-400','套',0.5),(5,1,'S-500','螺钉',0.2)",
                     "insert into T_ProductPartLink values(201,900,2,1,2,0),(202,900,5,1,4,1)",
-                    "insert into T_PartPartLink values(211,2,3,1,2,0),(212,2,4,1,3,0)");
-                for (int i = 0; i < 2; i++)
+                    "insert into T_PartPartLink values(211,2,3,1,2,0,'1'),(212,2,4,1,3,0,'2')",
+                    "alter table TPPMTempData add Material TEXT");
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // 4,5: a comma decimal separator
+                try
                 {
-                    SxProductPartBomEx bom = new SxProductPartBomEx(2, "");
-                    bom.PlmDatabase = db;
-                    bom.RptID = "R";
-                    Assert.Equal(1, bom.ClearBom());
-                    Assert.Equal(1, bom.ExpandBomEx("900"));
-                    Assert.Equal(1, bom.SaveBom());
+                    for (int i = 0; i < 2; i++)
+                    {
+                        SxProductPartBomEx bom = new SxProductPartBomEx(2, "");
+                        bom.PlmDatabase = db;
+                        bom.RptID = "R";
+                        Assert.Equal(1, bom.ClearBom());
+                        Assert.Equal(1, bom.ExpandBomEx("900"));
+                        bom[0].AddUserAttr("Material", "钢", "1", 0); // part 2's, for its children's rows
+                        Assert.Equal(1, bom.SaveBom());
+                    }
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
                 }
                 Assert.Equal(4L, Value(db, "select count(*) as v from TPPMTempData where RptID='R'"));
                 Assert.Equal(4.5, Value(db, "select Weight as v from TPPMTempData where ObjID=2"));
                 Assert.Equal(0.2, Value(db, "select Weight as v from TPPMTempData where ObjID=5"));
                 Assert.Equal(6.0, Value(db, "select HeapQnty as v from TPPMTempData where ObjID=4"));
                 Assert.Equal(1L, Value(db, "select Borrow as v from TPPMTempData where ObjID=5"));
+                Assert.Equal("1.2", Value(db, "select AssSerialNO as v from TPPMTempData where ObjID=4"));
+                Assert.Equal(new object[] { 3L, 4L }, Values(db, "select ObjID as v from TPPMTempData where Material='钢' order by ObjID"));
 
                 BritezaProcessData pd = ReadCard(db, "BatchProcessModel", "1");
                 BritezaDataTable opers = pd.DataTableMap[Opers];
