@@ -346,8 +346,8 @@ namespace CardModal
         {
             try
             {
-                this.contextMenuStrip6.Items["menuItemPasteRow3"].Enabled = true;
-                this.contextMenuStrip6.Items["menuItemAddPasteRow3"].Enabled = true;
+                this.contextMenuStrip6.Items["menuItemPasteRow6"].Enabled = true;
+                this.contextMenuStrip6.Items["menuItemAddPasteRow6"].Enabled = true;
                 return 1;
             }
             catch
@@ -1878,8 +1878,8 @@ namespace CardModal
                 // _IsPaste keeps the cell and row update handlers from marking every cleared cell;
                 // this method marks once at the end. Auto-save stays off until the finally. There
                 // are three cases by selection. Whole rows clear every writable user column.
-                // Several cells clear each of them. One active cell removes only the selected text
-                // when just part of it is selected, and otherwise clears the cell.
+                // Several cells clear each writable one. One writable active cell removes only the
+                // selected text when just part of it is selected, and otherwise clears the cell.
                 _IsPaste = true;
                 ProcessData.EnableAutoSave = false;
                 //判断当前右击时是否有选择行
@@ -1911,6 +1911,7 @@ namespace CardModal
                             int curBandIndex = tempCell.Band.Index;
                             BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                             if (curTable == null) return;
+                            if (curTable.DataAttrs[tempCell.Column.Index - curTable.SysAttrCount].ReadOnly == 1) continue;
 							selRow = tempCell.Row;
 							selRow.Cells["IsUpdate"].Value = 1;
                             int curAttrIndex = tempCell.Column.Index;
@@ -1949,6 +1950,7 @@ namespace CardModal
 							int curBandIndex = this.ultraGrid1.ActiveCell.Band.Index;
 							BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
 							if (curTable == null) return;
+							if (curTable.DataAttrs[this.ultraGrid1.ActiveCell.Column.Index - curTable.SysAttrCount].ReadOnly == 1) return;
 							selRow = this.ultraGrid1.ActiveCell.Row;
 							selRow.Cells["IsUpdate"].Value = 1;
 							int curAttrIndex = this.ultraGrid1.ActiveCell.Column.Index;
@@ -2432,7 +2434,8 @@ namespace CardModal
             {
                 // _IsPaste stays true for the whole paste, so the AfterCellUpdate and
                 // AfterRowUpdate handlers skip their per-edit marking. The paste marks rows and
-                // ancestors itself at the end, and the finally clears the flag on every exit.
+                // ancestors itself at the end, and the finally clears the flag and turns auto-save
+                // back on at every exit.
                 _IsPaste = true;
                 ProcessData.EnableAutoSave = false;
                 IDataObject dataObj = Clipboard.GetDataObject();
@@ -2477,7 +2480,7 @@ namespace CardModal
                             if (iIndex >= 0)
                             {
                                 ActText = ActText + pastText1.Substring(0, iIndex);
-                                pastText1 = pastText1.Substring(iIndex, pastText1.Length - iIndex - 1);
+                                pastText1 = pastText1.Substring(iIndex + 2, pastText1.Length - iIndex - 2);
                             }
                             else
                             {
@@ -2732,6 +2735,7 @@ namespace CardModal
             finally
             {
                 _IsPaste = false;
+                ProcessData.EnableAutoSave = true;
             }
         }
 
@@ -4016,7 +4020,7 @@ namespace CardModal
                 case Keys.RButton:
                 case Keys.Tab:
                 case Keys.ShiftKey:
-                case Keys.Alt:
+                case Keys.Menu:
                 case Keys.LWin:             //window键
                 case Keys.RWin:             //window键
                 case Keys.F1:

@@ -145,6 +145,7 @@ namespace CardModal.Tests
                 CardHostForm.Menu(card, "menuItemPasteRow");
                 // pasting onto the last row leaves an empty row after it (AllowAddNew 0)
                 Assert.Equal("10,20,10,", nos());
+                Assert.True(host.ProcessData.EnableAutoSave);
                 card.Position(2);
                 CardHostForm.Menu(card, "menuItemCutRow");
                 Assert.Equal("10,,10,", nos());
@@ -312,6 +313,17 @@ namespace CardModal.Tests
                 card.Position(2);
                 CardHostForm.Menu(card, "menuItemPasteRow");
                 Assert.Equal("LJ-B,车削", opers[1]["零件号"] + "," + opers[1]["工序名称"]);
+                // clearing several cells, or the active cell, keeps a read-only value too
+                UltraGrid grid = host.OperGrid;
+                grid.Selected.Rows.Clear();
+                grid.Rows[1].Cells["零件号"].Selected = true;
+                grid.Rows[1].Cells["工序名称"].Selected = true;
+                CardHostForm.Key(grid, Keys.Delete);
+                Assert.Equal("LJ-B,", opers[1]["零件号"] + "," + opers[1]["工序名称"]);
+                grid.Selected.Cells.Clear();
+                grid.ActiveCell = grid.Rows[1].Cells["零件号"];
+                CardHostForm.Menu(card, "menuItemClear3");
+                Assert.Equal("LJ-B", opers[1]["零件号"]);
             }
         }
 
