@@ -307,9 +307,9 @@ namespace CardModal
                     return false;
                 }
                 tempValue = int.Parse(ipValue);
-                // Zero counts as positive here: "0" returns true. The round-trip check also
-                // rejects "+3" and "03".
-                if ((tempValue >= 0)&&(ipValue == tempValue.ToString()))
+                // Zero is not positive: "0" returns false. The round-trip check also rejects
+                // "+3" and "03".
+                if ((tempValue > 0)&&(ipValue == tempValue.ToString()))
                 {
                     return true;
                 }

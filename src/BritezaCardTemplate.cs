@@ -630,6 +630,7 @@ namespace CardModal
                 {
                     MessageBox.Show("SaveTemplate", BritezaProcessData.MessageTitle,
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return 0;
                 }
                 // The write order is name, card type, a zero middle-table count, the route table
                 // count, then each table. OpenTemplate reads in this same order, so the two must
@@ -810,8 +811,8 @@ namespace CardModal
             {
 
             }
-            // An exception during the search also returns 1, the same as a hit.
-            return 1;
+            // An exception during the search returns 0, as when nothing is found.
+            return 0;
         }
 
 
