@@ -430,10 +430,10 @@ namespace CardModal
                             OrderNoL = oTempID.ToString();
                         }
                         table_row["OrderNoL"] = int.Parse(OrderNoL);
-                        if (OrderNoL != lastOrderNoL)
+                        if (OrderNoL != lastOrderNoL || lastPartID != OldPartID || lasetProcessID != OldProcessID)
                         {
                             DataRow LinkRow = link_dt.DtTable.NewRow();
-                            LinkRow["OBJ_ID"] = int.Parse(oLinkOBJID.ToString());
+                            LinkRow["OBJ_ID"] = (oLinkOBJID != null) ? int.Parse(oLinkOBJID.ToString()) : ProcessData.NewOBJID();
                             LinkRow["roleA_id"] = iProcessID;
                             linkRoleBID = ProcessData.NewOBJID();
                             LinkRow["roleB_id"] = linkRoleBID;
@@ -725,7 +725,7 @@ namespace CardModal
                     objID = System.UInt32.Parse(strPartID);
 
                     object tempID = table_row["roleA_id"];
-                    if (tempID != null)
+                    if (tempID != DBNull.Value)
                     {
                         strProcessID = tempID.ToString();
                         iProcessID = int.Parse(strProcessID);
@@ -791,7 +791,7 @@ namespace CardModal
                                     }
                                 }
 
-                                if (productName != null)
+                                if (productName != "")
                                 {
                                     ProcessData.ProcessName = productName + "_" + ProcessData.RegulationsName;
                                 }

@@ -305,6 +305,7 @@ namespace CardModal
                                     {
                                         _roleA_id = _obj.ToString();
                                     }
+                                    linkObjID = 0;
                                     foreach (BritezaDataTable _childTable in childTable.ChildList)
                                     {
                                         string str = "roleA_id=" + _roleA_id;
@@ -332,7 +333,10 @@ namespace CardModal
                                         }
                                     }
 
-                                    drw17["OBJ_ID"] = linkObjID;
+                                    if (linkObjID > 0)
+                                    {
+                                        drw17["OBJ_ID"] = linkObjID;
+                                    }
                                     continue;
                                 }
 
@@ -381,7 +385,9 @@ namespace CardModal
                 }
             }
             catch
-            {}
+            {
+                return null;
+            }
             return otl_obj;
         }
 
@@ -543,13 +549,14 @@ namespace CardModal
                             {
                                 foreach (DataRow drw17 in drws17)
                                 {
+                                    string objID17 = "0";
                                     obj = drw17["roleB_id"];
                                     if (obj != System.DBNull.Value)
                                     {
-                                        roleAid = obj.ToString();
+                                        objID17 = obj.ToString();
                                     }
 
-                                    ((BritezaDataTable)(childTable)).ReleaseOtlObject(roleAid);
+                                    ((BritezaDataTable)(childTable)).ReleaseOtlObject(objID17);
                                 }
                             }
                         }
@@ -1184,7 +1191,7 @@ namespace CardModal
                     string _partID = drw["PartID"].ToString();
                     nPartObjID = Int32.Parse(_partID);
                     Object obj = drw["roleA_id"];
-                    if (obj != null)
+                    if (obj != System.DBNull.Value)
                     {
                         roleA_id = obj.ToString();
                         nProcessObjID = Int32.Parse(roleA_id);
@@ -1266,7 +1273,7 @@ namespace CardModal
                         for (int i = 0; i < rowCount; ++i)
                         {
                             DataRow _drw = drwsSel[i];
-                            if (IsEmptyObject(ref _drw) == 0)
+                            if (childTable.IsEmptyObject(ref _drw) == 0)
                             {
                                 return 0;
                             }
@@ -1287,8 +1294,7 @@ namespace CardModal
             try
             {
                 ExpObj = Exp_Create();
-                _CalculateExpress( );
-                return 1;
+                return _CalculateExpress( );
             }
             catch
             { }

@@ -363,7 +363,9 @@ namespace CardModal
                                 System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                             return 0;
                         }
-                        if (frmAddRouteNode.ShowDialog() != DialogResult.OK)
+                        DialogResult dialogResult = frmAddRouteNode.ShowDialog();
+                        frmAddRouteNode.Dispose();
+                        if (dialogResult != DialogResult.OK)
                         {
                             return 0;
                         }
@@ -525,7 +527,9 @@ namespace CardModal
                 }
                 // Returns 1 only when a row was added; cancel, an empty route and query failures
                 // all return 0.
-                if (frmAddRouteNode.ShowDialog() != DialogResult.OK)
+                DialogResult dialogResult = frmAddRouteNode.ShowDialog();
+                frmAddRouteNode.Dispose();
+                if (dialogResult != DialogResult.OK)
                 {
                     return 0;
                 }
@@ -835,7 +839,9 @@ namespace CardModal
                             System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                         return 0;
                     }
-                    if (frmAddRouteNode.ShowDialog() != DialogResult.OK)
+                    DialogResult dialogResult = frmAddRouteNode.ShowDialog();
+                    frmAddRouteNode.Dispose();
+                    if (dialogResult != DialogResult.OK)
                     {
                         return 0;
                     }

@@ -63,6 +63,8 @@ namespace CardModal.Tests
                 turn["单件工时"] = 2.5;
                 Row(opers, opers.NewObject(process))["工序名称"] = "铣";
                 opers.NewObject(process);
+                // an empty operation with an empty step is not saved either
+                pd.DataTableMap[Steps].NewObject(opers.NewObject(process));
                 Row(pd.DataTableMap[Steps], pd.DataTableMap[Steps].NewObject((int)turn["roleB_id"]))["工步内容"] = "粗车";
 
                 Assert.Equal(1, pd.ProcessTable.SaveDatabaseTableEap(0, null));
@@ -125,6 +127,33 @@ namespace CardModal.Tests
         }
 
         [Fact]
+        public void BatchLoadUnderALogLevelGivesEachProcessItsOwnGroups()
+        {
+            Run(db =>
+            {
+                SeedProcess(db);
+                Exec(db, "insert into T_Part values(2,1,'P-002','套',1),(3,1,'P-003','盘',1)",
+                    "insert into T_Process(OBJ_ID,CLASS_ID,ObjState,nVer,REGU,Name) values(13,2,1,1,'机加工艺','P-003_机加工艺')",
+                    "insert into T_PartProcess values(103,3,1,13,2,10001,0,1,1)",
+                    "insert into T_Oper(OBJ_ID,CLASS_ID,ObjState,Name) values(23,3,1,'车端面')",
+                    "insert into T_ProcessOper values(123,13,2,23,3,10001,0)",
+                    "insert into TPPMTempData(ObjID,AssPath,RptID) values(2,'10001','R'),(1,'10002','R'),(3,'10003','R')");
+                XmlDocument doc = LogConfig(db, "T_Process", "T_Oper");
+                doc.DocumentElement.RemoveChild(doc.DocumentElement["PARTATTRS"]);
+                doc.DocumentElement.RemoveChild(doc.DocumentElement["PROCESSATTRS"]);
+                BritezaProcessData pd = ReadCard(db, doc, "BatchProcessModel", "1");
+                DataTable log = pd.DataTableMap["T_Log_"].DtTable;
+                // part 2 has no process, so its row comes with no operation link
+                Assert.Equal(1, LoadBatch(pd.DataTableMap["T_Log_"], "R"));
+                Assert.Equal(3, log.Rows.Count);
+                foreach (DataRow oper in pd.DataTableMap[Opers].DtTable.Rows)
+                {
+                    Assert.Equal(oper["ParentObjID"], log.Select("roleB_id=" + oper["roleA_id"])[0]["ParentObjID"]);
+                }
+            });
+        }
+
+        [Fact]
         public void ReleaseThenNewVersionOfTheProcessAndOfAnEditedOperation()
         {
             Run(db =>
@@ -152,6 +181,24 @@ namespace CardModal.Tests
                 Assert.Equal(new object[] { "粗车" }, Column(pd2.DataTableMap[Steps].DtTable, "工步内容"));
                 Assert.Equal("车外圆", Value(db, "select Name as v from T_Oper where OBJ_ID=21"));
                 Assert.Single(OpenProcess(db, 11, 1).DataTableMap[Opers].DtTable.Select("工序名称='车外圆'"));
+            });
+        }
+
+        [Fact]
+        public void ReleaseReachesEveryChildTableUnderALogLevel()
+        {
+            Run(db =>
+            {
+                SeedProcess(db);
+                BritezaProcessData pd = ReadCard(db, LogConfig(db, "T_Oper", "T_Equip", "T_Step"));
+                pd.ProcessTable.NewProcess(1, "", "", "0", "", "", "");
+                Assert.Equal(1, pd.ProcessTable.OpenProcessDatabaseTable("11", 0));
+                // an equipment added under the log row of step 31, saved, then the process released
+                BritezaDataTable equips = pd.DataTableMap["T_Equip_T_OperEquip"];
+                Row(equips, equips.NewObject((int)pd.DataTableMap["T_Log_"].DtTable.Rows[0]["roleB_id"]))["设备名称"] = "车床";
+                Assert.Equal(1, pd.ProcessTable.SaveDatabaseTableEap(0, null));
+                Assert.Equal(1, pd.ProcessTable.ReleaseOtlObject("11"));
+                Assert.Equal(2L, Value(db, "select ObjState as v from T_Step where OBJ_ID=31"));
             });
         }
 
@@ -362,7 +409,10 @@ namespace CardModal.Tests
         /// </summary>
         private static BritezaProcessData ReadCard(ICxDalDatabase db, params string[] settings)
         {
-            XmlDocument doc = TestFiles.LoadConfig();
+            return ReadCard(db, TestFiles.LoadConfig(), settings);
+        }
+        private static BritezaProcessData ReadCard(ICxDalDatabase db, XmlDocument doc, params string[] settings)
+        {
             for (int i = 0; i < settings.Length; i += 2)
             {
                 doc.DocumentElement["SETTINGS"].SetAttribute(settings[i], settings[i + 1]);
@@ -372,6 +422,25 @@ namespace CardModal.Tests
             pd.PlmDatabase = db;
             Assert.Equal(1, pd.ReadConfigNode(doc.DocumentElement));
             return pd;
+        }
+        /// <summary>
+        /// The shipped configuration with a TabType "-1" level T_Log over the named child tables of the
+        /// named table; its attribute 备注 is the column Remark, added here to those tables' links.
+        /// </summary>
+        private static XmlDocument LogConfig(ICxDalDatabase db, string parentTab, params string[] tabs)
+        {
+            XmlDocument doc = TestFiles.LoadConfig();
+            XmlElement parent = (XmlElement)doc.SelectSingleNode("//DATATABLE[@TabName='" + parentTab + "']");
+            XmlElement log = (XmlElement)parent.AppendChild(doc.CreateElement("DATATABLE"));
+            log.SetAttribute("TabName", "T_Log");
+            log.SetAttribute("TabType", "-1");
+            log.InnerXml = "<ATTRIBUTES><ATTRIBUTE AttrName=\"Remark\" AttrDisplayName=\"备注\" AttrType=\"0\" /></ATTRIBUTES>";
+            foreach (string tab in tabs)
+            {
+                XmlElement table = (XmlElement)log.AppendChild(parent.SelectSingleNode("DATATABLE[@TabName='" + tab + "']"));
+                Exec(db, "alter table " + table.GetAttribute("LinkTabName") + " add column Remark TEXT");
+            }
+            return doc;
         }
         /// <summary>
         /// The process opened on a new card, for editing (readOnly 0) or to read.
