@@ -338,10 +338,9 @@ namespace CardModal
                 row.ItemArray = orgRow.ItemArray;
                 row[1] = int.Parse(originObjID);
                 row["POBJ_ID"] = pobjID;
-                // Removal happens before the target index lookup, so the index is taken in the
-                // shortened table and the row lands right before the target. If the target is then
-                // missing, 0 is returned and the source row is already gone.
-                this.DtTable.Rows.Remove(orgRow);
+                // The target is looked up before the removal, so a missing target leaves the source
+                // row in place. The index is then moved down to the shortened table, so the row
+                // lands right before the target.
                 int index = 0;
                 if (targetObjID != string.Empty)
                 {
@@ -356,6 +355,8 @@ namespace CardModal
                         return 0;
                     }
                 }
+                if (this.DtTable.Rows.IndexOf(orgRow) < index) index--;
+                this.DtTable.Rows.Remove(orgRow);
                 if (targetObjID != string.Empty)
                 {
                     this.DtTable.Rows.InsertAt(row, index);
@@ -1665,6 +1666,7 @@ namespace CardModal
             }
             catch
             {
+                curObjID = 0;
             }
             return curObjID;
         }

@@ -893,8 +893,8 @@ namespace CardModal
         {
             try
             {
-                // GetDataRow is given originObjID. The row is copied and the original removed
-                // before the target is looked up, so the target's index is read after the removal.
+                // GetDataRow is given originObjID. The row is copied, the target is looked up, and
+                // only then is the original removed; a missing target leaves the table as it was.
                 DataRow aRow = this.GetDataRow(originObjID);
                 if (aRow == null) return 0;
                 DataRow newRow = this.DtTable.NewRow();
@@ -902,7 +902,6 @@ namespace CardModal
                 // Column 2 is the parent column, going by the order set in NewProcess and
                 // NewObject.
                 newRow[2] = parentID;
-                this.DtTable.Rows.Remove(aRow);
                 int rowNum = 0;
                 if (targetObjID != string.Empty)
                 {
@@ -914,11 +913,12 @@ namespace CardModal
                     }
                     else
                     {
-                        // If the target is missing, this returns 0 after the original row is
-                        // already gone, so the moved row is lost from the table.
                         return 0;
                     }
                 }
+                // The index is taken in the table without the original row.
+                if (this.DtTable.Rows.IndexOf(aRow) < rowNum) rowNum--;
+                this.DtTable.Rows.Remove(aRow);
                 if (targetObjID != string.Empty)
                 {
                     this.DtTable.Rows.InsertAt(newRow, rowNum);
@@ -947,13 +947,12 @@ namespace CardModal
             try
             {
                 // Same steps as MoveObject, but the parent is set through POBJ_ID, which is the
-                // column the BOM self-relation uses. A missing target likewise drops the row.
+                // column the BOM self-relation uses. A missing target likewise keeps the row.
                 DataRow aRow = this.GetDataRow(originObjID);
                 if (aRow == null) return 0;
                 DataRow newRow = this.DtTable.NewRow();
                 newRow.ItemArray = aRow.ItemArray;
                 newRow["POBJ_ID"] = parentID;
-                this.DtTable.Rows.Remove(aRow);
                 int rowNum = 0;
                 if (targetObjID != string.Empty)
                 {
@@ -968,6 +967,8 @@ namespace CardModal
                         return 0;
                     }
                 }
+                if (this.DtTable.Rows.IndexOf(aRow) < rowNum) rowNum--;
+                this.DtTable.Rows.Remove(aRow);
                 if (targetObjID != string.Empty)
                 {
                     this.DtTable.Rows.InsertAt(newRow, rowNum);

@@ -301,6 +301,11 @@ namespace CardModal.Tests
             Assert.Equal(new[] { b, copy }, children(a));
             DataRow copyRow = bom.GetDataRow(copy.ToString());
             Assert.Equal(new object[] { 5, c, "P-103" }, new[] { copyRow["AssemblyType"], copyRow["roleA_id"], copyRow["部件代号"] });
+            // A move to a target that is not there leaves the row where it was.
+            Assert.Equal(0, bom.MoveBomObject("999", root, b.ToString()));
+            Assert.Equal(0, bom.MoveTreeObject("999", root, b.ToString()));
+            Assert.Equal(0, bom.MoveObject("999", root, b.ToString()));
+            Assert.Equal(new[] { b, copy }, children(a));
 
             // Undoing a's assembly drops the reference and puts b back under its old parent.
             bom.SetCellValue(c.ToString(), "IsAssembly", 1);
