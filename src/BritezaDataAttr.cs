@@ -540,17 +540,14 @@ namespace CardModal
                 }
                 else if (this.AttrType == "1")
                 {
-                    // The comparison to "" checks reference identity, not content. An empty string
-                    // that is not the interned literal, such as one read from a data row, is not
-                    // replaced with 0.
-                    if ((ObjAttrValue == DBNull.Value) || (ObjAttrValue == (object)""))
+                    if ((ObjAttrValue == DBNull.Value) || "".Equals(ObjAttrValue))
                     {
                         ObjAttrValue = 0;
                     }
                 }
                 else if (this.AttrType == "2")
                 {
-                    if ((ObjAttrValue == DBNull.Value) || (ObjAttrValue == (object)""))
+                    if ((ObjAttrValue == DBNull.Value) || "".Equals(ObjAttrValue))
                     {
                         ObjAttrValue = 0;
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml.Xsl;
 using System.Xml.XPath;
@@ -281,7 +282,7 @@ namespace CardModal
                     if (link_dt != null)
                     {
                         object nodeNo3 = PlmDatabase.get_field("OrderNoL");
-                        if (nodeNo3 != null)
+                        if (nodeNo3 != null && nodeNo3.ToString() != string.Empty)
                         {
                             currentSort = nodeNo3.ToString();
                         }
@@ -826,7 +827,10 @@ namespace CardModal
                 Interop.EAPLib.ICxOtlObject otl_obj = NewOtlObjectEx(drw, attrClass, endEdit, new_or_newrelease, out otl_obj_id);
 
                 //关系
-                NewOtlLinkObjectEx(parent_obj, otl_obj, drw, link_dt, out link_obj_id);
+                if (NewOtlLinkObjectEx(parent_obj, otl_obj, drw, link_dt, out link_obj_id) == 0)
+                {
+                    return 0;
+                }
 
                 //WBS节点中列中新建关系
                 if (this.TabType == "1" && linkRouteNode == 1 && this.ProcessData.RouteNodeProcessModel == 1 && (string.Compare(this.ClassName, this.ProcessData.RouteNodeInClass, true) == 0))
@@ -976,6 +980,7 @@ namespace CardModal
             }
             catch
             {
+                otl_obj = null;
             }
 
             return otl_obj;
@@ -1183,7 +1188,10 @@ namespace CardModal
                 if (endEdit == 0)
                 {
                     but_over = BritezaProcessData.CurrentUser;
-                    but_over = but_over.Replace("'", "''");
+                    if (but_over != null)
+                    {
+                        but_over = but_over.Replace("'", "''");
+                    }
                 }
                 else
                 {
@@ -1225,7 +1233,7 @@ namespace CardModal
                         }
                         else if (dataAttr.AttrType == "1" || dataAttr.AttrType == "2" || dataAttr.AttrType == "3")
                         {
-                            sql = sql + dataAttr.AttrName + "=" + dataAttr.ObjAttrValue.ToString();
+                            sql = sql + dataAttr.AttrName + "=" + Convert.ToString(dataAttr.ObjAttrValue, CultureInfo.InvariantCulture);
                         }
                         else
                         {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using DataModal;
 using Interop.EAPLib;
@@ -58,7 +59,7 @@ namespace CardModal
                             }
                             else if ((dataAttr.AttrType == "1") || (dataAttr.AttrType == "2") || (dataAttr.AttrType == "3"))//int or double or bool
                             {
-                                cmdText = cmdText + attrName + "=" + dataAttr.ObjAttrValue.ToString();
+                                cmdText = cmdText + attrName + "=" + Convert.ToString(dataAttr.ObjAttrValue, CultureInfo.InvariantCulture);
                             }
                             else
                             {
@@ -207,7 +208,7 @@ namespace CardModal
                                 {
                                     uint parent_objID = 0;
                                     string strParentObjID = "0";
-                                    object objValue = null;
+                                    object objValue = DBNull.Value;
                                     if (link_dt == null)
                                     {
                                         objValue = drw["ParentObjID"];
@@ -613,7 +614,7 @@ namespace CardModal
                                     {
                                         editRoleB_id = objTmp.ToString();
                                     }
-                                    DeleteOtlObject(editRoleB_id, b_roleB_id, objID, objState);
+                                    child_link_dt.DeleteOtlObject(editRoleB_id, b_roleB_id, objID, objState);
                                 }
                             }
                         }

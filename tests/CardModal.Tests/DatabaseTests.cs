@@ -97,6 +97,68 @@ namespace CardModal.Tests
         }
 
         [Fact]
+        public void NewOperationTheDatabaseRefusesIsReportedAndNotLinked()
+        {
+            using (CxDalDatabase db = NewDatabase())
+            {
+                SeedProcess(db);
+                BritezaProcessData pd = OpenProcess(db, 11);
+                BritezaDataTable opers = pd.DataTableMap[Opers];
+                Row(opers, opers.NewObject(11))["工序名称"] = "磨";
+                Exec(db, "create trigger NoOper before insert on T_Oper begin select raise(abort, 'full'); end");
+                Assert.Single(WithDialogs(null, () => Assert.Equal(1, pd.ProcessTable.SaveDatabaseTableEap(0, null))));
+                Assert.Equal(2L, Value(db, "select count(*) as v from T_ProcessOper"));
+            }
+        }
+
+        [Fact]
+        public void BatchLevelSavesItsOperationsAndIsDeletedWithTheProcess()
+        {
+            Run(db =>
+            {
+                // operations grouped by a batch level (TabType -1), whose attributes live on their links
+                SeedProcess(db);
+                Exec(db, "alter table T_ProcessOper add IdentityNo TEXT", "alter table T_ProcessOper add name TEXT",
+                    "alter table T_ProcessOper add Designer TEXT", "alter table T_ProcessOper add BatchTime DOUBLE");
+                XmlDocument doc = TestFiles.LoadConfig();
+                XmlElement oper = (XmlElement)doc.SelectSingleNode("//DATATABLE[@TabName='T_Oper']");
+                XmlElement batch = XmlConfigFile.AddChildElement(doc, (XmlElement)oper.ParentNode, "DATATABLE");
+                batch.InnerXml = "<ATTRIBUTES><ATTRIBUTE AttrName='BatchTime' AttrDisplayName='批次工时' AttrType='2' /></ATTRIBUTES>";
+                batch.AppendChild(oper);
+                foreach (string[] a in new[] { new[] { "TabName", "T_Batch" }, new[] { "TabType", "-1" }, new[] { "LinkTabName", "T_Batch" } })
+                {
+                    batch.SetAttribute(a[0], a[1]);
+                }
+                BritezaProcessData pd = ReadCard(db, doc);
+                pd.ProcessTable.NewProcess(1, "", "", "0", "", "", "");
+                Assert.Equal(1, pd.ProcessTable.OpenProcessDatabaseTable("11", 0));
+                pd.DataTableMap["T_Batch_T_Batch"].DtTable.Rows[0]["批次工时"] = 2.5;
+                pd.DataTableMap[Opers].DtTable.Rows[0]["工序名称"] = "精车外圆";
+                pd.DataTableMap[Steps].DtTable.Rows[0]["工步内容"] = "精车";
+                // an operation under no batch row does not stop the save
+                Row(pd.DataTableMap[Opers], pd.DataTableMap[Opers].NewObject(11))["工序名称"] = "磨";
+                // nor does a culture that writes 2,5
+                CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Assert.Equal(1, pd.ProcessTable.SaveDatabaseTableEap(0, null));
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Assert.Equal(new object[] { 2.5, 2.5 }, Values(db, "select BatchTime as v from T_ProcessOper where roleA_id=11"));
+                Assert.Equal("精车外圆", Value(db, "select Name as v from T_Oper where OBJ_ID=21"));
+                Assert.Equal("精车", Value(db, "select StepContent as v from T_Step"));
+
+                Assert.Equal(1, pd.ProcessTable.DeleteOtlObject("11", "11", "101", "1"));
+                Assert.Equal(0L, Value(db, "select count(*) as v from T_ProcessOper where roleA_id=11"));
+                Assert.Equal(0L, Value(db, "select count(*) as v from T_Step"));
+            });
+        }
+
+        [Fact]
         public void BatchSaveMakesTheMissingProcessAndBatchDeleteRemovesBoth()
         {
             Run(db =>
@@ -404,7 +466,7 @@ namespace CardModal.Tests
             return db;
         }
         /// <summary>
-        /// The card of the shipped configuration on the database, with the given SETTINGS attributes
+        /// The card of the shipped configuration (or of the given one) on the database, with the given SETTINGS attributes
         /// (name, value, …) changed in memory; the current user is 张三.
         /// </summary>
         private static BritezaProcessData ReadCard(ICxDalDatabase db, params string[] settings)
