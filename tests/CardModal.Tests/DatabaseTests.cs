@@ -118,21 +118,10 @@ namespace CardModal.Tests
             {
                 // operations grouped by a batch level (TabType -1), whose attributes live on their links
                 SeedProcess(db);
-                Exec(db, "alter table T_ProcessOper add IdentityNo TEXT", "alter table T_ProcessOper add name TEXT",
-                    "alter table T_ProcessOper add Designer TEXT", "alter table T_ProcessOper add BatchTime DOUBLE");
-                XmlDocument doc = TestFiles.LoadConfig();
-                XmlElement oper = (XmlElement)doc.SelectSingleNode("//DATATABLE[@TabName='T_Oper']");
-                XmlElement batch = XmlConfigFile.AddChildElement(doc, (XmlElement)oper.ParentNode, "DATATABLE");
-                batch.InnerXml = "<ATTRIBUTES><ATTRIBUTE AttrName='BatchTime' AttrDisplayName='批次工时' AttrType='2' /></ATTRIBUTES>";
-                batch.AppendChild(oper);
-                foreach (string[] a in new[] { new[] { "TabName", "T_Batch" }, new[] { "TabType", "-1" }, new[] { "LinkTabName", "T_Batch" } })
-                {
-                    batch.SetAttribute(a[0], a[1]);
-                }
-                BritezaProcessData pd = ReadCard(db, doc);
+                BritezaProcessData pd = ReadCard(db, LogConfig(db, "T_Process", "T_Oper"));
                 pd.ProcessTable.NewProcess(1, "", "", "0", "", "", "");
                 Assert.Equal(1, pd.ProcessTable.OpenProcessDatabaseTable("11", 0));
-                pd.DataTableMap["T_Batch_T_Batch"].DtTable.Rows[0]["批次工时"] = 2.5;
+                pd.DataTableMap["T_Log_"].DtTable.Rows[0]["批次工时"] = 2.5;
                 pd.DataTableMap[Opers].DtTable.Rows[0]["工序名称"] = "精车外圆";
                 pd.DataTableMap[Steps].DtTable.Rows[0]["工步内容"] = "精车";
                 // an operation under no batch row does not stop the save
@@ -200,10 +189,7 @@ namespace CardModal.Tests
                     "insert into T_Oper(OBJ_ID,CLASS_ID,ObjState,Name) values(23,3,1,'车端面')",
                     "insert into T_ProcessOper values(123,13,2,23,3,10001,0)",
                     "insert into TPPMTempData(ObjID,AssPath,RptID) values(2,'10001','R'),(1,'10002','R'),(3,'10003','R')");
-                XmlDocument doc = LogConfig(db, "T_Process", "T_Oper");
-                doc.DocumentElement.RemoveChild(doc.DocumentElement["PARTATTRS"]);
-                doc.DocumentElement.RemoveChild(doc.DocumentElement["PROCESSATTRS"]);
-                BritezaProcessData pd = ReadCard(db, doc, "BatchProcessModel", "1");
+                BritezaProcessData pd = ReadCard(db, LogConfig(db, "T_Process", "T_Oper"), "BatchProcessModel", "1");
                 DataTable log = pd.DataTableMap["T_Log_"].DtTable;
                 // part 2 has no process, so its row comes with no operation link
                 Assert.Equal(1, LoadBatch(pd.DataTableMap["T_Log_"], "R"));
@@ -487,7 +473,8 @@ namespace CardModal.Tests
         }
         /// <summary>
         /// The shipped configuration with a TabType "-1" level T_Log over the named child tables of the
-        /// named table; its attribute 备注 is the column Remark, added here to those tables' links.
+        /// named table; its attribute 批次工时 is the column BatchTime, added here to those tables' links,
+        /// and the part and process attributes, which a batch level reads from the same links, are left out.
         /// </summary>
         private static XmlDocument LogConfig(ICxDalDatabase db, string parentTab, params string[] tabs)
         {
@@ -496,11 +483,13 @@ namespace CardModal.Tests
             XmlElement log = (XmlElement)parent.AppendChild(doc.CreateElement("DATATABLE"));
             log.SetAttribute("TabName", "T_Log");
             log.SetAttribute("TabType", "-1");
-            log.InnerXml = "<ATTRIBUTES><ATTRIBUTE AttrName=\"Remark\" AttrDisplayName=\"备注\" AttrType=\"0\" /></ATTRIBUTES>";
+            log.InnerXml = "<ATTRIBUTES><ATTRIBUTE AttrName=\"BatchTime\" AttrDisplayName=\"批次工时\" AttrType=\"2\" /></ATTRIBUTES>";
+            doc.DocumentElement.RemoveChild(doc.DocumentElement["PARTATTRS"]);
+            doc.DocumentElement.RemoveChild(doc.DocumentElement["PROCESSATTRS"]);
             foreach (string tab in tabs)
             {
                 XmlElement table = (XmlElement)log.AppendChild(parent.SelectSingleNode("DATATABLE[@TabName='" + tab + "']"));
-                Exec(db, "alter table " + table.GetAttribute("LinkTabName") + " add column Remark TEXT");
+                Exec(db, "alter table " + table.GetAttribute("LinkTabName") + " add column BatchTime DOUBLE");
             }
             return doc;
         }
