@@ -522,8 +522,9 @@ namespace CardModal
                 nameList.Clear();
                 return 1;
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             return 0;
         }

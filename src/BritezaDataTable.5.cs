@@ -101,12 +101,17 @@ namespace CardModal
                 //关系
                 if (this.TabType == "-1")
                 {
-                    //删除
+                    //删除，失败的留待下次保存
+                    System.Collections.Generic.List<FcxDeleteObjAttr> failedBatchList = new System.Collections.Generic.List<FcxDeleteObjAttr>();
                     foreach (FcxDeleteObjAttr obj in DeleteObjList)
                     {
-                        DeleteOtlObjectEx(obj.ObjID, obj.ObjID, obj.LinkObjID, obj.ObjState);
+                        if (DeleteOtlObjectEx(obj.ObjID, obj.ObjID, obj.LinkObjID, obj.ObjState) == 0)
+                        {
+                            failedBatchList.Add(obj);
+                        }
                     }
                     this.DeleteObjList.Clear();
+                    this.DeleteObjList.AddRange(failedBatchList);
                     foreach (BritezaDataTable dt in ChildList)
                     {
                         dt.SaveDatabaseTableEap(endEdit, this);
@@ -345,11 +350,17 @@ namespace CardModal
                         }
                     }
                 }
+                //删除失败的留待下次保存
+                System.Collections.Generic.List<FcxDeleteObjAttr> failedList = new System.Collections.Generic.List<FcxDeleteObjAttr>();
                 foreach (FcxDeleteObjAttr obj in DeleteObjList)
                 {
-                    DeleteOtlObjectEx(obj.ObjID, obj.ObjID, obj.LinkObjID, obj.ObjState);
+                    if (DeleteOtlObjectEx(obj.ObjID, obj.ObjID, obj.LinkObjID, obj.ObjState) == 0)
+                    {
+                        failedList.Add(obj);
+                    }
                 }
                 this.DeleteObjList.Clear();
+                this.DeleteObjList.AddRange(failedList);
 
                 foreach (BritezaDataTable child_link_dt in ChildList)
                 {
@@ -358,8 +369,9 @@ namespace CardModal
 
                 return (1);
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             return (0);
         }
@@ -696,7 +708,10 @@ namespace CardModal
                 }
                 return 1;
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
             return 0;
         }
     }
