@@ -724,7 +724,8 @@ namespace CardModal
                     strPartID = table_row["PartID"].ToString();
                     objID = System.UInt32.Parse(strPartID);
 
-                    object tempID = table_row["roleA_id"];
+                    //批次下的行：roleA_id是批次，ParentObjID是工艺
+                    object tempID = (link_dt == null) ? table_row["roleA_id"] : table_row["ParentObjID"];
                     if (tempID != DBNull.Value)
                     {
                         strProcessID = tempID.ToString();
@@ -821,7 +822,7 @@ namespace CardModal
                                 {
                                     continue;
                                 }
-                                result = ProcessData.ProcessTable.NewOtlObjectAndLinkObject(objID, ProcessData.BomClassName, table_row, 2,endEdit, 1, 0, link_dt, out newprocessobjid, out ProcessLinkObjID);
+                                result = ProcessData.ProcessTable.NewOtlObjectAndLinkObject(objID, ProcessData.BomClassName, table_row, 2,endEdit, 1, 0, null, out newprocessobjid, out ProcessLinkObjID);
 
                                 if (result == 1)
                                 {
@@ -871,6 +872,15 @@ namespace CardModal
                                                 }
 
                                             }
+                                        }
+                                    }
+                                    //批次行随新工艺
+                                    if (link_dt != null)
+                                    {
+                                        foreach (DataRow linkRow in link_dt.DtTable.Select(strFilter))
+                                        {
+                                            linkRow["roleA_id"] = newprocessobjid;
+                                            linkRow["ParentObjID"] = newprocessobjid;
                                         }
                                     }
                                 }
@@ -1090,11 +1100,17 @@ namespace CardModal
 
                 }
 
+                //删除失败的留待下次保存
+                System.Collections.Generic.List<FcxDeleteObjAttr> failedList = new System.Collections.Generic.List<FcxDeleteObjAttr>();
                 foreach (FcxDeleteObjAttr deleteObj in DeleteObjList)
                 {
-                    DeleteOtlObjectEx(deleteObj.ObjID, deleteObj.ObjID, deleteObj.LinkObjID, deleteObj.ObjState);
+                    if (DeleteOtlObjectEx(deleteObj.ObjID, deleteObj.ObjID, deleteObj.LinkObjID, deleteObj.ObjState) == 0)
+                    {
+                        failedList.Add(deleteObj);
+                    }
                 }
                 DeleteObjList.Clear();
+                DeleteObjList.AddRange(failedList);
                 foreach (BritezaDataTable dt in this.ChildList)
                 {
                     dt.SaveDatabaseTableEap(endEdit, null);
@@ -1102,8 +1118,9 @@ namespace CardModal
 
                 return result;
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             return 0;
         }

@@ -375,8 +375,8 @@ namespace CardModal
                             return 0;
                         }
                         string strResRouteNodeName = frmAddRouteNode.RouteNodeName;
-                        // A non-numeric ID from the dialog throws here; the empty catch swallows
-                        // it and the method still returns 0.
+                        // A non-numeric ID from the dialog throws here; the catch shows its message
+                        // and the method still returns 0.
                         Int32 nResRouteNodeID = Int32.Parse(strResRouteNodeID);
                         // With no current row nothing is inserted, even though the user picked a
                         // node in the dialog.
@@ -429,8 +429,9 @@ namespace CardModal
                 // success from cancel.
                 return 0;
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -577,8 +578,9 @@ namespace CardModal
                 }
                 return 1;
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             return 0;
         }
@@ -863,9 +865,10 @@ namespace CardModal
                 #endregion
                 return 0;
             }
-            catch
+            catch (System.Exception ex)
             {
                 this.ProcessData.EnableAutoSave = false;
+                MessageBox.Show(ex.Message);
             }
             finally
             {

@@ -178,7 +178,7 @@ namespace CardModal.Tests
         }
 
         [Fact]
-        public void BatchLoadUnderALogLevelGivesEachProcessItsOwnGroups()
+        public void BatchUnderALogLevelGivesEachProcessItsOwnGroupsAndSavesThem()
         {
             Run(db =>
             {
@@ -198,6 +198,14 @@ namespace CardModal.Tests
                 {
                     Assert.Equal(oper["ParentObjID"], log.Select("roleB_id=" + oper["roleA_id"])[0]["ParentObjID"]);
                 }
+
+                // saved, the parts with a process keep it, and part 2's new operation gets one
+                DataTable opers = pd.DataTableMap[Opers].DtTable;
+                opers.Select("PartID=2")[0]["工序名称"] = "装配";
+                Assert.Equal(1, pd.DataTableMap["T_Log_"].BatchSaveDatabaseTableEap(0, null));
+                Assert.Equal(3L, Value(db, "select count(*) as v from T_PartProcess"));
+                Assert.Equal("装配", Value(db, "select o.Name as v from T_PartProcess pp,T_ProcessOper po,T_Oper o"
+                    + " where pp.roleA_id=2 and po.roleA_id=pp.roleB_id and o.OBJ_ID=po.roleB_id"));
             });
         }
 
