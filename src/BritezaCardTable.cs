@@ -822,7 +822,8 @@ namespace CardModal
         {
             UltraGridRow activeRow = ultraGrid1.ActiveRow;
             if (activeRow == null) return;
-            int oldHeight = activeRow.Height;
+            object storedHeight = activeRow.Cells["RowHeight"].Value;
+            int oldHeight = (storedHeight is int) ? (int)storedHeight : 0;
             int newHeight = activeRow.Height;
             if (newHeight != oldHeight)
             {
@@ -2902,8 +2903,9 @@ namespace CardModal
                 tRow.Cells["IsUpdate"].Value = 1;
                 tRow.PerformAutoSize();
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message, BritezaProcessData.MessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
         public void FillCell(string fillValue, int insertPaste)
@@ -5015,10 +5017,11 @@ namespace CardModal
                                     if (!isUnit)
                                     {
                                         // isMatch 0 finds a substring; any other value requires
-                                        // the whole text to equal strContent.
+                                        // the whole text to equal strContent. Letter case counts
+                                        // only with isCase 1.
                                         if (isMatch == 0)
                                         {
-                                            if (cText.IndexOf(strContent) >= 0)
+                                            if (cText.IndexOf(strContent, (isCase == 1) ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase) >= 0)
                                             {
                                                 cState = 1;
                                             }
@@ -5029,7 +5032,7 @@ namespace CardModal
                                         }
                                         else
                                         {
-                                            if (cText == strContent)
+                                            if (string.Equals(cText, strContent, (isCase == 1) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
                                             {
                                                 cState = 1;
                                             }
@@ -5041,12 +5044,17 @@ namespace CardModal
                                     }
                                     if (cState == 1)
                                     {
-                                        // A single find selects and activates the hit, records it
+                                        // A single find (a single replace first rewrites the hit)
+                                        // selects and activates the hit, records it
                                         // in FindPara for the next call and returns 1. Replace-all
                                         // rewrites every occurrence in the cell and keeps going,
                                         // so with isReplaceAll 1 the method always returns 0.
                                         if (isReplaceAll == 0)
                                         {
+                                            if (isReplace == 1)
+                                            {
+                                                uCell.Value = ReplaceFindContent(cText, strContent, replaceContent, isCase);
+                                            }
                                             this.ultraGrid1.Selected.Rows.Clear();
                                             this.ultraGrid1.ActiveRow = uRow;
                                             this.ultraGrid1.Selected.Cells.Clear();
@@ -5060,8 +5068,8 @@ namespace CardModal
                                         else
                                         {
                                             // Cells matched by FindString are also rewritten here
-                                            // as plain text with string.Replace.
-                                            cText = cText.Replace(strContent, replaceContent);
+                                            // as plain text.
+                                            cText = ReplaceFindContent(cText, strContent, replaceContent, isCase);
                                             uCell.Value = cText;
                                         }
                                     }
@@ -5080,6 +5088,20 @@ namespace CardModal
             {
                 throw e;
             }
+        }
+
+        /// <summary>
+        /// 替换单元格文本中的查找内容；isCase为1时区分大小写
+        /// </summary>
+        private string ReplaceFindContent(string cText, string strContent, string replaceContent, int isCase)
+        {
+            // An empty search text goes to string.Replace, which refuses it as before.
+            if (isCase == 1 || strContent == string.Empty)
+            {
+                return cText.Replace(strContent, replaceContent);
+            }
+            return System.Text.RegularExpressions.Regex.Replace(cText, System.Text.RegularExpressions.Regex.Escape(strContent),
+                (replaceContent ?? "").Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
 
         /// <summary>
@@ -5175,7 +5197,7 @@ namespace CardModal
                                         {
                                             if (isMatch == 0)
                                             {
-                                                if (cText.IndexOf(strContent) >= 0)
+                                                if (cText.IndexOf(strContent, (isCase == 1) ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase) >= 0)
                                                 {
                                                     cState = 1;
                                                 }
@@ -5186,7 +5208,7 @@ namespace CardModal
                                             }
                                             else
                                             {
-                                                if (cText == strContent)
+                                                if (string.Equals(cText, strContent, (isCase == 1) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     cState = 1;
                                                 }
@@ -5200,6 +5222,10 @@ namespace CardModal
                                         {
                                             if (isReplaceAll == 0)
                                             {
+                                                if (isReplace == 1)
+                                                {
+                                                    uCell.Value = ReplaceFindContent(cText, strContent, replaceContent, isCase);
+                                                }
                                                 this.ultraGrid1.Selected.Rows.Clear();
                                                 this.ultraGrid1.ActiveRow = uRow;
                                                 this.ultraGrid1.Selected.Cells.Clear();
@@ -5212,7 +5238,7 @@ namespace CardModal
                                             }
                                             else
                                             {
-                                                cText = cText.Replace(strContent, replaceContent);
+                                                cText = ReplaceFindContent(cText, strContent, replaceContent, isCase);
                                                 uCell.Value = cText;
                                             }
                                         }
