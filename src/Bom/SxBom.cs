@@ -473,16 +473,8 @@ namespace CardModal.Bom
                 this._ProductToPartSQL = "select T_ProductPartLink.roleB_id,T_ProductPartLink.AssemblyQuantity,T_ProductPartLink.reference";
                 this._ProductToPartSQL = this._ProductToPartSQL + " from T_ProductPartLink," + BomTableName;
                 this._ProductToPartSQL += " where T_ProductPartLink.roleB_id=" + this.BomTableName + ".OBJ_ID and T_ProductPartLink.ROLEB_CLASS_ID=" + this.BomTableName + ".CLASS_ID";
-                List<string> list = new List<string>();
-                list.Add("roleB_id");
-                list.Add("AssemblyQuantity");
-                list.Add("reference");
-                list.Add("IdentityNo");
-                list.Add("name");
-                list.Add("Weight");
                 this._PartToPartSQL = "select T_PartPartLink.roleB_id,T_PartPartLink.AssemblyQuantity,T_PartPartLink.reference,T_PartPartLink.SerialNO";
                 this._PartToPartSQL += "," + this.BomTableName + ".IdentityNo," + this.BomTableName + ".name," + this.BomTableName + ".Weight";
-                list.Clear();
                 this._PartToPartSQL = this._PartToPartSQL + " from T_PartPartLink," + this.BomTableName;
                 this._PartToPartSQL += " where T_PartPartLink.roleB_id=" + this.BomTableName + ".OBJ_ID and T_PartPartLink.ROLEB_CLASS_ID=" + this.BomTableName + ".CLASS_ID";
 
@@ -520,11 +512,9 @@ namespace CardModal.Bom
         public int ExpandProductBigToProductBigBom(string roleA_id)
         {
             List<string> objList = new List<string>();
-            string strRoleB = "0";
             string strSQL = "";
             try
             {
-                objList = new List<string>();
                 strSQL = this._ProductBigToProductBigSQL;
                 strSQL = strSQL + " where roleA_id=" + SqlNumber(roleA_id);
                 strSQL = strSQL + " order by OBJ_ID";
@@ -540,12 +530,10 @@ namespace CardModal.Bom
                 }
                 while (!this.PlmDatabase.is_eof())
                 {
-                    strRoleB = "0";
                     object roleBIDValue = this.PlmDatabase.get_field("roleB_id");
                     if (roleBIDValue != null)
                     {
-                        strRoleB = roleBIDValue.ToString();
-                        objList.Add(strRoleB);
+                        objList.Add(roleBIDValue.ToString());
                     }
                     this.PlmDatabase.move_next();
                 }
@@ -568,11 +556,9 @@ namespace CardModal.Bom
         public int ExpandProductBigToProductBom(string roleA_id)
         {
             List<string> objList = new List<string>();
-            string strRoleB = "0";
             string strSQL = "";
             try
             {
-                objList = new List<string>();
                 strSQL = this._ProductBigToProductSQL;
                 strSQL = strSQL + " where roleA_id=" + SqlNumber(roleA_id);
                 strSQL = strSQL + " order by OBJ_ID";
@@ -588,12 +574,10 @@ namespace CardModal.Bom
                 }
                 while (!this.PlmDatabase.is_eof())
                 {
-                    strRoleB = "0";
                     object roleBIDValue = this.PlmDatabase.get_field("roleB_id");
                     if (roleBIDValue != null)
                     {
-                        strRoleB = roleBIDValue.ToString();
-                        objList.Add(strRoleB);
+                        objList.Add(roleBIDValue.ToString());
                     }
                     this.PlmDatabase.move_next();
                 }
@@ -619,7 +603,6 @@ namespace CardModal.Bom
             string strSQL = "";
             try
             {
-                itemList = new List<SxBomItem>() ;
                 strSQL = this._ProductToPartSQL;
                 strSQL = strSQL + " and T_ProductPartLink.roleA_id=" + SqlNumber(roleA_id);
                 strSQL = strSQL + " order by T_ProductPartLink.OBJ_ID";
@@ -681,16 +664,16 @@ namespace CardModal.Bom
                 {
                     string strLocation = "0010";
                     locationNo++;
-                    string strLocation1 = locationNo.ToString();
-                    int k = strLocation1.Length;
-                    if (k == 1)
-                        strLocation = "00" + strLocation1 + "0";
-                    else if (k == 2)
-                       strLocation = "0" + strLocation1 + "0";
-                    else if (k == 3)
-                        strLocation = strLocation1 + "0";
+                    string strLocationNo = locationNo.ToString();
+                    int locationLength = strLocationNo.Length;
+                    if (locationLength == 1)
+                        strLocation = "00" + strLocationNo + "0";
+                    else if (locationLength == 2)
+                       strLocation = "0" + strLocationNo + "0";
+                    else if (locationLength == 3)
+                        strLocation = strLocationNo + "0";
                     else
-                        strLocation = strLocation1 + "0";
+                        strLocation = strLocationNo + "0";
                     ExpandPartBom(sibi.ObjID, sibi.Qnty, sibi.Borrow,strLocation, serialNo);
                     i++;
                     serialNo = i.ToString();
@@ -852,15 +835,14 @@ namespace CardModal.Bom
             string strRoleB = "0";
             string parentAssSerialNO = parentItem.AssSerialNO;
             List<SxBomItem> itemList = new List<SxBomItem>();
-            int parentLayer = parentItem.Layer + 1;
+            int childLayer = parentItem.Layer + 1;
             // The local counter gives sibling paths parent + "10000", parent + "10001", and so on,
             // so the path string grows five digits for each level.
             int assPath = 10000;
-            int k = 0;
+            int locationNo = 0;
             string strSQL = "";
             try
             {
-                itemList = new List<SxBomItem>();
                 strSQL = this._PartToPartSQL;
                 strSQL = strSQL + " and T_PartPartLink.roleA_id=" + SqlNumber(roleA_id);
                 strSQL = strSQL + " order by T_PartPartLink.OBJ_ID";
@@ -893,21 +875,21 @@ namespace CardModal.Bom
                     bi.ParentObjID = parentItem.ObjID;
                     bi.ParentCode = parentPartCode;
                     bi.ParentName = parentPartName;
-                    bi.Layer = parentLayer;
+                    bi.Layer = childLayer;
                     bi.AssPath = parentItem.AssPath + assPath.ToString();
                     bi.ParentItem = parentItem;
-                    k = k + 1;
+                    locationNo = locationNo + 1;
                     string strLocation = "0010";
-                    string strLocation1 = k.ToString();
-                    int j = strLocation1.Length;
-                    if (j == 1)
-                        strLocation = "00" + strLocation1 + "0";
-                    else if (j == 2)
-                        strLocation = "0" + strLocation1 + "0";
-                    else if (j == 3)
-                        strLocation = strLocation1 + "0";
+                    string strLocationNo = locationNo.ToString();
+                    int locationLength = strLocationNo.Length;
+                    if (locationLength == 1)
+                        strLocation = "00" + strLocationNo + "0";
+                    else if (locationLength == 2)
+                        strLocation = "0" + strLocationNo + "0";
+                    else if (locationLength == 3)
+                        strLocation = strLocationNo + "0";
                     else
-                        strLocation = strLocation1 + "0";
+                        strLocation = strLocationNo + "0";
                     bi.Location = strLocation;
                     assPath = assPath + 1;
                     try
@@ -938,10 +920,10 @@ namespace CardModal.Bom
                     //获取件号
                     try
                     {
-                        object PartCodeValue = this.PlmDatabase.get_field(this.INoFieldName);
-                        if (PartCodeValue != null)
+                        object serialNoValue = this.PlmDatabase.get_field(this.INoFieldName);
+                        if (serialNoValue != null)
                         {
-                            strSerialNo = PartCodeValue.ToString();
+                            strSerialNo = serialNoValue.ToString();
                         }
                         //串流水号
                         if (parentAssSerialNO != string.Empty)
@@ -1036,21 +1018,21 @@ namespace CardModal.Bom
                 }
                 foreach (SxBomItem bi in itemList)
                 {
-                    double mergeWeight1 = 0;
+                    double childMergeWeight = 0;
                     if (ExpandType != "2" && !bi.NoExpandChild)
                     {
-                        ExpandPartChildBom(bi.ObjID, bi, bi.PartCode, bi.PartName, bi.Borrow, ref mergeWeight1);
+                        ExpandPartChildBom(bi.ObjID, bi, bi.PartCode, bi.PartName, bi.Borrow, ref childMergeWeight);
                     }
                     // The count includes each child itself plus all of its descendants.
                     childCount = childCount + bi.ChildCount + 1;
                     if (this.WeightFieldName != "")
                     {
-                        if (mergeWeight1 > 0)
+                        if (childMergeWeight > 0)
                         {
-                            bi.Weight = mergeWeight1;
+                            bi.Weight = childMergeWeight;
                             // A child that has its own children takes its summed child weight in
                             // place of its own weight before it is multiplied by its Qnty.
-                            mergeWeight = mergeWeight + mergeWeight1 * bi.Qnty;
+                            mergeWeight = mergeWeight + childMergeWeight * bi.Qnty;
                         }
                         else
                         {
