@@ -196,10 +196,10 @@ namespace CardModal
                     MessageBox.Show("模板" + tempName + "中存在名称为空的表！", BritezaProcessData.MessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return 0;
                 }
-                int iLen = 0;
+                int success = 0;
                 // A width or height of 0 from StringToInt falls back to 850 or 60.
-                int controlWidth = BritezaDataType.StringToInt(TabWidth, ref iLen);
-                int controlHeight = BritezaDataType.StringToInt(TabHeight, ref iLen);
+                int controlWidth = BritezaDataType.StringToInt(TabWidth, ref success);
+                int controlHeight = BritezaDataType.StringToInt(TabHeight, ref success);
                 if (controlWidth == 0)
                 {
                     controlWidth = 850;
@@ -590,8 +590,8 @@ namespace CardModal
                         string attrColWidth = tempAttrs[funcAttrIndex].ColumnWidth;
                         if (attrColWidth != string.Empty)
                         {
-                            int CW = 0;
-                            int columnWidth = BritezaDataType.StringToInt(attrColWidth, ref CW);
+                            int success = 0;
+                            int columnWidth = BritezaDataType.StringToInt(attrColWidth, ref success);
                             // An empty, zero or negative width keeps the grid's default column
                             // width.
                             if (columnWidth > 0)
@@ -1969,7 +1969,7 @@ namespace CardModal
 							// branch.
 							if( selText != string.Empty && selText != cellText )
 							{
-								int toMode = 0;
+								int success = 0;
 								string cText = "";
 								// tempCurEnd holds SelLength, the number of characters removed.
 								// Example: "abcdef" with SelStart 2 and SelLength 3 gives "ab" +
@@ -2001,10 +2001,10 @@ namespace CardModal
 								else if (aAttrType == "1")
 								{
 									// An integer or real result is written only when the remaining
-									// text still parses (toMode 1). Otherwise the cell keeps its
+									// text still parses (success 1). Otherwise the cell keeps its
 									// value.
-									int toValue = BritezaDataType.StringToInt(cText, ref toMode);
-									if( toMode == 1 )
+									int toValue = BritezaDataType.StringToInt(cText, ref success);
+									if( success == 1 )
 									{
 										this.ultraGrid1.ActiveCell.Value = toValue;
 										this.ultraGrid1.ActiveCell.SelStart = tempCurStart;
@@ -2012,8 +2012,8 @@ namespace CardModal
 								}
 								else if (aAttrType == "2")
 								{
-									double toValue = BritezaDataType.StringToDouble(cText, ref toMode);
-									if( toMode == 1 )
+									double toValue = BritezaDataType.StringToDouble(cText, ref success);
+									if( success == 1 )
 									{
 										this.ultraGrid1.ActiveCell.Value = toValue;
 										this.ultraGrid1.ActiveCell.SelStart = tempCurStart;
@@ -2840,7 +2840,7 @@ namespace CardModal
                     if (tempAttrs[colNum].ReadOnly == 0)
                     {
                         string tempData = cellData[i];
-                        int parseMode = 0;
+                        int success = 0;
                         string aAttrType = tempAttrs[colNum].AttrType;
                         string attrDisplayName = tempAttrs[colNum].AttrDisplayName;
 
@@ -2851,26 +2851,26 @@ namespace CardModal
                         else if (aAttrType == "1")
                         {
                             // Integer, real and boolean fields are written only when BritezaDataType
-                            // reports parseMode 1. A field that does not parse leaves the cell as
+                            // reports success 1. A field that does not parse leaves the cell as
                             // it was. Text (type "0") and any other type are written as given.
-                            int toValue = BritezaDataType.StringToInt(tempData, ref parseMode);
-                            if (parseMode == 1)
+                            int toValue = BritezaDataType.StringToInt(tempData, ref success);
+                            if (success == 1)
                             {
                                 tRow.Cells[sysAttrCount].Value = toValue;
                             }
                         }
                         else if (aAttrType == "2")
                         {
-                            double toValue = BritezaDataType.StringToDouble(tempData, ref parseMode);
-                            if (parseMode == 1)
+                            double toValue = BritezaDataType.StringToDouble(tempData, ref success);
+                            if (success == 1)
                             {
                                 tRow.Cells[sysAttrCount].Value = toValue;
                             }
                         }
                         else if (aAttrType == "3")
                         {
-                            bool toValue = BritezaDataType.StringToBool(tempData, ref parseMode);
-                            if (parseMode == 1)
+                            bool toValue = BritezaDataType.StringToBool(tempData, ref success);
+                            if (success == 1)
                             {
                                 tRow.Cells[sysAttrCount].Value = toValue;
                             }
@@ -2925,7 +2925,7 @@ namespace CardModal
                         return;
                     }
                 }
-                int ci = 0;
+                int success = 0;
                 int curBandIndex = ultraGrid1.ActiveCell.Band.Index;
                 BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                 if (curTable == null) return;
@@ -2949,8 +2949,8 @@ namespace CardModal
                 // parse as a bool shows a message.
                 if (aAttrType == "3")
                 {
-                    bool toBool = BritezaDataType.StringToBool(fillValue, ref ci);
-                    if (ci == 1)
+                    bool toBool = BritezaDataType.StringToBool(fillValue, ref success);
+                    if (success == 1)
                     {
                         ultraGrid1.ActiveCell.Value = toBool;
                     }
@@ -2994,8 +2994,8 @@ namespace CardModal
                 {
                     // An integer or real result that does not parse shows a message and leaves the
                     // cell unchanged.
-                    int toValue = BritezaDataType.StringToInt(toText, ref ci);
-                    if (ci == 1)
+                    int toValue = BritezaDataType.StringToInt(toText, ref success);
+                    if (success == 1)
                     {
                         ultraGrid1.ActiveCell.Value = toValue;
                         ultraGrid1.ActiveCell.SelStart = curStart + fillValue.Length;
@@ -3007,8 +3007,8 @@ namespace CardModal
                 }
                 else if (aAttrType == "2")
                 {
-                    double toValue = BritezaDataType.StringToDouble(toText, ref ci);
-                    if (ci == 1)
+                    double toValue = BritezaDataType.StringToDouble(toText, ref success);
+                    if (success == 1)
                     {
                         ultraGrid1.ActiveCell.Value = toValue;
                         ultraGrid1.ActiveCell.SelStart = curStart + fillValue.Length;
@@ -3020,8 +3020,8 @@ namespace CardModal
                 }
                 else if (aAttrType == "3")
                 {
-                    bool toValue = BritezaDataType.StringToBool(fillValue, ref ci);
-                    if (ci == 1)
+                    bool toValue = BritezaDataType.StringToBool(fillValue, ref success);
+                    if (success == 1)
                     {
                         ultraGrid1.ActiveCell.Value = toValue;
                     }
@@ -3085,7 +3085,7 @@ namespace CardModal
                         return;
                     }
                 }
-                int ci = 0;
+                int success = 0;
                 int curBandIndex = this.ultraGrid1.ActiveCell.Band.Index;
                 BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
 				if( curTable == null ) return;
@@ -3099,8 +3099,8 @@ namespace CardModal
 				string aAttrType = tempAttrs[funcAttrIndex].AttrType;
 				if( aAttrType == "3" )
 				{
-					bool toBool = BritezaDataType.StringToBool(fillValue, ref ci);
-					if( ci == 1 )
+					bool toBool = BritezaDataType.StringToBool(fillValue, ref success);
+					if( success == 1 )
 					{
 						this.ultraGrid1.ActiveCell.Value = toBool;
 					}
@@ -3139,8 +3139,8 @@ namespace CardModal
 					}
 					else if (aAttrType == "1")
 					{
-						int	toValue = BritezaDataType.StringToInt(toText, ref ci);
-						if( ci == 1 )
+						int	toValue = BritezaDataType.StringToInt(toText, ref success);
+						if( success == 1 )
 						{
 							ultraGrid1.ActiveCell.Value = toValue;
 							ultraGrid1.ActiveCell.SelStart = curStart + fillValue.Length;
@@ -3152,8 +3152,8 @@ namespace CardModal
 					}
 					else if (aAttrType == "2")
 					{
-						double toValue = BritezaDataType.StringToDouble(toText, ref ci);
-						if( ci == 1 )
+						double toValue = BritezaDataType.StringToDouble(toText, ref success);
+						if( success == 1 )
 						{
 							ultraGrid1.ActiveCell.Value = toValue;
 							ultraGrid1.ActiveCell.SelStart = curStart + fillValue.Length;
@@ -3165,8 +3165,8 @@ namespace CardModal
 					}
 					else if (aAttrType == "3")
 					{
-						bool toValue = BritezaDataType.StringToBool(fillValue, ref ci);
-						if( ci == 1 )
+						bool toValue = BritezaDataType.StringToBool(fillValue, ref success);
+						if( success == 1 )
 						{
 							ultraGrid1.ActiveCell.Value = toValue;
 						}
@@ -4530,7 +4530,7 @@ namespace CardModal
                 if (oMail == null) return;
                 if (this.IProcessDataForm.ReadOnly == 1) return;
                 if (ultraGrid1.ActiveCell == null) return;
-                int ci = 0;
+                int success = 0;
                 int curBandIndex = ultraGrid1.ActiveCell.Band.Index;
                 if (this.DtTable == null)
                 {
@@ -4582,24 +4582,24 @@ namespace CardModal
                                 {
                                     // Numeric and boolean values that fail to parse are skipped.
                                     // These fields are written without checking ReadOnly.
-                                    int toValue = BritezaDataType.StringToInt(fillValue, ref ci);
-                                    if (ci == 1)
+                                    int toValue = BritezaDataType.StringToInt(fillValue, ref success);
+                                    if (success == 1)
                                     {
                                         tRow.Cells[curAttrInfo.AttrDisplayName].Value = toValue;
                                     }
                                 }
                                 else if (atype == "2")
                                 {
-                                    double toValue = BritezaDataType.StringToDouble(fillValue, ref ci);
-                                    if (ci == 1)
+                                    double toValue = BritezaDataType.StringToDouble(fillValue, ref success);
+                                    if (success == 1)
                                     {
                                         tRow.Cells[curAttrInfo.AttrDisplayName].Value = toValue;
                                     }
                                 }
                                 else if (atype == "3")
                                 {
-                                    bool toValue = BritezaDataType.StringToBool(fillValue, ref ci);
-                                    if (ci == 1)
+                                    bool toValue = BritezaDataType.StringToBool(fillValue, ref success);
+                                    if (success == 1)
                                     {
                                         tRow.Cells[curAttrInfo.AttrDisplayName].Value = toValue;
                                     }
