@@ -411,10 +411,9 @@ namespace CardModal
                 foreach (string routValue in valueArray)
                 {
                 }
-                int newObjID = 0;
                 for (int i = 0; i < 30; i++)
                 {
-                    newObjID = DtTable.NewObject(ProcessData.ProcessObjID);
+                    DtTable.NewObject(ProcessData.ProcessObjID);
                 }
                 return 1;
             }
@@ -515,8 +514,6 @@ namespace CardModal
                 // The font size in points follows the row height: GridRowHeight 25 gives 14 pt.
                 float gridFontSize = (float)(ProcessData.GridRowHeight * 0.56);
                 ultraGrid1.Font = new System.Drawing.Font("SimSun", gridFontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-                int defaultColWidth = ultraGrid1.DisplayLayout.Override.DefaultColWidth;
-                int defaultRowHeight = ultraGrid1.DisplayLayout.Override.DefaultRowHeight;
                 ultraGrid1.DisplayLayout.Override.AllowColSizing = Infragistics.Win.UltraWinGrid.AllowColSizing.Synchronized;
                 ultraGrid1.DisplayLayout.Override.RowSizing = Infragistics.Win.UltraWinGrid.RowSizing.AutoFree;
                 ultraGrid1.DisplayLayout.Override.CellMultiLine = DefaultableBoolean.True;
@@ -581,7 +578,6 @@ namespace CardModal
                         //布尔值按钮设置
                         if (aAttrType == "3")
                         {
-                            string attrDisplayName = this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].Key;
                             // Type "3" is boolean: it is shown as a checkbox with the default
                             // "False", and clearing sets it to false.
                             this.ultraGrid1.DisplayLayout.Bands[i].Columns[j].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.CheckBox;
@@ -789,7 +785,6 @@ namespace CardModal
 
                 if (preRow != null)
                 {
-                    string roleAValue = preRow.Cells["roleA_id"].Value.ToString();
                     actRow.Cells["PartID"].Value = preRow.Cells["PartID"].Value;
                     actRow.Cells["ProcessLinkID"].Value = preRow.Cells["ProcessLinkID"].Value;
                     actRow.Cells["RouteNodeID"].Value = preRow.Cells["RouteNodeID"].Value;
@@ -946,7 +941,7 @@ namespace CardModal
                         string qstring = "roleA_id=" + roleBID.ToString();
                         if (tTable.DtTable.Select(qstring).Length < 1)
                         {
-                            int childObjID = tTable.AddObjectAfter(parentID, 0, 0, curID, roleBID);
+                            tTable.AddObjectAfter(parentID, 0, 0, curID, roleBID);
                             tRow.Expanded = true;
 
                             // For a type "-1" row with an empty description, the description
@@ -1192,7 +1187,6 @@ namespace CardModal
                     int curBandIndex = tRow.Band.Index;
                     BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                     if (curTable == null) return;
-                    string tableType = curTable.TabType;
                     GetChildTableItems(ref curTable);
                     //设置工艺路线结点的显示
                     this.contextMenuStrip1.Items["menuItemAddRouteNode"].Enabled = false;
@@ -1308,7 +1302,6 @@ namespace CardModal
         /// <param name="e"></param>
         private void ultraGrid1_AfterRowInsert(object sender, RowEventArgs e)
         {
-            UltraGridRow tRow = ultraGrid1.ActiveRow;
         }
         /// <summary>
         /// 新建对象
@@ -1319,7 +1312,6 @@ namespace CardModal
             {
                 UltraGridRow tRow = this.ultraGrid1.ActiveRow;
                 if (tRow == null) return;
-                int rowIndex = tRow.Index;
                 if (this.DtTable == null) return;
                 // Cells 3 and 2 are read by position. A new object is created only when cell 3
                 // holds "0", with cell 2 as the parent ID.
@@ -1355,8 +1347,6 @@ namespace CardModal
             try
             {
                 if (tRow == null) return;
-                int rowIndex = tRow.Index;
-                int oldHeight = tRow.Height;
                 if (this.DtTable == null) return;
                 string roleBID = "";
                 int parentObjID = 0;
@@ -1796,7 +1786,6 @@ namespace CardModal
             try
             {
                 if (tRow == null) return;
-                int rowIndex = tRow.Index;
                 if (DtTable == null) return;
                 int curBandIndex = tRow.Band.Index;
                 BritezaDataTable curTable = DtTable.GetBandTable(curBandIndex);
@@ -2456,7 +2445,6 @@ namespace CardModal
                     // The text then goes through the row and column path even when only one cell
                     // is active. A single value with neither goes into the cell itself.
                     int iPos = pastText.IndexOf("\t");
-                    int EndIndex = pastText.IndexOf("\r\n");
                     string sSplitString = "\r\n";
                     string pastText1 = pastText;
                     int iIndex = pastText1.IndexOf(sSplitString);
@@ -2813,11 +2801,6 @@ namespace CardModal
                 // colNum indexes DataAttrs. sysAttrCount is reused from here on as the grid cell
                 // index, and the two advance together one field at a time.
                 int colNum = 0;
-                string tcid = "";
-                for (int n = 0; n < tRowCellCount; n++)
-                {
-                    tcid = tcid + n.ToString() + tRow.Cells[n].Column.Key;
-                }
                 string[] cellData = System.Text.RegularExpressions.Regex.Split(rowData, "\t", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 int fCellCount = cellData.Length;
                 // A paste that starts right of the first user column shifts both indexes. Example:
@@ -2842,7 +2825,6 @@ namespace CardModal
                         string tempData = cellData[i];
                         int success = 0;
                         string aAttrType = tempAttrs[colNum].AttrType;
-                        string attrDisplayName = tempAttrs[colNum].AttrDisplayName;
 
                         if (aAttrType == "0")
                         {
@@ -3208,7 +3190,6 @@ namespace CardModal
         /// <param name="e"></param>
         private void ultraGrid1_Enter(object sender, EventArgs e)
         {
-            string gridName = this.ultraGrid1.Name;
             if (IProcessDataForm != null)
             {
                 // The form's CurrentCardTable follows focus, so it always points at the grid
@@ -3242,7 +3223,6 @@ namespace CardModal
                 FindPara.FindGrid = ultraGrid1;
                 FindPara.FindRow = ultraCell.Row;
                 FindPara.FindCell = ultraCell;
-                object objCellValue = ultraCell.Value;
 				int curBandIndex = ultraCell.Band.Index;
                 if (this.DtTable == null)
                 {
@@ -3557,7 +3537,6 @@ namespace CardModal
                 int curBandIndex = tRow.Band.Index;
                 BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                 if (curTable == null) return;
-                BritezaDataAttrs tempAttrs = curTable.DataAttrs;
 
                 // startCol and endCol are inclusive column indexes. A negative value means the
                 // first user column (SysAttrCount) or the last one (UserAttrCount - 1). Every row
@@ -3675,7 +3654,6 @@ namespace CardModal
                         DataRow tempDataRow = tempDataTable.GetDataRow(objID);
                         if (tempDataRow != null)
                         {
-                            object aaCellValue = tRow.Cells["roleB_id"].Value;
                             tempDataRow["IsUpdate"] = 1;
                         }
                     }
@@ -3943,9 +3921,6 @@ namespace CardModal
                                     int curBandIndex = this.ultraGrid1.ActiveCell.Band.Index;
                                     BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                                     if (curTable == null) return;
-                                    int curAttrIndex = this.ultraGrid1.ActiveCell.Column.Index;
-                                    BritezaDataAttrs tempAttrs = curTable.DataAttrs;
-                                    int funcAttrIndex = curAttrIndex - curTable.SysAttrCount;
                                 }
                             }
                             catch
@@ -4298,7 +4273,7 @@ namespace CardModal
                         return;
                     }
                 }
-                string tempOperNoOperName = GetOperNoOperName();
+                GetOperNoOperName();
                 if (_CurrentMainRow != null)
                 {
                     // Cell 5 of the main row receives _CurrentMainModalID, which DeleteOperModal
@@ -4801,8 +4776,6 @@ namespace CardModal
                 if (curTable2 == null) return;
                 BritezaDataAttrs tempAttrs2 = curTable2.DataAttrs;
                 int sysAttrCount2 = curTable2.SysAttrCount;
-                int userAttrCount2 = tempAttrs2.Count;
-                int tRowCellCount2 = tRow2.Cells.Count;
                 string[,] str = null;
                 int colNum2 = 0;
                 int knowColCount = 0;
@@ -5377,7 +5350,6 @@ namespace CardModal
                     }
                 }
                 if (DtTable.TabType == "0") return; //单表格的不需竖直方向上左右排序
-                int rowCount = ultraGrid1.Rows.Count;
                 for (UltraGridRow uRow = ultraGrid1.GetRow(ChildRow.First); uRow != null; uRow = uRow.GetSibling(SiblingRow.Next))
                 {
                     int uRowIndex = 0;
