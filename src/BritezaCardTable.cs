@@ -999,7 +999,7 @@ namespace CardModal
                 this.menuItemAddTable.DropDownItems.Clear();
                 foreach (BritezaDataMetaTable ctabDisName in parentDataTable.ChildList)
                 {
-                    string tabDisplayName = ((BritezaDataTable)ctabDisName).TabDisplayName;
+                    string tabDisplayName = ctabDisName.TabDisplayName;
                     ToolStripMenuItem addTableChildMenuItem = new ToolStripMenuItem();
                     // Items are named after display names. Two children with the same display name
                     // give two items that both resolve to the first matching child table.
@@ -2659,8 +2659,7 @@ namespace CardModal
                     }
                     for (int i = 0; i < rowCount; i++)
                     {
-                        string tempRowData = rowData[i];
-                        PasteSelectedRowData(tempRowData, i, rowCount, startCol, ref selectedRows);
+                        PasteSelectedRowData(rowData[i], i, rowCount, startCol, ref selectedRows);
                     }
                     // count is the number of target rows found before any insert. With none, no
                     // update flag is raised.

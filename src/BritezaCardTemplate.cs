@@ -231,8 +231,7 @@ namespace CardModal
             {
                 foreach (BritezaCardTable dxSpreadTable in TemplateTableList)
                 {
-                    int tmp = dxSpreadTable.GetFirstTableRows();
-                    rows += tmp;
+                    rows += dxSpreadTable.GetFirstTableRows();
                 }
             }
             catch
