@@ -425,7 +425,6 @@ namespace CardModal
                             if (dxSpreadTable.ultraGrid1 != null)
                             {
                                 ultraGrid1 = dxSpreadTable.ultraGrid1;
-                                String ctlName = dxSpreadTable.ultraGrid1.Name;
                                 ioldTop += dxSpreadTable.ultraGrid1.Height;
                                 iTop += 1;
                             }
@@ -649,7 +648,6 @@ namespace CardModal
 
                 foreach (BritezaCardTable dxSpreadTable in TemplateTableList)
                 {
-                    String strTableName = dxSpreadTable.TabName;
                     dxSpreadTable.SaveCardTable();
                 }
                 return 1;
@@ -686,7 +684,6 @@ namespace CardModal
                     if (dxSpreadTable.ultraGrid1 != null)
                     {
                         ultraGrid1 = dxSpreadTable.ultraGrid1;
-                        String ctlName = dxSpreadTable.ultraGrid1.Name;
                         ioldTop += dxSpreadTable.ultraGrid1.Height;
                         iTop += 1;
                         // A table whose grid came back null is not listed, so TemplateTableList
@@ -770,7 +767,6 @@ namespace CardModal
 
                 foreach (BritezaCardTable dxSpreadTable in CardTables)
                 {
-                    String strTableName = dxSpreadTable.TabName;
                     // Returns the first table whose type is not "0", or null if there is none. A
                     // table whose DtTable is null throws here.
                     if (dxSpreadTable.DtTable.TabType != "0")
