@@ -903,12 +903,12 @@ namespace CardModal
                 UltraGridRow childRow = tRow.GetChild(ChildRow.First);
                 // A type "-1" row that already has child rows skips creating a first child row.
                 bool isProcess = ((curTable.TabType == "-1") && (childRow != null));
-                foreach (BritezaDataTable ctabDisName in curTable.ChildList)
+                foreach (BritezaDataTable childTable in curTable.ChildList)
                 {
-                    findDisName = ctabDisName.TabDisplayName;
+                    findDisName = childTable.TabDisplayName;
                     if (String.Compare(findDisName, tabDisplayName, true) == 0)
                     {
-                        tTable = ctabDisName;
+                        tTable = childTable;
                         break;
                     }
                 }
@@ -997,9 +997,9 @@ namespace CardModal
                 // The submenu is rebuilt on every call, so items from an earlier right-click never
                 // pile up.
                 this.menuItemAddTable.DropDownItems.Clear();
-                foreach (BritezaDataMetaTable ctabDisName in parentDataTable.ChildList)
+                foreach (BritezaDataMetaTable childTable in parentDataTable.ChildList)
                 {
-                    string tabDisplayName = ctabDisName.TabDisplayName;
+                    string tabDisplayName = childTable.TabDisplayName;
                     ToolStripMenuItem addTableChildMenuItem = new ToolStripMenuItem();
                     // Items are named after display names. Two children with the same display name
                     // give two items that both resolve to the first matching child table.
@@ -1960,25 +1960,25 @@ namespace CardModal
 							{
 								int success = 0;
 								string cText = "";
-								// tempCurEnd holds SelLength, the number of characters removed.
+								// tempCurLength holds SelLength, the number of characters removed.
 								// Example: "abcdef" with SelStart 2 and SelLength 3 gives "ab" +
 								// "f" = "abf". With SelStart 0 and SelLength 2 it gives "cdef".
 								// The caret goes back to SelStart.
 								int tempCurStart = this.ultraGrid1.ActiveCell.SelStart;
-								int tempCurEnd = this.ultraGrid1.ActiveCell.SelLength;
+								int tempCurLength = this.ultraGrid1.ActiveCell.SelLength;
 								if( cellText != string.Empty )
 								{
 									if( tempCurStart < 1 ) 
 									{
-										cText = cellText.Substring( tempCurEnd, cellText.Length - tempCurEnd );
+										cText = cellText.Substring( tempCurLength, cellText.Length - tempCurLength );
 									}
 									else
 									{
 										int toLen = 0;
 										int tempLen = cellText.Length;
 										cText = cellText.Substring(0,tempCurStart);
-										toLen = tempLen - tempCurStart - tempCurEnd;
-										string cTextEnd = cellText.Substring(tempCurStart+tempCurEnd,toLen);
+										toLen = tempLen - tempCurStart - tempCurLength;
+										string cTextEnd = cellText.Substring(tempCurStart+tempCurLength,toLen);
 										cText = cText + cTextEnd;
 									}
 								}
