@@ -2446,8 +2446,8 @@ namespace CardModal
                     // is active. A single value with neither goes into the cell itself.
                     int iPos = pastText.IndexOf("\t");
                     string sSplitString = "\r\n";
-                    string pastText1 = pastText;
-                    int iIndex = pastText1.IndexOf(sSplitString);
+                    string restText = pastText;
+                    int iIndex = restText.IndexOf(sSplitString);
                     // Splits the clipboard text into lines at each CRLF. Example: "a\tb\r\nc\td"
                     // (the trailing CRLF already removed) gives the two entries "a\tb" and "c\td",
                     // provided every break passes the validity check below. A break at the very
@@ -2460,44 +2460,44 @@ namespace CardModal
                         // two lines. When it reports false, the first TextType+1 characters and
                         // the text up to the next CRLF are kept together as one entry, so a single
                         // entry can contain line breaks.
-                        this.TextEditorObject.TextEditor.CheckContentValidity(pastText1, iIndex, sSplitString, ref TextType, ref result);
+                        this.TextEditorObject.TextEditor.CheckContentValidity(restText, iIndex, sSplitString, ref TextType, ref result);
                         if (!result)//如果是活动文字块继续处理
                         {
-                            string ActText = pastText1.Substring(0, TextType + 1);
-                            pastText1 = pastText1.Substring(TextType + 1, pastText1.Length - TextType - 1);
-                            iIndex = pastText1.IndexOf(sSplitString);
+                            string ActText = restText.Substring(0, TextType + 1);
+                            restText = restText.Substring(TextType + 1, restText.Length - TextType - 1);
+                            iIndex = restText.IndexOf(sSplitString);
                             if (iIndex >= 0)
                             {
-                                ActText = ActText + pastText1.Substring(0, iIndex);
-                                pastText1 = pastText1.Substring(iIndex + 2, pastText1.Length - iIndex - 2);
+                                ActText = ActText + restText.Substring(0, iIndex);
+                                restText = restText.Substring(iIndex + 2, restText.Length - iIndex - 2);
                             }
                             else
                             {
-                                ActText = ActText + pastText1.Substring(0, pastText1.Length);
-                                pastText1 = "";
+                                ActText = ActText + restText.Substring(0, restText.Length);
+                                restText = "";
                             }
                             lstData.Add(ActText);
-                            iIndex = pastText1.IndexOf(sSplitString);
+                            iIndex = restText.IndexOf(sSplitString);
                         }
                         else
                         {
                             if (iIndex != 0)
                             {
-                                lstData.Add(pastText1.Substring(0, iIndex));
+                                lstData.Add(restText.Substring(0, iIndex));
                             }
                             else
                             {
                                 lstData.Add("");
                             }
-                            pastText1 = pastText1.Substring(iIndex + 2, pastText1.Length - iIndex - 2);
-                            iIndex = pastText1.IndexOf(sSplitString);
+                            restText = restText.Substring(iIndex + 2, restText.Length - iIndex - 2);
+                            iIndex = restText.IndexOf(sSplitString);
                         }
                     }
                     // Whatever follows the last CRLF is the final line. An empty remainder adds
                     // nothing, so lstData is empty only when the text was empty.
-                    if (pastText1.Length != 0)
+                    if (restText.Length != 0)
                     {
-                        lstData.Add(pastText1);
+                        lstData.Add(restText);
                     }
                     //判断当前右击时是否有选择行
                     if (this.ultraGrid1.Selected.Rows.Count > 0)
@@ -2794,21 +2794,21 @@ namespace CardModal
                     }
                 }
                 BritezaDataAttrs tempAttrs = curTable.DataAttrs;
-                int sysAttrCount = curTable.SysAttrCount;
+                int cellIndex = curTable.SysAttrCount;
                 int userAttrCount = tempAttrs.Count;
                 int tRowCellCount = tRow.Cells.Count;
-                // colNum indexes DataAttrs. sysAttrCount is reused from here on as the grid cell
-                // index, and the two advance together one field at a time.
+                // colNum indexes DataAttrs and cellIndex the grid cells, starting at SysAttrCount;
+                // the two advance together one field at a time.
                 int colNum = 0;
                 string[] cellData = System.Text.RegularExpressions.Regex.Split(rowData, "\t", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 int fCellCount = cellData.Length;
                 // A paste that starts right of the first user column shifts both indexes. Example:
                 // SysAttrCount 8 and startCol 10 send the first field to attribute 2 and cell 10.
                 // A startCol of -1, or one not past SysAttrCount, starts at the first user column.
-                if (startCol > sysAttrCount)
+                if (startCol > cellIndex)
                 {
-                    colNum = startCol - sysAttrCount;
-                    sysAttrCount = startCol;
+                    colNum = startCol - cellIndex;
+                    cellIndex = startCol;
                 }
 
                 for (int i = 0; i < fCellCount; i++)
@@ -2816,7 +2816,7 @@ namespace CardModal
                     // Stops when either the attributes or the row's cells run out. Extra
                     // tab-separated fields are dropped.
                     if (colNum >= userAttrCount) break;
-                    if (sysAttrCount >= tRowCellCount) break;
+                    if (cellIndex >= tRowCellCount) break;
                     // A read-only attribute keeps its value but still consumes one field, so the
                     // later fields stay aligned with their columns.
                     if (tempAttrs[colNum].ReadOnly == 0)
@@ -2827,7 +2827,7 @@ namespace CardModal
 
                         if (aAttrType == "0")
                         {
-                            tRow.Cells[sysAttrCount].Value = tempData;
+                            tRow.Cells[cellIndex].Value = tempData;
                         }
                         else if (aAttrType == "1")
                         {
@@ -2837,7 +2837,7 @@ namespace CardModal
                             int toValue = BritezaDataType.StringToInt(tempData, ref success);
                             if (success == 1)
                             {
-                                tRow.Cells[sysAttrCount].Value = toValue;
+                                tRow.Cells[cellIndex].Value = toValue;
                             }
                         }
                         else if (aAttrType == "2")
@@ -2845,7 +2845,7 @@ namespace CardModal
                             double toValue = BritezaDataType.StringToDouble(tempData, ref success);
                             if (success == 1)
                             {
-                                tRow.Cells[sysAttrCount].Value = toValue;
+                                tRow.Cells[cellIndex].Value = toValue;
                             }
                         }
                         else if (aAttrType == "3")
@@ -2853,12 +2853,12 @@ namespace CardModal
                             bool toValue = BritezaDataType.StringToBool(tempData, ref success);
                             if (success == 1)
                             {
-                                tRow.Cells[sysAttrCount].Value = toValue;
+                                tRow.Cells[cellIndex].Value = toValue;
                             }
                         }
                         else
                         {
-                            tRow.Cells[sysAttrCount].Value = tempData;
+                            tRow.Cells[cellIndex].Value = tempData;
                         }
                         //判断当前选择的是不是加行的单元格，如果为正在编辑的单元格，则按以下进行赋值
                         if (this.ultraGrid1.ActiveCell != null && rowNo == 0)
@@ -2876,7 +2876,7 @@ namespace CardModal
                             }
                         }
                     }
-                    sysAttrCount++;
+                    cellIndex++;
                     colNum++;
                 }
                 // The row is flagged as updated even when every field was skipped as read-only or
@@ -2959,12 +2959,12 @@ namespace CardModal
                 // With insertPaste 0, or an empty cell, the value replaces the whole text.
                 if ((insertPaste == 1) && (curText != string.Empty))
                 {
-                    int tempCurLen = 0;
-                    int tempCurLen1 = curText.Length;
-                    string curTempText = curText.Substring(0, curStart);
-                    tempCurLen = tempCurLen1 - curStart - curLength;
-                    string curTempText1 = curText.Substring(curStart + curLength, tempCurLen);
-                    toText = curTempText + fillValue + curTempText1;
+                    int endLen = 0;
+                    int curTextLen = curText.Length;
+                    string startText = curText.Substring(0, curStart);
+                    endLen = curTextLen - curStart - curLength;
+                    string endText = curText.Substring(curStart + curLength, endLen);
+                    toText = startText + fillValue + endText;
                 }
                 if (aAttrType == "0")
                 {
@@ -3105,12 +3105,12 @@ namespace CardModal
 					int curLength = ultraGrid1.ActiveCell.SelLength;
 					if( (insertPaste == 1)  && (curText != string.Empty ) )
 					{
-						int tempCurLen = 0;
-						int tempCurLen1 = curText.Length;
-						string curTempText = curText.Substring( 0, curStart );
-						tempCurLen = tempCurLen1 - curStart - curLength;
-						string curTempText1 = curText.Substring(curStart + curLength, tempCurLen);
-						toText = curTempText + fillValue + curTempText1;
+						int endLen = 0;
+						int curTextLen = curText.Length;
+						string startText = curText.Substring( 0, curStart );
+						endLen = curTextLen - curStart - curLength;
+						string endText = curText.Substring(curStart + curLength, endLen);
+						toText = startText + fillValue + endText;
 					}
 
 					if (aAttrType == "0")
@@ -3337,11 +3337,11 @@ namespace CardModal
                             if (preTRow != null)
                             {
                                 string partID1 = "";
-                                object obj1 = tRow.Cells["PartID"].Value;
-                                if (obj1 != null) partID1 = obj1.ToString();
+                                object partIDValue1 = tRow.Cells["PartID"].Value;
+                                if (partIDValue1 != null) partID1 = partIDValue1.ToString();
                                 string partID2 = "";
-                                object obj2 = preTRow.Cells["PartID"].Value;
-                                if (obj2 != null) partID2 = obj2.ToString();
+                                object partIDValue2 = preTRow.Cells["PartID"].Value;
+                                if (partIDValue2 != null) partID2 = partIDValue2.ToString();
                                 if (partID1 != partID2)
                                 {
                                     this.ultraGrid1.ActiveCell.Activation = Activation.AllowEdit;
@@ -3349,11 +3349,11 @@ namespace CardModal
                                 else
                                 {
                                     string roleA = "";
-                                    object obj3 = tRow.Cells["roleA_id"].Value;
-                                    if (obj3 != null) roleA = obj3.ToString();
+                                    object roleAValue = tRow.Cells["roleA_id"].Value;
+                                    if (roleAValue != null) roleA = roleAValue.ToString();
                                     string roleA2 = "";
-                                    object obj4 = preTRow.Cells["roleA_id"].Value;
-                                    if (obj4 != null) roleA2 = obj4.ToString();
+                                    object roleAValue2 = preTRow.Cells["roleA_id"].Value;
+                                    if (roleAValue2 != null) roleA2 = roleAValue2.ToString();
                                     if (roleA2 != roleA)
                                     {
                                         this.ultraGrid1.ActiveCell.Activation = Activation.AllowEdit;
@@ -3388,17 +3388,17 @@ namespace CardModal
                 UltraGridRow nextTRow = tRow.GetSibling(SiblingRow.Next);
                 if (nextTRow == null) return;
                 string partID = "";
-                object obj1 = tRow.Cells["PartID"].Value;
-                if (obj1 != null) partID = obj1.ToString();
+                object partIDValue = tRow.Cells["PartID"].Value;
+                if (partIDValue != null) partID = partIDValue.ToString();
                 string routeNodeID = "";
-                object obj3 = tRow.Cells["RouteNodeID"].Value;
-                if (obj3 != null) routeNodeID = obj3.ToString();
+                object routeNodeIDValue = tRow.Cells["RouteNodeID"].Value;
+                if (routeNodeIDValue != null) routeNodeID = routeNodeIDValue.ToString();
                 string partID2 = "";
-                object obj2 = nextTRow.Cells["PartID"].Value;
-                if (obj2 != null) partID2 = obj2.ToString();
+                object partIDValue2 = nextTRow.Cells["PartID"].Value;
+                if (partIDValue2 != null) partID2 = partIDValue2.ToString();
                 string routeNodeID2 = "";
-                object obj4 = nextTRow.Cells["RouteNodeID"].Value;
-                if (obj4 != null) routeNodeID2 = obj4.ToString();
+                object routeNodeIDValue2 = nextTRow.Cells["RouteNodeID"].Value;
+                if (routeNodeIDValue2 != null) routeNodeID2 = routeNodeIDValue2.ToString();
                 
                 if (partID2 != partID)
                 {
@@ -3540,15 +3540,15 @@ namespace CardModal
                 // startCol and endCol are inclusive column indexes. A negative value means the
                 // first user column (SysAttrCount) or the last one (UserAttrCount - 1). Every row
                 // is read with the first row's band table.
-                int sysAttrCount = startCol;
-                int userAttrCount = endCol;
+                int firstCol = startCol;
+                int lastCol = endCol;
                 if (startCol < 0)
                 {
-                    sysAttrCount = curTable.SysAttrCount;
+                    firstCol = curTable.SysAttrCount;
                 }
                 if (endCol < 0)
                 {
-                    userAttrCount = curTable.UserAttrCount - 1;
+                    lastCol = curTable.UserAttrCount - 1;
                 }
                 foreach (UltraGridRow row in selectedRows)
                 {
@@ -3557,7 +3557,7 @@ namespace CardModal
                     // The output matches what Paste parses: fields joined by tab, rows joined by
                     // CRLF, and no trailing CRLF. Example: two rows over columns 9–10 give
                     // "a\tb\r\nc\td". A DBNull cell becomes an empty field.
-                    for (int i = sysAttrCount; i <= userAttrCount; i++)
+                    for (int i = firstCol; i <= lastCol; i++)
                     {
                         string tText = "";
                         object tempObject = row.Cells[i].Value;
@@ -3565,7 +3565,7 @@ namespace CardModal
                         {
                             tText = tempObject.ToString();
                         }
-                        if (i > sysAttrCount)
+                        if (i > firstCol)
                         {
                             rowText = rowText + "\t";
                         }
