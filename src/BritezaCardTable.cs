@@ -4364,16 +4364,16 @@ namespace CardModal
         /// <returns></returns>
         private string GetRowAttrValueAsString(UltraGridRow tRow, string attrName)
         {
-            string ss = "";
+            string attrValue = "";
             try
             {
                 if (tRow == null) return "";
                 object tempObject = tRow.Cells[attrName].Value;
                 if (tempObject != DBNull.Value && tempObject.ToString() != string.Empty)
                 {
-                    ss = tempObject.ToString();
+                    attrValue = tempObject.ToString();
                 }
-                return ss;
+                return attrValue;
             }
             catch (Exception e)
             {
@@ -4389,7 +4389,7 @@ namespace CardModal
         /// <returns></returns>
         private int GetRowAttrValueAsInt(UltraGridRow tRow, string attrName)
         {
-            int aaIndex = 0;
+            int attrValue = 0;
             try
             {
                 if (tRow == null) return 0;
@@ -4397,9 +4397,9 @@ namespace CardModal
                 // DBNull and empty text give 0; non-numeric text throws.
                 if (tempObject != DBNull.Value && tempObject.ToString() != string.Empty)
                 {
-                    aaIndex = int.Parse(tempObject.ToString());
+                    attrValue = int.Parse(tempObject.ToString());
                 }
-                return aaIndex;
+                return attrValue;
             }
             catch (Exception e)
             {
@@ -4454,8 +4454,8 @@ namespace CardModal
                 // i+2 a marker. Its length must be a multiple of 3, or reading i+2 runs past the
                 // end.
                 object[] tempItem = oMail as object[];//将Object类型变量强制转换为object型
-                int iLen1 = tempItem.Length;
-                for (int i = 0; i < iLen1; i += 3)//传过来的知识字段是按三位一个知识单元传的
+                int itemCount = tempItem.Length;
+                for (int i = 0; i < itemCount; i += 3)//传过来的知识字段是按三位一个知识单元传的
                 {
                     // With no current knowledge field, the first triple whose marker is "-1" fills
                     // the cell. Otherwise the first triple whose field name matches is used. Only
@@ -4528,23 +4528,23 @@ namespace CardModal
 
                 BritezaDataAttrs tempAttrs = curTable.DataAttrs;
                 object[] tempItem = oMail as object[];
-                int iLen1 = tempItem.Length;
+                int itemCount = tempItem.Length;
                 if (IProcessDataForm.CurrentCellKnowTableName != string.Empty)
                 {
                     // Every other triple whose field exists in the same knowledge table
                     // (ExistKnowFieldName) is written into this row. The current field is skipped
                     // because FillKnowCellData has already written it.
-                    for (int i = 0; i < iLen1; )
+                    for (int i = 0; i < itemCount; )
                     {
-                        string fileName = tempItem[i].ToString();
+                        string knowFieldName = tempItem[i].ToString();
                         string fillValue = tempItem[i + 1].ToString();
                         i = i + 3;
 
                         //如果不是当前字段，则在当前表中寻找此字段
-                        if (fileName != IProcessDataForm.CurrentCellKnowFieldName)
+                        if (knowFieldName != IProcessDataForm.CurrentCellKnowFieldName)
                         {
                             BritezaDataAttr curAttrInfo = null;
-                            curAttrInfo = tempAttrs.ExistKnowFieldName(IProcessDataForm.CurrentCellKnowTableName, fileName);
+                            curAttrInfo = tempAttrs.ExistKnowFieldName(IProcessDataForm.CurrentCellKnowTableName, knowFieldName);
                             if (curAttrInfo != null)
                             {
                                 string atype = curAttrInfo.AttrType;
@@ -4762,36 +4762,36 @@ namespace CardModal
                     selectedRows.Sort(new BritezaSelectedRows());
                     this.ultraGrid1.ActiveRow = selectedRows[count - 1];
                 }
-                UltraGridRow tRow2 = null;
+                UltraGridRow firstRow = null;
                 // The array has two header rows plus one row per selected row.
                 int rLen = count + 2;
-                int curBandIndex2 = 0;
+                int curBandIndex = 0;
                 if (DtTable == null) return;
                 if (selectedRows.Count == 0) return;
-                tRow2 = selectedRows[0];
-                if (tRow2 == null) return;
-                curBandIndex2 = tRow2.Band.Index;
-                BritezaDataTable curTable2 = this.DtTable.GetBandTable(curBandIndex2);
-                if (curTable2 == null) return;
-                BritezaDataAttrs tempAttrs2 = curTable2.DataAttrs;
-                int sysAttrCount2 = curTable2.SysAttrCount;
-                string[,] str = null;
-                int colNum2 = 0;
+                firstRow = selectedRows[0];
+                if (firstRow == null) return;
+                curBandIndex = firstRow.Band.Index;
+                BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
+                if (curTable == null) return;
+                BritezaDataAttrs tempAttrs = curTable.DataAttrs;
+                int sysAttrCount = curTable.SysAttrCount;
+                string[,] cellData = null;
+                int colNum = 0;
                 int knowColCount = 0;
                 if (startCol < 0)
                 {
-                    startCol = curTable2.SysAttrCount;
+                    startCol = curTable.SysAttrCount;
                 }
                 if (endCol < 0)
                 {
-                    endCol = curTable2.UserAttrCount - 1;
+                    endCol = curTable.UserAttrCount - 1;
                 }
                 // Only columns with both KnowTableName and KnowFieldName are sent. When there are
                 // none, nothing is sent.
                 for (int i = startCol; i <= endCol; i++)
                 {
-                    colNum2 = i - sysAttrCount2;
-                    BritezaDataAttr tempAttr = tempAttrs2[colNum2];
+                    colNum = i - sysAttrCount;
+                    BritezaDataAttr tempAttr = tempAttrs[colNum];
                     if (tempAttr.KnowTableName != string.Empty && tempAttr.KnowFieldName != string.Empty)
                     {
                         knowColCount++;
@@ -4800,17 +4800,17 @@ namespace CardModal
                 if (knowColCount < 1) return;
                 // Row 0 holds knowledge table names, row 1 field names and rows 2 onward the
                 // values. Example: 2 selected rows over 3 linked columns give a 4×3 array.
-                str = new string[rLen, knowColCount];
+                cellData = new string[rLen, knowColCount];
 
                 knowColCount = 0;
                 for (int i = startCol; i <= endCol; i++)
                 {
-                    colNum2 = i - sysAttrCount2;
-                    BritezaDataAttr tempAttr = tempAttrs2[colNum2];
+                    colNum = i - sysAttrCount;
+                    BritezaDataAttr tempAttr = tempAttrs[colNum];
                     if (tempAttr.KnowTableName != string.Empty && tempAttr.KnowFieldName != string.Empty)
                     {
-                        str[0, knowColCount] = tempAttr.KnowTableName;
-                        str[1, knowColCount] = tempAttr.KnowFieldName;
+                        cellData[0, knowColCount] = tempAttr.KnowTableName;
+                        cellData[1, knowColCount] = tempAttr.KnowFieldName;
                         knowColCount++;
                     }
                 }
@@ -4820,13 +4820,13 @@ namespace CardModal
                     knowColCount = 0;
                     for (int i = startCol; i <= endCol; i++)
                     {
-                        colNum2 = i - sysAttrCount2;
-                        BritezaDataAttr tempAttr = tempAttrs2[colNum2];
+                        colNum = i - sysAttrCount;
+                        BritezaDataAttr tempAttr = tempAttrs[colNum];
                         if (tempAttr.KnowTableName != string.Empty && tempAttr.KnowFieldName != string.Empty)
                         {
                             // Every selected row is read with the first row's band table and
                             // column range.
-                            str[ri, knowColCount] = row.Cells[i].Value.ToString();
+                            cellData[ri, knowColCount] = row.Cells[i].Value.ToString();
                             knowColCount++;
                         }
                     }
@@ -4834,7 +4834,7 @@ namespace CardModal
                     ri++;
                 }
 
-                IProcessDataForm.KnowToLib(ref str);
+                IProcessDataForm.KnowToLib(ref cellData);
             }
             catch
             {
@@ -5351,7 +5351,7 @@ namespace CardModal
                 if (DtTable.TabType == "0") return; //单表格的不需竖直方向上左右排序
                 for (UltraGridRow uRow = ultraGrid1.GetRow(ChildRow.First); uRow != null; uRow = uRow.GetSibling(SiblingRow.Next))
                 {
-                    int uRowIndex = 0;
+                    int orderNo = 0;
                     object tempObject = uRow.Cells["OBJ_ID"].Value;
                     if (tempObject != DBNull.Value && tempObject.ToString() != string.Empty)
                     {
@@ -5362,11 +5362,11 @@ namespace CardModal
                             // OrderNo is the 1-based position plus 10000: index 0 gives 10001 and
                             // index 4 gives 10005. A row with no DataRow keeps its OrderNo and
                             // passes 0 to its children.
-                            uRowIndex = uRow.Index + 1 + 10000;
-                            tempDataRow["OrderNo"] = uRowIndex;
+                            orderNo = uRow.Index + 1 + 10000;
+                            tempDataRow["OrderNo"] = orderNo;
                         }
                     }
-                    UpdateChildDataOrder(uRow, uRowIndex);
+                    UpdateChildDataOrder(uRow, orderNo);
                 }
             }
             catch (Exception e)
@@ -5417,7 +5417,7 @@ namespace CardModal
                             if (tempDataTable == null) return;
                         }
 
-                        int rowIndex = 0;
+                        int orderNo = 0;
                         object tempObject = row.Cells["OBJ_ID"].Value;
                         if (tempObject != DBNull.Value && tempObject.ToString() != string.Empty)
                         {
@@ -5425,14 +5425,14 @@ namespace CardModal
                             DataRow tempDataRow = tempDataTable.GetDataRow(objID);
                             if (tempDataRow != null)
                             {
-                                rowIndex = row.Index + 1 + 10000;
-                                tempDataRow["OrderNo"] = rowIndex;
+                                orderNo = row.Index + 1 + 10000;
+                                tempDataRow["OrderNo"] = orderNo;
                                 // OrderNoL links a child to its parent's OrderNo: a child of the
                                 // row with OrderNo 10003 gets OrderNoL 10003.
                                 tempDataRow["OrderNoL"] = parentOrderNo;
                             }
                         }
-                        UpdateChildDataOrder(row, rowIndex);
+                        UpdateChildDataOrder(row, orderNo);
                     }
                 }
             }
@@ -5460,21 +5460,21 @@ namespace CardModal
 
                 nextTRow = tRow.GetSibling(SiblingRow.Next);
 
-                string routeName = tRow.Cells["PartID"].Value.ToString();
+                string partID = tRow.Cells["PartID"].Value.ToString();
                 //前一行相同
-                if (preTRow != null && preTRow.Cells["PartID"].Value.ToString() == routeName)
+                if (preTRow != null && preTRow.Cells["PartID"].Value.ToString() == partID)
                 {
                     preData = preTRow.Cells["EditObjID"].Value.ToString();
                 }
                 curData = tRow.Cells["EditObjID"].Value.ToString();
-                if (nextTRow != null && nextTRow.Cells["PartID"].Value.ToString() == routeName)
+                if (nextTRow != null && nextTRow.Cells["PartID"].Value.ToString() == partID)
                 {
                     nextData = nextTRow.Cells["EditObjID"].Value.ToString();
                 }
                 // Sends "PartID,previous,current,next" as EditObjIDs. A neighbour is included only
                 // when it has the same PartID. Example: "12,,345,346" for a first row whose next
                 // row shares part 12.
-                allData = routeName + "," + preData + "," + curData + "," + nextData;
+                allData = partID + "," + preData + "," + curData + "," + nextData;
                 if (IProcessDataForm != null)
                 {
                     IProcessDataForm.SendMessage(6030, allData, "");
