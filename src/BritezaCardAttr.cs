@@ -84,8 +84,8 @@ namespace CardModal
                 // The control name carries the binding: it must be exactly "table_attribute" with
                 // one underscore. A name with no underscore or with two or more gives an empty
                 // table or attribute name and is reported as invalid.
-                String tempstr = textBox1.Name;
-                String[] tempArray = tempstr.Split('_');
+                String ctrlName = textBox1.Name;
+                String[] tempArray = ctrlName.Split('_');
                 if (2 == tempArray.Length)
                 {
                     tabName = tempArray[0];
@@ -93,7 +93,7 @@ namespace CardModal
                 }
                 if (tabName == string.Empty || attrName == string.Empty)
                 {
-                    MessageBox.Show("二次开发模板" + _TemplateName + "中属性名" + tempstr + "定义无效！", BritezaProcessData.MessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show("二次开发模板" + _TemplateName + "中属性名" + ctrlName + "定义无效！", BritezaProcessData.MessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return 0;
                 }
                 // The table is looked up by the part before the underscore and the attribute by

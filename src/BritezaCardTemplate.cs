@@ -675,8 +675,8 @@ namespace CardModal
                 //获取中间表的数量
                 ProcessData.ReadInt();
                 // 读取路由表列表
-                int c = ProcessData.ReadInt();
-                for (int i = 0; i < c; i++)
+                int routeTableCount = ProcessData.ReadInt();
+                for (int i = 0; i < routeTableCount; i++)
                 {
                     BritezaCardTable dxSpreadTable = new BritezaCardTable();
                     dxSpreadTable.ProcessData = ProcessData;

@@ -14,28 +14,28 @@ namespace CardModal
     public class BritezaSelectedRows : IComparer<UltraGridRow>
     {
         #region IComparer<UltraGridRow> 成员
-        public int Compare(UltraGridRow b1, UltraGridRow b2)
+        public int Compare(UltraGridRow row1, UltraGridRow row2)
         {
-            UltraGridRow r1 = b1.ParentRow;
-            UltraGridRow r2 = b2.ParentRow;
+            UltraGridRow parent1 = row1.ParentRow;
+            UltraGridRow parent2 = row2.ParentRow;
             int intResult = 0;
             // Rows with no parent, or with the same parent, are ordered by their own index.
-            if (r1 != null && r2 != null && r1 != r2)
+            if (parent1 != null && parent2 != null && parent1 != parent2)
             {
-                UltraGridRow p1 = r1.ParentRow;
-                UltraGridRow p2 = r2.ParentRow;
-                if (p1 != null && p2 != null && p1 != p2)
+                UltraGridRow grandParent1 = parent1.ParentRow;
+                UltraGridRow grandParent2 = parent2.ParentRow;
+                if (grandParent1 != null && grandParent2 != null && grandParent1 != grandParent2)
                 {
-                    intResult = p1.Index.CompareTo(p2.Index);
+                    intResult = grandParent1.Index.CompareTo(grandParent2.Index);
                 }
                 else
                 {
-                    intResult = r1.Index.CompareTo(r2.Index);
+                    intResult = parent1.Index.CompareTo(parent2.Index);
                 }
             }
             else
             {
-                intResult = b1.Index.CompareTo(b2.Index);
+                intResult = row1.Index.CompareTo(row2.Index);
             }
             return intResult;
         }
