@@ -2754,7 +2754,6 @@ namespace CardModal
                 int curBandIndex = selRow.Band.Index;
                 BritezaDataTable curTable = this.DtTable.GetBandTable(curBandIndex);
                 if (curTable == null) return;
-                int addRowIndex = curBandIndex;
                 //最后一行不可扩充
                 if (tRow == null)
                 {
@@ -2782,7 +2781,7 @@ namespace CardModal
                 {
                     if (ProcessData.AllowAddNew == 1)
                     {
-                        this.ultraGrid1.DisplayLayout.Bands[addRowIndex].AddNew();
+                        this.ultraGrid1.DisplayLayout.Bands[curBandIndex].AddNew();
                     }
                     else
                     {
