@@ -40,7 +40,7 @@ namespace CardModal
                         row["IsAssembly"] = 0;
                         // Both parses throw on empty or non-numeric values, which aborts the loop
                         // partway through and leaves earlier rows already changed.
-                        int parentPartID = int.Parse(row["PartID"].ToString());
+                        int partID = int.Parse(row["PartID"].ToString());
                         int oldParentPartID = int.Parse(row["OldParentPartID"].ToString());
                         row["POBJ_ID"] = row["OldPObjID"];
                         row["ParentPartID"] = row["OldParentPartID"];
@@ -641,7 +641,7 @@ namespace CardModal
                 {
                     DataRow row = rows[0];
                     row["IsAssembly"] = 0;
-                    int parentPartID = int.Parse(row["PartID"].ToString());
+                    int partID = int.Parse(row["PartID"].ToString());
                     int oldParentPartID = int.Parse(row["OldParentPartID"].ToString());
                     // Restores the row to its saved old parent and old parent part. The two parses
                     // only check the values; they throw if either field is not numeric.
