@@ -1143,9 +1143,9 @@ namespace CardModal
                 // The child count comes before the children so the reader knows how many nested
                 // tables to read.
                 this.ProcessData.WriteInt(childTableNum);
-                foreach (BritezaDataMetaTable childTable in this.ChildList)
+                foreach (BritezaDataTable childTable in this.ChildList)
                 {
-                    ((BritezaDataTable)childTable).SaveDataTable();
+                    childTable.SaveDataTable();
                 }
                 return 1;
             }
