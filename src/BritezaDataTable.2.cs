@@ -1408,37 +1408,31 @@ namespace CardModal
                             {
                                 //工序名称
                                 row["procName"] = this.ProcessData.ReadString();
-                                string _procName = row["procName"].ToString();
                             }
                             else if (i == 1)
                             {
                                 //工序规则名称
                                 row["reguName"] = this.ProcessData.ReadString();
-                                string _reguName = row["reguName"].ToString();
                             }
                             else if (i == 2)
                             {
                                 //属性规则状态
                                 row["reguType"] = this.ProcessData.ReadInt();
-                                string _reguType = row["reguType"].ToString();
                             }
                             else if (i == 3)
                             {
                                 //输出规则名称
                                 row["outputReguName"] = this.ProcessData.ReadString();
-                                string _outputReguName = row["outputReguName"].ToString();
                             }
                             else if (i == 4)
                             {
                                 //封面模板名称
                                 row["coverTemplate"] = this.ProcessData.ReadString();
-                                string _coverTemplate = row["coverTemplate"].ToString();
                             }
                             else if (i == 5)
                             {
                                 //附图模板名称
                                 row["figureTemplate"] = this.ProcessData.ReadString();
-                                string _figureTemplate = row["figureTemplate"].ToString();
                             }
                             else
                             {
@@ -1557,7 +1551,6 @@ namespace CardModal
                         if (attrType == "0")
                         {
                             row[i] = this.ProcessData.ReadString();
-                            object v = row[i];
                         }
                         else if (attrType == "1")
                         {
