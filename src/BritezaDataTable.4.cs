@@ -60,26 +60,6 @@ namespace CardModal
                 int recordNum = childRows.Count;
                 for (int i = 0; i < recordNum; i++)
                 {
-                    object childID = childRows[i]["OBJ_ID"];
-                    string childID2 = "";
-                    if (childID != System.DBNull.Value)
-                    {
-                        childID2 = childID.ToString();
-                    }
-
-                    object nodeID2 = childRows[i]["roleA_id"];
-                    string nodeID3 = "";
-                    if (nodeID2 != System.DBNull.Value)
-                    {
-                        nodeID3 = nodeID2.ToString();
-                    }
-                    object childID3 = childRows[i]["roleB_id"];
-                    string childID4 = "";
-                    if (childID3 != System.DBNull.Value)
-                    {
-                        childID4 = childID3.ToString();
-                    }
-
                     this.DtTable.Rows.Add(childRows[i]);
                 }
 
@@ -215,8 +195,6 @@ namespace CardModal
                     }
                     return 0;
                 }
-
-                int irow = 0;
 
                 //
                 string currentSort = "0";
@@ -485,7 +463,6 @@ namespace CardModal
 
                     lastNodeID = nodeID;
 
-                    irow++;
                     PlmDatabase.move_next();
                 }
 
@@ -507,7 +484,6 @@ namespace CardModal
                         List<DataRow> table_rows2 = null;
                         string strObjIDList2 = "";
 
-                        int recordNum1 = this.ChildList.Count;
                         foreach (BritezaDataTable child_dt in this.ChildList)
                         {
                             ((BritezaDataTable)child_dt).OpenDatabaseTable("", dataClassID, sqlWhere, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
@@ -604,8 +580,6 @@ namespace CardModal
                 {
                     return 0;
                 }
-
-                int irow = 0;
 
                 while (this.PlmDatabase.is_eof() != true)
                 {
@@ -727,13 +701,11 @@ namespace CardModal
                         }
                     }
 
-                    irow++;
                     PlmDatabase.move_next();
                 }
 
 
                 //子节点
-                int recordNum = this.ChildList.Count;
                 foreach (BritezaDataTable child_dt in this.ChildList)
                 {
                     List<DataRow> link_rows2 = null;
@@ -1182,7 +1154,6 @@ namespace CardModal
             try
             {
                 string sql = "";//SQL语句
-                int attr_num = 0;//更新属性数量
                 string but_over = "";
 
                 //
@@ -1242,7 +1213,6 @@ namespace CardModal
                             _value = _value.Replace("'", "''");
                             sql = sql + dataAttr.AttrName + "='" + _value + "'";
                         }
-                        attr_num++;
                     }
                 }
 
