@@ -85,7 +85,7 @@ namespace CardModal
                         string IDList2 = childObjIDLists[child_dt.TabName];
                         foreach (BritezaDataTable child_dt2 in child_dt.ChildList)
                         {
-                            ((BritezaDataTable)child_dt2).OpenDatabaseTable("", child_dt.ClassID, IDList2, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
+                            child_dt2.OpenDatabaseTable("", child_dt.ClassID, IDList2, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
                         }
                     }
                 }
@@ -486,7 +486,7 @@ namespace CardModal
 
                         foreach (BritezaDataTable child_dt in this.ChildList)
                         {
-                            ((BritezaDataTable)child_dt).OpenDatabaseTable("", dataClassID, sqlWhere, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
+                            child_dt.OpenDatabaseTable("", dataClassID, sqlWhere, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
                         }
                     }
                     else
