@@ -372,9 +372,7 @@ namespace CardModal
                         {
                             if (nodeID != lastNodeID && nodeID != "")
                             {
-                                string _RouteNodeName = _NodeName.ToString();
-                                string RouteNodeName = ProcessData.RouteNodeName;
-                                rw[RouteNodeName] = _RouteNodeName;
+                                rw[ProcessData.RouteNodeName] = _NodeName.ToString();
                             }
                         }
                     }
@@ -596,8 +594,7 @@ namespace CardModal
                         string strVer = _nVer.ToString();
                         if (strVer != string.Empty)
                         {
-                            int nVer = int.Parse(strVer);
-                            this.ProcessData.ProcessVersion = nVer;
+                            this.ProcessData.ProcessVersion = int.Parse(strVer);
                         }
                     }
 
@@ -625,29 +622,25 @@ namespace CardModal
                     object _ProcessGUID = this.PlmDatabase.get_field("ProcessGUID");
                     if (_ProcessGUID != null)
                     {
-                        string strProcessGUID = _ProcessGUID.ToString();
-                        this.ProcessData.ProcessGUID = strProcessGUID;
+                        this.ProcessData.ProcessGUID = _ProcessGUID.ToString();
                     }
 
                     object _REGU = this.PlmDatabase.get_field("REGU");
                     if (_REGU != null)
                     {
-                        string strREGU = _REGU.ToString();
-                        this.ProcessData.RegulationsName = strREGU;
+                        this.ProcessData.RegulationsName = _REGU.ToString();
                     }
 
                     object _TypeName = this.PlmDatabase.get_field("TypeName");
                     if (_TypeName != null)
                     {
-                        string strTypeName = _TypeName.ToString();
-                        this.ProcessData.ProcessType = strTypeName;
+                        this.ProcessData.ProcessType = _TypeName.ToString();
                     }
 
                     object _ReguType = this.PlmDatabase.get_field("ReguType");
                     if (_ReguType != null)
                     {
-                        string strReguType = _ReguType.ToString();
-                        this.ProcessData.RegulationsType = strReguType;
+                        this.ProcessData.RegulationsType = _ReguType.ToString();
                     }
                     #endregion
 
@@ -925,8 +918,7 @@ namespace CardModal
                 Interop.EAPLib.ICxOtlPersistObject otlper_obj = (Interop.EAPLib.ICxOtlPersistObject)otl_obj;
                 otlper_obj.store();
 
-                Interop.EAPLib.ICxOtlIdentifierObject otlid_obj = (Interop.EAPLib.ICxOtlIdentifierObject)otl_obj;
-                otl_obj_id = otlid_obj.get_id();
+                otl_obj_id = ((Interop.EAPLib.ICxOtlIdentifierObject)otl_obj).get_id();
 
                 //SourceID
                 if (new_or_newrelease == 1)
@@ -1030,8 +1022,7 @@ namespace CardModal
                 ((Interop.EAPLib.ICxOtlAttribute)otl_child_link).info = objLinkAttr;
                 ((Interop.EAPLib.ICxOtlPersistObject)otl_child_link).update();
 
-                Interop.EAPLib.ICxOtlIdentifierObject otlid_objLink = (Interop.EAPLib.ICxOtlIdentifierObject)otl_child_link;
-                link_obj_id = otlid_objLink.get_id();
+                link_obj_id = ((Interop.EAPLib.ICxOtlIdentifierObject)otl_child_link).get_id();
 
                 return 1;
             }
@@ -1131,8 +1122,7 @@ namespace CardModal
                     }
 
                     //
-                    Interop.EAPLib.ICxOtlPersistObject otlpersist_obj = (Interop.EAPLib.ICxOtlPersistObject)otl_obj;
-                    otlpersist_obj.update();
+                    ((Interop.EAPLib.ICxOtlPersistObject)otl_obj).update();
                 }
                 catch
                 {
