@@ -20,12 +20,12 @@ namespace CardModal
         {
             strObjIDList = "";
             string sqlWhere;//普通SQL查询ID
-            string dataID;//ID
+            string dataIDList;//ID
             string dataClassID;//类别ID
             int recordCount = 0;//记录条数
             string nodeID = "";//所属节点ID
             string lastNodeID = "";//上一个节点ID
-            List<string> nameList = new List<string>();//名称列表
+            List<string> roleBIDList = new List<string>();//名称列表
             string sql;
 
             //工序
@@ -72,8 +72,8 @@ namespace CardModal
                         List<DataRow> child_rows = childSourseRows[child_dt.TabName];
 
                         //
-                        int num1 = child_rows.Count;
-                        for (int i = 0; i < num1; i++)
+                        int childRowCount = child_rows.Count;
+                        for (int i = 0; i < childRowCount; i++)
                         {
                             child_dt.DtTable.Rows.Add(child_rows[i]);
                         }
@@ -82,10 +82,10 @@ namespace CardModal
                         List<DataRow> table_rows2 = null;
                         string strObjIDList2 = "";
 
-                        string IDList2 = childObjIDLists[child_dt.TabName];
+                        string childIDList = childObjIDLists[child_dt.TabName];
                         foreach (BritezaDataTable child_dt2 in child_dt.ChildList)
                         {
-                            child_dt2.OpenDatabaseTable("", child_dt.ClassID, IDList2, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
+                            child_dt2.OpenDatabaseTable("", child_dt.ClassID, childIDList, null, ref link_rows2, ref table_rows2, ref strObjIDList2);
                         }
                     }
                 }
@@ -95,7 +95,7 @@ namespace CardModal
             //
             sqlWhere = "(a.roleA_id in (";
 
-            dataID = "";
+            dataIDList = "";
             dataClassID = "0";
             recordCount = 0;
 
@@ -198,23 +198,23 @@ namespace CardModal
 
                 //
                 string currentSort = "0";
-                string currentSort2 = "";
-                string nodeNO2 = "";
+                string lastSort = "";
+                string strOrderNo = "";
                 int recordNum = 0;
-                int batchNum = 0;
+                int batchID = 0;
 
                 while (PlmDatabase.is_eof() != true)
                 {
-                    object roleID2B = PlmDatabase.get_field("roleB_id");
-                    string roleID2B_1 = roleID2B.ToString();
-                    if (nameList.Contains(roleID2B_1))
+                    object roleBID = PlmDatabase.get_field("roleB_id");
+                    string strRoleBID = roleBID.ToString();
+                    if (roleBIDList.Contains(strRoleBID))
                     {
                         PlmDatabase.move_next();
                         continue;
                     }
 
                     //
-                    nameList.Add(roleID2B_1);
+                    roleBIDList.Add(strRoleBID);
 
                     //
                     object childID = PlmDatabase.get_field("OBJ_ID");
@@ -249,76 +249,76 @@ namespace CardModal
                     object _orderNo = PlmDatabase.get_field("OrderNo");
                     if (_orderNo != null)
                     {
-                        nodeNO2 = _orderNo.ToString();
-                        if (nodeNO2 != string.Empty)
+                        strOrderNo = _orderNo.ToString();
+                        if (strOrderNo != string.Empty)
                         {
-                            rw["OrderNo"] = int.Parse(nodeNO2);
+                            rw["OrderNo"] = int.Parse(strOrderNo);
                         }
                     }
 
                     //OrderNoL
                     if (link_dt != null)
                     {
-                        object nodeNo3 = PlmDatabase.get_field("OrderNoL");
-                        if (nodeNo3 != null && nodeNo3.ToString() != string.Empty)
+                        object orderNoL = PlmDatabase.get_field("OrderNoL");
+                        if (orderNoL != null && orderNoL.ToString() != string.Empty)
                         {
-                            currentSort = nodeNo3.ToString();
+                            currentSort = orderNoL.ToString();
                         }
                         rw["OrderNoL"] = int.Parse(currentSort);//1开始，从小到大，连续
 
                         //批次
-                        if (currentSort != currentSort2)
+                        if (currentSort != lastSort)
                         {
                             //
-                            DataRow rwLink2 = link_dt.DtTable.NewRow();
-                            rwLink2["OBJ_ID"] = (int.Parse(childID.ToString()));
-                            rwLink2["roleA_id"] = (int.Parse(parentID.ToString()));
-                            batchNum = ProcessData.NewOBJID();
-                            rwLink2["roleB_id"] = (batchNum);
-                            rwLink2["ParentObjID"] = (int.Parse(parentID.ToString()));
-                            rwLink2["EditObjID"] = (batchNum);
-                            rwLink2["OrderNo"] = (int.Parse(currentSort));
+                            DataRow rwBatch = link_dt.DtTable.NewRow();
+                            rwBatch["OBJ_ID"] = (int.Parse(childID.ToString()));
+                            rwBatch["roleA_id"] = (int.Parse(parentID.ToString()));
+                            batchID = ProcessData.NewOBJID();
+                            rwBatch["roleB_id"] = (batchID);
+                            rwBatch["ParentObjID"] = (int.Parse(parentID.ToString()));
+                            rwBatch["EditObjID"] = (batchID);
+                            rwBatch["OrderNo"] = (int.Parse(currentSort));
 
                             foreach (BritezaDataAttr dataAttr in link_dt.DataAttrs)
                             {
                                 try
                                 {
                                     string colName = (link_dt.DbTabName + "__" + dataAttr.AttrName);//属性字段
-                                    string colName1 = dataAttr.AttrDisplayName;//显示名称
+                                    string colDisplayName = dataAttr.AttrDisplayName;//显示名称
                                     object colValue = PlmDatabase.get_field(colName);
                                     if (colValue != null)
                                     {
-                                        string _str = colValue.ToString();
-                                        string _type = dataAttr.AttrType;
-                                        if (_type == "0")
+                                        string strValue = colValue.ToString();
+                                        string attrType = dataAttr.AttrType;
+                                        if (attrType == "0")
                                         {
                                             //字符串
-                                            rwLink2[colName1] = _str;
+                                            rwBatch[colDisplayName] = strValue;
                                         }
-                                        else if (_type == "1")
+                                        else if (attrType == "1")
                                         {
                                             //整数
-                                            if (_str != "0")
+                                            if (strValue != "0")
                                             {
-                                                rwLink2[colName1] = int.Parse(_str);
+                                                rwBatch[colDisplayName] = int.Parse(strValue);
                                             }
                                         }
-                                        else if (_type == "2")
+                                        else if (attrType == "2")
                                         {
                                             //小数
-                                            if (_str != "0")
+                                            if (strValue != "0")
                                             {
-                                                rwLink2[colName1] = double.Parse(_str);
+                                                rwBatch[colDisplayName] = double.Parse(strValue);
                                             }
                                         }
-                                        else if (_type == "3")
+                                        else if (attrType == "3")
                                         {
                                             //true or false
-                                            rwLink2[colName1] = bool.Parse(_str);
+                                            rwBatch[colDisplayName] = bool.Parse(strValue);
                                         }
                                         else
                                         {
-                                            rwLink2[colName1] = _str;
+                                            rwBatch[colDisplayName] = strValue;
                                         }
                                     }
                                 }
@@ -329,12 +329,12 @@ namespace CardModal
                             }
 
                             //
-                            link_rows.Add(rwLink2);
+                            link_rows.Add(rwBatch);
                         }
 
                         //
-                        rw["roleA_id"] = batchNum;
-                        currentSort2 = currentSort;
+                        rw["roleA_id"] = batchID;
+                        lastSort = currentSort;
                     }
                     else
                     {
@@ -343,9 +343,9 @@ namespace CardModal
 
                     //
                     rw["OBJ_ID"] = (int.Parse(childID.ToString()));
-                    rw["roleB_id"] = (int.Parse(roleID2B.ToString()));
+                    rw["roleB_id"] = (int.Parse(roleBID.ToString()));
                     rw["ParentObjID"] = (int.Parse(parentID.ToString()));
-                    rw["EditObjID"] = (int.Parse(roleID2B.ToString()));
+                    rw["EditObjID"] = (int.Parse(roleBID.ToString()));
                     if (this.TabType == "1" && ProcessData.RouteNodeProcessModel == 1 && string.Compare(ClassName, ProcessData.RouteNodeInClass, true) == 0)
                     {
                         object _RouteNodeID = PlmDatabase.get_field("RouteNodeID");
@@ -380,20 +380,20 @@ namespace CardModal
                     dataClassID = childClassID.ToString();
                     this.ClassID = dataClassID;
 
-                    if (dataID == "")
+                    if (dataIDList == "")
                     {
-                        dataID = roleID2B.ToString();
+                        dataIDList = roleBID.ToString();
                         recordNum = recordNum + 1;
                     }
                     else if (recordNum < 998)
                     {
-                        dataID = dataID + "," + roleID2B.ToString();
+                        dataIDList = dataIDList + "," + roleBID.ToString();
                         recordNum = recordNum + 1;
                     }
                     else
                     {
-                        sqlWhere = sqlWhere + dataID + ") or a.roleA_id in (";
-                        dataID = roleID2B.ToString();
+                        sqlWhere = sqlWhere + dataIDList + ") or a.roleA_id in (";
+                        dataIDList = roleBID.ToString();
                         recordNum = 0;
                     }
 
@@ -405,41 +405,41 @@ namespace CardModal
                             if (dataAttr.AttrClass <= 0)
                             {
                                 string colName = (dataAttr.AttrName);//属性字段
-                                string colName1 = dataAttr.AttrDisplayName;//显示名称
+                                string colDisplayName = dataAttr.AttrDisplayName;//显示名称
                                 object colValue = PlmDatabase.get_field(colName);
                                 if (colValue != null)
                                 {
-                                    string _str = colValue.ToString();
-                                    string _type = dataAttr.AttrType;
-                                    if (_type == "0")
+                                    string strValue = colValue.ToString();
+                                    string attrType = dataAttr.AttrType;
+                                    if (attrType == "0")
                                     {
                                         //字符串
-                                        rw[colName1] = _str;
+                                        rw[colDisplayName] = strValue;
                                     }
-                                    else if (_type == "1")
+                                    else if (attrType == "1")
                                     {
                                         //整数
-                                        if (_str != "0")
+                                        if (strValue != "0")
                                         {
-                                            rw[colName1] = int.Parse(_str);
+                                            rw[colDisplayName] = int.Parse(strValue);
                                         }
                                     }
-                                    else if (_type == "2")
+                                    else if (attrType == "2")
                                     {
                                         //小数
-                                        if (_str != "0")
+                                        if (strValue != "0")
                                         {
-                                            rw[colName1] = double.Parse(_str);
+                                            rw[colDisplayName] = double.Parse(strValue);
                                         }
                                     }
-                                    else if (_type == "3")
+                                    else if (attrType == "3")
                                     {
                                         //true or false
-                                        rw[colName1] = bool.Parse(_str);
+                                        rw[colDisplayName] = bool.Parse(strValue);
                                     }
                                     else
                                     {
-                                        rw[colName1] = _str;
+                                        rw[colDisplayName] = strValue;
                                     }
                                 }
                             }
@@ -465,13 +465,13 @@ namespace CardModal
                 }
 
                 //子节点
-                if (dataID == "")
+                if (dataIDList == "")
                 {
                     sqlWhere = "";
                 }
                 else
                 {
-                    sqlWhere = sqlWhere + dataID + "))";
+                    sqlWhere = sqlWhere + dataIDList + "))";
                 }
                 if (recordCount > 0 && sqlWhere != "")
                 {
@@ -493,7 +493,7 @@ namespace CardModal
                     }
                 }
 
-                nameList.Clear();
+                roleBIDList.Clear();
                 return 1;
             }
             catch (System.Exception ex)
@@ -517,10 +517,10 @@ namespace CardModal
             //
             string sql = "select b.CLASS_ID,b.ObjState,b.EditUser,b.nVer,b.SourceID,b.ProcessGUID,b.REGU,b.TypeName,b.ReguType";
             //属性
-            int attrNum1 = 0;
+            int attrIndex = 0;
             foreach (BritezaDataAttr dataAttr in this.DataAttrs)
             {
-                if (attrNum1 == 0)
+                if (attrIndex == 0)
                 {
                     sql = sql + ",b." + dataAttr.AttrName;
                 }
@@ -528,7 +528,7 @@ namespace CardModal
                 {
                     sql = sql + ",b." + dataAttr.AttrName;
                 }
-                attrNum1++;
+                attrIndex++;
             }
 
             //
@@ -649,42 +649,42 @@ namespace CardModal
                         try
                         {
                             string colName = (dataAttr.AttrName);
-                            string colName1 = dataAttr.AttrDisplayName;
+                            string colDisplayName = dataAttr.AttrDisplayName;
                             object colValue = this.PlmDatabase.get_field(colName);
 
                             if (colValue != null)
                             {
-                                string _str = colValue.ToString();
-                                string _type = dataAttr.AttrType;
-                                if (_type == "0")
+                                string strValue = colValue.ToString();
+                                string attrType = dataAttr.AttrType;
+                                if (attrType == "0")
                                 {
                                     //字符串
-                                    rwData[colName1] = _str;
+                                    rwData[colDisplayName] = strValue;
                                 }
-                                else if (_type == "1")
+                                else if (attrType == "1")
                                 {
                                     //整数
-                                    if (_str != "0")
+                                    if (strValue != "0")
                                     {
-                                        rwData[colName1] = int.Parse(_str);
+                                        rwData[colDisplayName] = int.Parse(strValue);
                                     }
                                 }
-                                else if (_type == "2")
+                                else if (attrType == "2")
                                 {
                                     //小数
-                                    if (_str != "0")
+                                    if (strValue != "0")
                                     {
-                                        rwData[colName1] = double.Parse(_str);
+                                        rwData[colDisplayName] = double.Parse(strValue);
                                     }
                                 }
-                                else if (_type == "3")
+                                else if (attrType == "3")
                                 {
                                     //true or false
-                                    rwData[colName1] = bool.Parse(_str);
+                                    rwData[colDisplayName] = bool.Parse(strValue);
                                 }
                                 else
                                 {
-                                    rwData[colName1] = _str;
+                                    rwData[colDisplayName] = strValue;
                                 }
                             }
                         }
@@ -766,9 +766,9 @@ namespace CardModal
             try
             {
                 Interop.EAPLib.CxOtlLinkFactory pFactory = new Interop.EAPLib.CxOtlLinkFactory();
-                object vl = null;
+                object reserved = null;
 
-                pOtlLink = pFactory.create(ref vl, pNodeA, strRoleA, pNodeB, strRoleB);
+                pOtlLink = pFactory.create(ref reserved, pNodeA, strRoleA, pNodeB, strRoleB);
             }
             catch
             {
@@ -902,16 +902,16 @@ namespace CardModal
 
 
                     //
-                    object but_over = "";
+                    object editUser = "";
                     if (endEdit == 0)
                     {
-                        but_over = BritezaProcessData.CurrentUser;
+                        editUser = BritezaProcessData.CurrentUser;
                     }
                     else
                     {
-                        but_over = "";
+                        editUser = "";
                     }
-                    propSet.define_property("EditUser", ref but_over);
+                    propSet.define_property("EditUser", ref editUser);
                 }
 
                 ((Interop.EAPLib.ICxOtlAttribute)otl_obj).info = propSet;
@@ -978,24 +978,24 @@ namespace CardModal
                 //
                 if (string.Compare(this.DbTabName, "T_Process", true) == 0)
                 {
-                    object _o = true;
-                    objLinkAttr.define_property("IsAvai", ref _o);
+                    object linkValue = true;
+                    objLinkAttr.define_property("IsAvai", ref linkValue);
 
-                    _o = 1;
-                    objLinkAttr.define_property("IsWork", ref _o);
+                    linkValue = 1;
+                    objLinkAttr.define_property("IsWork", ref linkValue);
                 }
 
                 //批次关系定义属性
                 if (link_dt != null)
                 {
-                    string strWhere = "0";
+                    string strRoleAID = "0";
                     object roleA_id = drw["roleA_id"];
                     if (roleA_id != System.DBNull.Value)
                     {
-                        strWhere = roleA_id.ToString();
+                        strRoleAID = roleA_id.ToString();
                     }
-                    string strSql = "roleB_id=" + strWhere;
-                    DataRow[] rws = link_dt.DtTable.Select(strSql);
+                    string strFilter = "roleB_id=" + strRoleAID;
+                    DataRow[] rws = link_dt.DtTable.Select(strFilter);
                     if (rws.Length > 0)
                     {
                         DataRow rw = rws[0];
@@ -1109,16 +1109,16 @@ namespace CardModal
 
                     if (string.Compare(this.DbTabName, "T_Process", true) == 0)
                     {
-                        object but_over = "";
+                        object editUser = "";
                         if (endEdit == 0)
                         {
-                            but_over = BritezaProcessData.CurrentUser;
+                            editUser = BritezaProcessData.CurrentUser;
                         }
                         else
                         {
-                            but_over = "";
+                            editUser = "";
                         }
-                        propSet.define_property("EditUser", ref but_over);
+                        propSet.define_property("EditUser", ref editUser);
                     }
 
                     //
@@ -1144,20 +1144,20 @@ namespace CardModal
             try
             {
                 string sql = "";//SQL语句
-                string but_over = "";
+                string editUser = "";
 
                 //
                 if (endEdit == 0)
                 {
-                    but_over = BritezaProcessData.CurrentUser;
-                    if (but_over != null)
+                    editUser = BritezaProcessData.CurrentUser;
+                    if (editUser != null)
                     {
-                        but_over = but_over.Replace("'", "''");
+                        editUser = editUser.Replace("'", "''");
                     }
                 }
                 else
                 {
-                    but_over = "";
+                    editUser = "";
                 }
 
                 //
@@ -1169,7 +1169,7 @@ namespace CardModal
                 sql = "update " + this.DbTabName + " set lastmodifier='" + modifier + "',lastmodifydate='" + BritezaProcessData.CurrentDateTime + "'";
                 if (string.Compare(this.DbTabName, "T_Process", true) == 0)
                 {
-                    sql = sql + ",EditUser='" + but_over + "'";
+                    sql = sql + ",EditUser='" + editUser + "'";
                 }
 
                 foreach (BritezaDataAttr dataAttr in this.DataAttrs)
