@@ -30,14 +30,14 @@ namespace CardModal
                 cmdText = "update "+LinkTabName+" set OrderNo="+ orderNo+",OrderNoL="+ orderNoL;
                 if (link_dt != null)
                 {
-                    string roleB_id = "0";
+                    string roleA_id = "0";
 
                     objTmp = drw["roleA_id"];
                     if (objTmp != DBNull.Value)
                     {
-                        roleB_id = objTmp.ToString();
+                        roleA_id = objTmp.ToString();
                     }
-                    string expr_str = "roleB_id=" + roleB_id;
+                    string expr_str = "roleB_id=" + roleA_id;
                     DataRow[] parent_drws = link_dt.DtTable.Select(expr_str);
                     if (parent_drws.Length > 0)
                     {
@@ -95,7 +95,7 @@ namespace CardModal
 
         public int SaveDatabaseTableEap(int endEdit, BritezaDataTable link_dt)
         {
-            uint parentObjID = 0;
+            uint newObjID = 0;
             try
             {
                 //关系
@@ -161,13 +161,13 @@ namespace CardModal
                                 if (this.TabType == "1" && this.ProcessData.RouteNodeProcessModel == 1
                                     && (String.Compare(ClassName, this.ProcessData.RouteNodeInClass, true) == 0))
                                 {
-                                    string bUpdateRouteNodeLinkID = "0";
+                                    string strUpdateRouteNodeLink = "0";
                                     object tempObj = drw["IsUpdateRouteNodeLink"];
                                     if (tempObj != DBNull.Value)
                                     {
-                                        bUpdateRouteNodeLinkID = tempObj.ToString();
+                                        strUpdateRouteNodeLink = tempObj.ToString();
                                     }
-                                    if (bUpdateRouteNodeLinkID == "1")
+                                    if (strUpdateRouteNodeLink == "1")
                                     {
                                         string RouteNodeID = "0";
                                         tempObj = drw["RouteNodeID"];
@@ -241,32 +241,32 @@ namespace CardModal
                                             parent_objID = uint.Parse(strParentObjID);
                                         }
                                     }
-                                    uint newObjID = (uint)0;
-                                    int error_no = NewOtlObjectAndLinkObject(parent_objID, ParentClassName, drw, 0, 
-                                                endEdit, 1, 1, link_dt, out parentObjID, out newObjID);
-                                    if (error_no == 0)
+                                    uint newLinkID = (uint)0;
+                                    int result = NewOtlObjectAndLinkObject(parent_objID, ParentClassName, drw, 0, 
+                                                endEdit, 1, 1, link_dt, out newObjID, out newLinkID);
+                                    if (result == 0)
                                     {
                                         MessageBox.Show(DbTabName+"_"+i.ToString(), BritezaProcessData.MessageTitle,
                                                    MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         continue;
                                     }
-                                    else if (error_no == 1)
+                                    else if (result == 1)
                                     {
-                                        drw["OBJ_ID"] = newObjID;
-                                        drw["EditObjID"] = parentObjID;
+                                        drw["OBJ_ID"] = newLinkID;
+                                        drw["EditObjID"] = newObjID;
                                         if (String.Compare(DbTabName, "T_Process", true) == 0)
                                         {
-                                            int i_parentObjID = (int)parentObjID;
-                                            int i_objID = (int)newObjID;
-                                            this.ProcessData.ProcessObjID = i_parentObjID;
-                                            this.ProcessData.ProcessLinkObjID = i_objID;
-                                            this.ProcessData.NewProcessIDList = i_parentObjID.ToString();
+                                            int i_newObjID = (int)newObjID;
+                                            int i_newLinkID = (int)newLinkID;
+                                            this.ProcessData.ProcessObjID = i_newObjID;
+                                            this.ProcessData.ProcessLinkObjID = i_newLinkID;
+                                            this.ProcessData.NewProcessIDList = i_newObjID.ToString();
                                             foreach (BritezaDataTable child_link_dt in ChildList)
                                             {
                                                 foreach (DataRow child_dtw in child_link_dt.DtTable.Rows)
                                                 {
-                                                    child_dtw["roleA_id"] = i_parentObjID;
-                                                    child_dtw["ParentObjID"] = i_parentObjID;
+                                                    child_dtw["roleA_id"] = i_newObjID;
+                                                    child_dtw["ParentObjID"] = i_newObjID;
                                                 }
                                                 if (child_link_dt.TabType == "-1")
                                                 {
@@ -274,7 +274,7 @@ namespace CardModal
                                                     {
                                                         foreach (DataRow grand_child_dtw in grand_child_dt.DtTable.Rows)
                                                         {
-                                                            grand_child_dtw["ParentObjID"] = i_parentObjID;
+                                                            grand_child_dtw["ParentObjID"] = i_newObjID;
                                                         }
                                                     }
                                                 }
@@ -291,16 +291,16 @@ namespace CardModal
                                             foreach (BritezaDataTable child_link_dt in ChildList)
                                             {
                                                 string expr_str = "roleA_id=" + roleB_id;
-                                                DataRow[] parent_drws = child_link_dt.DtTable.Select(expr_str);
-                                                if (parent_drws.Length >= 1)
+                                                DataRow[] child_drws = child_link_dt.DtTable.Select(expr_str);
+                                                if (child_drws.Length >= 1)
                                                 {
-                                                    foreach (DataRow parent_drw in parent_drws)
+                                                    foreach (DataRow child_drw in child_drws)
                                                     {
-                                                        parent_drw["ParentObjID"] = parentObjID;
+                                                        child_drw["ParentObjID"] = newObjID;
                                                         if (child_link_dt.TabType == "-1")
                                                         {
                                                             string child_roleB_id = "0";
-                                                            objTmp = parent_drw["roleB_id"];
+                                                            objTmp = child_drw["roleB_id"];
                                                             if (objTmp != DBNull.Value)
                                                             {
                                                                 child_roleB_id = objTmp.ToString();
@@ -308,12 +308,12 @@ namespace CardModal
                                                             foreach (BritezaDataTable grand_child_dt in child_link_dt.ChildList)
                                                             {
                                                                 expr_str = "roleA_id=" + child_roleB_id;
-                                                                DataRow[] grand_parent_drws = grand_child_dt.DtTable.Select(expr_str);
-                                                                if (grand_parent_drws.Length >= 1)
+                                                                DataRow[] grand_child_drws = grand_child_dt.DtTable.Select(expr_str);
+                                                                if (grand_child_drws.Length >= 1)
                                                                 {
-                                                                    foreach (DataRow grand_parent_drw in grand_parent_drws)
+                                                                    foreach (DataRow grand_child_drw in grand_child_drws)
                                                                     {
-                                                                        grand_parent_drw["ParentObjID"] = parentObjID;
+                                                                        grand_child_drw["ParentObjID"] = newObjID;
                                                                     }
                                                                 }
                                                             }
@@ -341,7 +341,7 @@ namespace CardModal
                             }
                             if (isUpdate == 1)
                             {
-                                NewReleaseOtlObject(ref drw, 0, endEdit, link_dt, out parentObjID);
+                                NewReleaseOtlObject(ref drw, 0, endEdit, link_dt, out newObjID);
                             }
                             else
                             {
