@@ -241,7 +241,7 @@ namespace CardModal
                                             parent_objID = uint.Parse(strParentObjID);
                                         }
                                     }
-                                    uint newLinkID = (uint)0;
+                                    uint newLinkID = 0;
                                     int result = NewOtlObjectAndLinkObject(parent_objID, ParentClassName, drw, 0, 
                                                 endEdit, 1, 1, link_dt, out newObjID, out newLinkID);
                                     if (result == 0)
