@@ -221,7 +221,7 @@ namespace CardModal
             // Without a DataSet there is nothing to add tables to, so this returns 0 (failure)
             // before any field is changed.
             if (this.ProcessDataSet == null) return 0;
-            int n = 0;
+            int success = 0;
             try
             {
                 //读取DATATABLE节点上的属性
@@ -304,7 +304,7 @@ namespace CardModal
                     }
                     else if (name == "RowNum")
                     {
-                        this.RowNum = BritezaDataType.StringToInt(value, ref n);
+                        this.RowNum = BritezaDataType.StringToInt(value, ref success);
                         // Continuation-page settings start at negative sentinels (-26, -6, -1,
                         // -1). The first primary value read copies into them, so a card with no
                         // Ctn* attributes lays out continuation pages like the cover. A Ctn*
@@ -318,7 +318,7 @@ namespace CardModal
                     }
                     else if (name == "StartPos")
                     {
-                        this.StartPos = BritezaDataType.StringToInt(value, ref n);
+                        this.StartPos = BritezaDataType.StringToInt(value, ref success);
                         if (this.CtnStartPos < 0)
                         {
                             this.CtnStartPos = this.StartPos;
@@ -326,7 +326,7 @@ namespace CardModal
                     }
                     else if (name == "RowStep")
                     {
-                        this.RowStep = BritezaDataType.StringToInt(value, ref n);
+                        this.RowStep = BritezaDataType.StringToInt(value, ref success);
                         if (this.CtnRowStep < 0)
                         {
                             this.CtnRowStep = this.RowStep;
@@ -334,7 +334,7 @@ namespace CardModal
                     }
                     else if (name == "ColNum")
                     {
-                        this.ColNum = BritezaDataType.StringToInt(value, ref n);
+                        this.ColNum = BritezaDataType.StringToInt(value, ref success);
                         if (this.CtnColNum < 0)
                         {
                             this.CtnColNum = this.ColNum;
@@ -346,19 +346,19 @@ namespace CardModal
                     }
                     else if (name == "CtnRowNum")
                     {
-                        this.CtnRowNum = BritezaDataType.StringToInt(value, ref n);
+                        this.CtnRowNum = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "CtnStartPos")
                     {
-                        this.CtnStartPos = BritezaDataType.StringToInt(value, ref n);
+                        this.CtnStartPos = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "CtnRowStep")
                     {
-                        this.CtnRowStep = BritezaDataType.StringToInt(value, ref n);
+                        this.CtnRowStep = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "CtnColNum")
                     {
-                        this.CtnColNum = BritezaDataType.StringToInt(value, ref n);
+                        this.CtnColNum = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "TotalPage")
                     {
@@ -378,19 +378,19 @@ namespace CardModal
                     }
                     else if (name == "OutputP")
                     {
-                        this.OutputP = BritezaDataType.StringToInt(value, ref n);
+                        this.OutputP = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "ColorR")
                     {
-                        this.ColorR = BritezaDataType.StringToInt(value, ref n);
+                        this.ColorR = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "ColorG")
                     {
-                        this.ColorG = BritezaDataType.StringToInt(value, ref n);
+                        this.ColorG = BritezaDataType.StringToInt(value, ref success);
                     }
                     else if (name == "ColorB")
                     {
-                        this.ColorB = BritezaDataType.StringToInt(value, ref n);
+                        this.ColorB = BritezaDataType.StringToInt(value, ref success);
                     }
                 }
                 // The effective table name is TabName + "_" + LinkTabName, plus the assTable

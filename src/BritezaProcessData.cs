@@ -114,15 +114,15 @@ namespace CardModal
             XmlElement settings = rootNode["SETTINGS"];
             if (settings != null)
             {
-                int n = 0;
+                int success = 0;
                 this.RegulationsName = settings.GetAttribute("RegulationsName");
                 this.RegulationsType = settings.GetAttribute("RegulationsType");
                 this.BomTableName = settings.GetAttribute("BomTableName");
                 this.BomClassName = settings.GetAttribute("BomClassName");
-                this.AllowAddNew = BritezaDataType.StringToInt(settings.GetAttribute("AllowAddNew"), ref n);
-                this.BatchProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("BatchProcessModel"), ref n);
-                this.GridRowHeight = BritezaDataType.StringToInt(settings.GetAttribute("GridRowHeight"), ref n);
-                this.RouteNodeProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("RouteNodeProcessModel"), ref n);
+                this.AllowAddNew = BritezaDataType.StringToInt(settings.GetAttribute("AllowAddNew"), ref success);
+                this.BatchProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("BatchProcessModel"), ref success);
+                this.GridRowHeight = BritezaDataType.StringToInt(settings.GetAttribute("GridRowHeight"), ref success);
+                this.RouteNodeProcessModel = BritezaDataType.StringToInt(settings.GetAttribute("RouteNodeProcessModel"), ref success);
                 this.RouteNodeInClass = settings.GetAttribute("RouteNodeInClass");
                 this.RouteNodeName = settings.GetAttribute("RouteNodeName");
             }
