@@ -569,16 +569,16 @@ namespace CardModal
         {
             try
             {
-                int n = 0;
+                int bandIndex = 0;
                 // Numbering is depth-first pre-order starting at 1. For children A (with children
                 // A1, A2) and B, the numbers are A=1, A1=2, A2=3, B=4.
                 foreach (BritezaDataTable childTable in this.ChildList)
                 {
-                    n++;
-                    this._BandTableMap.Add(n, childTable);
+                    bandIndex++;
+                    this._BandTableMap.Add(bandIndex, childTable);
                     if (childTable.ChildList.Count > 0)
                     {
-                        this.SetChildBandTable(ref n, ref this._BandTableMap, ref childTable.ChildList);
+                        this.SetChildBandTable(ref bandIndex, ref this._BandTableMap, ref childTable.ChildList);
                     }
                 }
                 return 1;
@@ -618,17 +618,17 @@ namespace CardModal
         /// <summary>
         /// 获取绑定数据表
         /// </summary>
-        /// <param name="n"></param>
+        /// <param name="bandIndex"></param>
         /// <returns></returns>
-        public BritezaDataTable GetBandTable(int n)
+        public BritezaDataTable GetBandTable(int bandIndex)
         {
             try
             {
                 // An index that is not in the map, or any failure, returns null instead of
                 // throwing.
-                if (this._BandTableMap.ContainsKey(n))
+                if (this._BandTableMap.ContainsKey(bandIndex))
                 {
-                    return this._BandTableMap[n];
+                    return this._BandTableMap[bandIndex];
                 }
                 else
                 {
@@ -659,13 +659,13 @@ namespace CardModal
             // created. Columns 1 to 3 are filled by position, so they depend on the column order
             // set up by CreateDataTable.
             if (this.TabType != "0") return 0;
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 DataRow dr = this.DtTable.NewRow();
-                dr[1] = n;
+                dr[1] = newObjID;
                 dr[2] = parentID;
-                dr[3] = n;
+                dr[3] = newObjID;
                 dr["ParentObjID"] = parentID;
                 dr["procName"] = procName;
                 dr["reguName"] = reguName;
@@ -674,7 +674,7 @@ namespace CardModal
                 dr["coverTemplate"] = coverTemplate;
                 dr["figureTemplate"] = figureTemplate;
                 this.DtTable.Rows.Add(dr);
-                return n;
+                return newObjID;
             }
             catch
             {
@@ -691,17 +691,17 @@ namespace CardModal
             // The ID is taken before the try, so if the row fails it is used up, and 0 is
             // returned. roleB_id and EditObjID equal the new OBJ_ID, and roleA_id and ParentObjID
             // equal parentID.
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 DataRow dr = this.DtTable.NewRow();
-                dr["OBJ_ID"] = n;
+                dr["OBJ_ID"] = newObjID;
                 dr["roleA_id"] = parentID;
-                dr["roleB_id"] = n;
+                dr["roleB_id"] = newObjID;
                 dr["ParentObjID"] = parentID;
-                dr["EditObjID"] = n;
+                dr["EditObjID"] = newObjID;
                 this.DtTable.Rows.Add(dr);
-                return n;
+                return newObjID;
             }
             catch
             {
@@ -717,20 +717,20 @@ namespace CardModal
         /// <returns></returns>
         public int NewObjectAndAttr(int parentID, string attrName, string attrValue)
         {
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 DataRow dr = this.DtTable.NewRow();
-                dr["OBJ_ID"] = n;
+                dr["OBJ_ID"] = newObjID;
                 dr["roleA_id"] = parentID;
-                dr["roleB_id"] = n;
+                dr["roleB_id"] = newObjID;
                 dr["ParentObjID"] = parentID;
-                dr["EditObjID"] = n;
+                dr["EditObjID"] = newObjID;
                 // An attrName that does not match a column throws inside the try, and the method
                 // returns 0 without adding a row.
                 dr[attrName] = attrValue;
                 this.DtTable.Rows.Add(dr);
-                return n;
+                return newObjID;
             }
             catch
             {
@@ -749,10 +749,10 @@ namespace CardModal
         /// <returns></returns>
         public int InsertObjectBefore(string curObjID, int partID, int processLinkID, int routeNodeID, int parentObjID, int roleA_id)
         {
-            // Two IDs are taken: n serves as roleB_id and EditObjID and is the value returned,
+            // Two IDs are taken: newObjID serves as roleB_id and EditObjID and is the value returned,
             // while objID becomes OBJ_ID. Callers that look the row up later by OBJ_ID must not
             // use the returned value for that.
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             int objID = ProcessData.NewOBJID();
             try
             {
@@ -776,9 +776,9 @@ namespace CardModal
                 newRow["RouteNodeID"] = routeNodeID;
                 newRow["OBJ_ID"] = objID;
                 newRow["roleA_id"] = roleA_id;
-                newRow["roleB_id"] = n;
+                newRow["roleB_id"] = newObjID;
                 newRow["ParentObjID"] = parentObjID;
-                newRow["EditObjID"] = n;
+                newRow["EditObjID"] = newObjID;
                 this.DtTable.Rows.InsertAt(newRow, rowNum);
                 DataRow aRow = dr[0];
                 // Every attribute with AttrClass > 0 (part, process or route node) moves from the
@@ -793,7 +793,7 @@ namespace CardModal
                         aRow[dataAttr.AttrDisplayName] = "";
                     }
                 }
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
@@ -811,9 +811,9 @@ namespace CardModal
         /// <returns></returns>
         public int AddObjectAfter(int partID, int processLinkID, int routeNodeID, int parentObjID, int roleA_id)
         {
-            // Appends the row at the end. Like the insert methods, it returns n (roleB_id), not
+            // Appends the row at the end. Like the insert methods, it returns newObjID (roleB_id), not
             // OBJ_ID.
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             int objID = ProcessData.NewOBJID();
             try
             {
@@ -823,11 +823,11 @@ namespace CardModal
                 newRow["RouteNodeID"] = routeNodeID;
                 newRow["OBJ_ID"] = objID;
                 newRow["roleA_id"] = roleA_id;
-                newRow["roleB_id"] = n;
+                newRow["roleB_id"] = newObjID;
                 newRow["ParentObjID"] = parentObjID;
-                newRow["EditObjID"] = n;
+                newRow["EditObjID"] = newObjID;
                 this.DtTable.Rows.Add(newRow);
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
@@ -846,7 +846,7 @@ namespace CardModal
         /// <returns></returns>
         public int InsertObjectAfter(string curObjID, int partID, int processLinkID, int routeNodeID, int parentObjID, int roleA_id)
         {
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             int objID = ProcessData.NewOBJID();
             try
             {
@@ -871,11 +871,11 @@ namespace CardModal
                 newRow["RouteNodeID"] = routeNodeID;
                 newRow["OBJ_ID"] = objID;
                 newRow["roleA_id"] = roleA_id;
-                newRow["roleB_id"] = n;
+                newRow["roleB_id"] = newObjID;
                 newRow["ParentObjID"] = parentObjID;
-                newRow["EditObjID"] = n;
+                newRow["EditObjID"] = newObjID;
                 this.DtTable.Rows.InsertAt(newRow, rowNum);
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
@@ -1202,13 +1202,13 @@ namespace CardModal
         /// <returns></returns>
         public int NewAssemblyBodyObject(int parentID, int pobjID, int assType, string partName, string partCode)
         {
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 DataRow dr = this.DtTable.NewRow();
                 // The body row's parent (column 2) is parentID. The operation row below uses
                 // pobjID for both its parent and POBJ_ID.
-                dr[1] = n;
+                dr[1] = newObjID;
                 dr[2] = parentID;
                 dr["POBJ_ID"] = pobjID;
                 dr["ModalID"] = pobjID;
@@ -1226,7 +1226,7 @@ namespace CardModal
                     dr[attr.AttrDisplayName] = partCode;
                 }
                 this.DtTable.Rows.Add(dr);
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
@@ -1240,11 +1240,11 @@ namespace CardModal
         /// <returns></returns>
         public int NewAssemblyOperationObject(int operID, int pobjID, int assType, string partName, string partCode)
         {
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 DataRow dr = this.DtTable.NewRow();
-                dr[1] = n;
+                dr[1] = newObjID;
                 dr[2] = pobjID;
                 dr["POBJ_ID"] = pobjID;
                 dr["ModalID"] = pobjID;
@@ -1261,7 +1261,7 @@ namespace CardModal
                     dr[attr.AttrDisplayName] = partCode;
                 }
                 this.DtTable.Rows.Add(dr);
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
@@ -1275,7 +1275,7 @@ namespace CardModal
         /// <returns></returns>
         public int GetOperationNodeObject(string operID, ref int pobjID, ref int partID, ref int parentPartID)
         {
-            int n = 0;
+            int objID = 0;
             try
             {
                 // The out values are set only when a row matches, so on no match they keep
@@ -1285,12 +1285,12 @@ namespace CardModal
                 if (drs.Length != 0)
                 {
                     DataRow dr = drs[0];
-                    n = int.Parse(dr["OBJ_ID"].ToString());
+                    objID = int.Parse(dr["OBJ_ID"].ToString());
                     pobjID = int.Parse(dr["POBJ_ID"].ToString());
                     partID = int.Parse(dr["PartID"].ToString());
                     parentPartID = int.Parse(dr["ParentPartID"].ToString());
                 }
-                return n;
+                return objID;
             }
             catch (System.Exception exp)
             {
@@ -1304,15 +1304,15 @@ namespace CardModal
         /// <returns></returns>
         public int GetAssemblyOperationObject(string operID, string pobjID)
         {
-            int n = 0;
+            int objID = 0;
             try
             {
                 DataRow[] drs = this.DtTable.Select("POBJ_ID=" + pobjID + " and OperID=" + operID);
                 if (drs.Length != 0)
                 {
-                    n = int.Parse(drs[0]["OBJ_ID"].ToString());
+                    objID = int.Parse(drs[0]["OBJ_ID"].ToString());
                 }
-                return n;
+                return objID;
             }
             catch (System.Exception exp)
             {
@@ -1376,7 +1376,7 @@ namespace CardModal
         public int InsertAssemblyBodyObject(string curObjID, int parentID, int pobjID, int partID,
             int parentPartID, int operID, int assType, string partName, string partCode)
         {
-            int n = ProcessData.NewOBJID();
+            int newObjID = ProcessData.NewOBJID();
             try
             {
                 // An empty curObjID appends the row. Otherwise the row goes in before the match,
@@ -1396,7 +1396,7 @@ namespace CardModal
                     }
                 }
                 DataRow dr = this.DtTable.NewRow();
-                dr[1] = n;
+                dr[1] = newObjID;
                 dr[2] = parentID;
                 dr["POBJ_ID"] = pobjID;
                 // OldPObjID and OldParentPartID start equal to the current values, so the original
@@ -1425,7 +1425,7 @@ namespace CardModal
                 {
                     this.DtTable.Rows.Add(dr);
                 }
-                return n;
+                return newObjID;
             }
             catch (System.Exception exp)
             {
