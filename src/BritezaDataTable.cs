@@ -464,13 +464,13 @@ namespace CardModal
                                 if (ProcessData.RouteNodeProcessModel == 1)
                                 {
                                     string className = "";
-                                    XmlAttributeCollection attrs2 = chidNode.Attributes;
+                                    XmlAttributeCollection childAttrs = chidNode.Attributes;
                                     name = "";
                                     value = "";
-                                    len = attrs2.Count;
+                                    len = childAttrs.Count;
                                     for (int i = 0; i < len; i++)
                                     {
-                                        XmlAttribute attr = attrs2[i];
+                                        XmlAttribute attr = childAttrs[i];
                                         name = attr.Name;
                                         value = attr.Value;
                                         if (name == "ClassName")
