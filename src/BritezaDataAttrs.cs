@@ -29,8 +29,7 @@ namespace CardModal
             {
                 // The cast throws InvalidCastException if the base collection holds a
                 // BritezaDataMetaAttr that is not a BritezaDataAttr.
-                BritezaDataAttr dataAttr = (BritezaDataAttr)base[index];
-                return dataAttr;
+                return (BritezaDataAttr)base[index];
             }
         }
 
