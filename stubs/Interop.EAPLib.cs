@@ -55,7 +55,7 @@ namespace Interop.EAPLib
         private string _Sql = "";
         private List<string> _Names = new List<string>();
         private List<object[]> _Rows = new List<object[]>();
-        private int _Row = 0;
+        private int _RowIndex = 0;
 
         /// <summary>
         /// Opens the database file (made when missing; an empty one is given its tables by running the
@@ -84,7 +84,7 @@ namespace Interop.EAPLib
         {
             this._Names = new List<string>();
             this._Rows = new List<object[]>();
-            this._Row = 0;
+            this._RowIndex = 0;
             using (SqliteCommand command = this.NewCommand(this._Sql))
             using (SqliteDataReader reader = command.ExecuteReader())
             {
@@ -113,11 +113,11 @@ namespace Interop.EAPLib
         }
         public bool is_eof()
         {
-            return this._Row >= this._Rows.Count;
+            return this._RowIndex >= this._Rows.Count;
         }
         public void move_next()
         {
-            this._Row++;
+            this._RowIndex++;
         }
         public int get_record_count()
         {
@@ -133,7 +133,7 @@ namespace Interop.EAPLib
             {
                 if (string.Compare(this._Names[i], name, true) == 0)
                 {
-                    return this._Rows[this._Row][i];
+                    return this._Rows[this._RowIndex][i];
                 }
             }
             throw new ArgumentException("No column " + name + ".");
