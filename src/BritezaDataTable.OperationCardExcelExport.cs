@@ -129,8 +129,8 @@ namespace CardModal
         public int ExportOperationCardTableToExcel(ref XmlDocument xmlDoc, ref XmlElement parentElem,
              ref DataRow[] rows)
         {
-            int j = 0;
-            int itor = 0;
+            int rowNum = 0;
+            int recordNum = 0;
             try
             {
                 int count = rows.Length;
@@ -168,9 +168,9 @@ namespace CardModal
                     }
 
                     XmlElement reEle = XmlConfigFile.AddChildElement(xmlDoc, dtEle, "LINERECORD");
-                    // itor is also passed by ref to the child export, so child rows that add
+                    // recordNum is also passed by ref to the child export, so child rows that add
                     // LINERECORDs advance it, keeping RecordNum unique in this TABLE.
-                    XmlConfigFile.SetElementAttribute(reEle, "RecordNum", itor.ToString());
+                    XmlConfigFile.SetElementAttribute(reEle, "RecordNum", recordNum.ToString());
                     // DataAttrs holds only user attributes, so index m is the loop index minus
                     // SysAttrCount; e.g. SysAttrCount 3, UserAttrCount 8 covers DataAttrs[0..4].
                     for (int n = this.SysAttrCount; n < this.UserAttrCount; n++)
@@ -219,11 +219,11 @@ namespace CardModal
                     // 若下级子对象列表不为空，输出下级子对象数据列表
                     if (this.ChildList.Count > 0)
                     {
-                        ExportOperationCardChildTableToExcel(ref xmlDoc, ref dtEle, ref reEle, roleA_id, j, ref itor);
+                        ExportOperationCardChildTableToExcel(ref xmlDoc, ref dtEle, ref reEle, roleA_id, rowNum, ref recordNum);
                     }
 
-                    j = j + 1;
-                    itor = itor + 1;
+                    rowNum = rowNum + 1;
+                    recordNum = recordNum + 1;
                 }
 
                 return 1;
