@@ -214,7 +214,6 @@ namespace CardModal
             XmlElement cardElem = null;
             string cardName = "";
             string cardCtnName = "";
-            int cardCount = 0;
 
             // One list per parent record. Extra records created by one child table are reused by
             // later child tables, so their i-th rows line up on the same record.
@@ -270,10 +269,6 @@ namespace CardModal
                         {
                             childTable.ExportOperationCardTable(ref xmlDoc, ref cardElem, ref childRows);
                         }
-
-                        // cardCount counts every child table with matching rows, whether or not a
-                        // card was created.
-                        cardCount++;
 
                         //子表内容接续父表输出
                         if (childTable.OutputP == 1)
