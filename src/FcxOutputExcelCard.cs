@@ -288,7 +288,7 @@ namespace CardModal
             try
             {
                 //基类中预设值
-                Int32 iValue = 0;
+                Int32 iSuccess = 0;
                 //取LINERECORD结点属性
                 XmlAttributeCollection xac = parentNode.Attributes;//XmlNode
                 string sAttrName = "";
@@ -301,7 +301,7 @@ namespace CardModal
                     {
                         // Each first-page layout value also seeds the continuation value, unless
                         // that value was already set by an earlier call or an earlier attribute.
-                        RowNum = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        RowNum = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                         if (CtnRowNum < 0)
                         {
                             CtnRowNum = RowNum;
@@ -309,7 +309,7 @@ namespace CardModal
                     }
                     else if (sAttrName == "StartPos")
                     {
-                        StartPos = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        StartPos = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                         if (CtnStartPos < 0)
                         {
                             CtnStartPos = StartPos;
@@ -317,7 +317,7 @@ namespace CardModal
                     }
                     else if (sAttrName == "RowStep")
                     {
-                        RowStep = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        RowStep = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                         if (CtnRowStep < 0)
                         {
                             CtnRowStep = RowStep;
@@ -325,7 +325,7 @@ namespace CardModal
                     }
                     else if (sAttrName == "ColNum")
                     {
-                        ColNum = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        ColNum = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                         if (CtnColNum < 0)
                         {
                             CtnColNum = ColNum;
@@ -336,19 +336,19 @@ namespace CardModal
                         // An explicit Ctn attribute wins only if it comes after the matching base
                         // attribute in the XML; otherwise the base attribute overwrites nothing,
                         // because the Ctn value is already non-negative.
-                        CtnRowNum = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        CtnRowNum = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                     }
                     else if (sAttrName == "CtnStartPos")
                     {
-                        CtnStartPos = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        CtnStartPos = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                     }
                     else if (sAttrName == "CtnRowStep")
                     {
-                        CtnRowStep = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        CtnRowStep = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                     }
                     else if (sAttrName == "CtnColNum")
                     {
-                        CtnColNum = BritezaDataType.StringToInt(sAttrValue, ref iValue);
+                        CtnColNum = BritezaDataType.StringToInt(sAttrValue, ref iSuccess);
                     }
                     else if (sAttrName == "HeadInCtn")
                     {
@@ -376,7 +376,7 @@ namespace CardModal
         {
             try
             {
-                Int32 iValue = 0;
+                Int32 iSuccess = 0;
                 ContentColumnPosition.Clear();
                 foreach (XmlNode xnDoc in parentNode.ChildNodes)
                 {
@@ -399,9 +399,9 @@ namespace CardModal
                             BritezaDataAttr attr = new BritezaDataAttr();
                             attr.ColumnPosition = sValue;
                             attr.AttrValue = xnDoc.InnerText;
-                            attr.StartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("StartPos"), ref iValue);
+                            attr.StartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("StartPos"), ref iSuccess);
                             attr.CtnColumnPosition = ((XmlElement)xnDoc).GetAttribute("CtnColumnPosition");
-                            attr.CtnStartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("CtnStartPos"), ref iValue);
+                            attr.CtnStartPos = BritezaDataType.StringToInt(((XmlElement)xnDoc).GetAttribute("CtnStartPos"), ref iSuccess);
                             ContentColumnPosition.Add(attr);
                         }
                     }
@@ -723,15 +723,15 @@ namespace CardModal
                     sSheetName = "第" + this._SheetNo.ToString() + "页";
                 }
                 string sPageName = sSheetName;
-                Int32 iIndex2 = 0;
+                Int32 iNameSuffix = 0;
                 try
                 {
                     // A duplicate name gets a numeric suffix, for example a second "Cover" becomes
                     // "Cover1", because Excel rejects duplicate sheet names.
                     while (this._Dic_OutputSheetName.ContainsKey(sPageName))
                     {
-                        iIndex2++;
-                        sPageName = sSheetName + iIndex2.ToString();
+                        iNameSuffix++;
+                        sPageName = sSheetName + iNameSuffix.ToString();
                     }
                 }
                 catch
