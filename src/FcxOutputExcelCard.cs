@@ -545,8 +545,7 @@ namespace CardModal
                 }
                 else
                 {
-                    bool isTemplateFileExist = File.Exists(excelTemplateFile);
-                    if (isTemplateFileExist == false)
+                    if (File.Exists(excelTemplateFile) == false)
                     {
                         this.ObjExcelWorkbook = this.ObjExcelApp.Workbooks.Add(System.Reflection.Missing.Value);
                     }
@@ -607,7 +606,6 @@ namespace CardModal
                     sSheetName = "SxSheetName" + i.ToString(); ;
                     ((Worksheet)this.ObjExcelApp.Worksheets[sSheetName]).Delete();
                 }
-                Int32 iSheetCount = this.ObjExcelApp.Sheets.Count;
                 //将总页数写入相应的数据中
                 foreach (string key in this._Dic_TolPagePos.Keys)
                 {
