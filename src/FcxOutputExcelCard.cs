@@ -611,7 +611,7 @@ namespace CardModal
                 {
                     try
                     {
-                        string sTolPagePos = (string)this._Dic_TolPagePos[key];
+                        string sTolPagePos = this._Dic_TolPagePos[key];
                         ((Worksheet)this.ObjExcelApp.Worksheets[key]).get_Range(
                             sTolPagePos, sTolPagePos).Value2 = "共" + this._SheetNo.ToString() + "页";
                     }
