@@ -2,7 +2,8 @@
  * Calc.c - this file is a stand-in replacement of the native Calc.dll that
  * CardModal calls, written from its callers (the DllImports in
  * src/BritezaDataTable.cs and CalculateExpress/_CalculateExpress in
- * src/BritezaDataTable.7.cs); the original source is not available.
+ * src/BritezaDataTable.BatchDeleteReleaseCopyAndCalculation.cs); the
+ * original source is not available.
  *
  * Build: gcc -shared -fPIC -O2 -o libCalc.so Calc.c   (Mono maps "Calc.dll" to it)
  *
