@@ -11,51 +11,51 @@ namespace CardModal
     {
         public int BatchDeleteProcess( )
         {
-            string partID  = "";
-            string roleA_id = "";
+            string lastPartID  = "";
+            string lastRoleA_id = "";
 
             try
             {
-                foreach (DataRow drw16 in DtTable.Rows)
+                foreach (DataRow drw in DtTable.Rows)
                 {
-                    String _partID16 = "";
-                    String _roleA_id16 = "";
-                    int iNewPart16 = 0;
+                    String curPartID = "";
+                    String curRoleA_id = "";
+                    int iNewPart = 0;
 
-                    _partID16 = drw16["PartID"].ToString();
-                    Object obj16 = drw16["roleA_id"];
-                    if (obj16 != null)
+                    curPartID = drw["PartID"].ToString();
+                    Object obj = drw["roleA_id"];
+                    if (obj != null)
                     {
-                        _roleA_id16 = obj16.ToString();
+                        curRoleA_id = obj.ToString();
                     }
 
-                    if (_partID16 != partID)
+                    if (curPartID != lastPartID)
                     {
-                        iNewPart16 = 1;
+                        iNewPart = 1;
                     }
-                    else if (_roleA_id16 != roleA_id && _roleA_id16 != "")
+                    else if (curRoleA_id != lastRoleA_id && curRoleA_id != "")
                     {
-                        iNewPart16 = 1;
+                        iNewPart = 1;
                     }
 
-                    partID = _partID16;
-                    roleA_id = _roleA_id16;
+                    lastPartID = curPartID;
+                    lastRoleA_id = curRoleA_id;
 
                     //判断当前工艺是否下达
-                    if (iNewPart16 == 1)
+                    if (iNewPart == 1)
                     {
-                        ProcessData.ProcessObjState = GetProcessState(_roleA_id16);
+                        ProcessData.ProcessObjState = GetProcessState(curRoleA_id);
                     }
 
-                    if (ProcessData.ProcessObjState == 1 && iNewPart16 == 1)
+                    if (ProcessData.ProcessObjState == 1 && iNewPart == 1)
                     {
-                        Object obj17 = drw16["ProcessLinkID"];
-                        if (obj17 != null)
+                        Object objLinkID = drw["ProcessLinkID"];
+                        if (objLinkID != null)
                         {
-                            String strNum16 = obj17.ToString();
-                            if (strNum16 != String.Empty)
+                            String strLinkID = objLinkID.ToString();
+                            if (strLinkID != String.Empty)
                             {
-                              ProcessData.ProcessTable.DeleteOtlObject(_roleA_id16, _roleA_id16, strNum16, "1");
+                              ProcessData.ProcessTable.DeleteOtlObject(curRoleA_id, curRoleA_id, strLinkID, "1");
                             }
                         }
                     }
@@ -99,7 +99,7 @@ namespace CardModal
 
         public int AutoOperNo(int startOperNo, int operNoInterval)
         {
-            int num = startOperNo;
+            int operNo = startOperNo;
 
             try
             {
@@ -126,8 +126,8 @@ namespace CardModal
                         {
                             if (obj.ToString() != String.Empty)
                             {
-                                drw[dataAttrOperNo.AttrDisplayName] = num.ToString( );
-                                num = num+ operNoInterval;
+                                drw[dataAttrOperNo.AttrDisplayName] = operNo.ToString( );
+                                operNo = operNo+ operNoInterval;
                             }
                             else
                             {
@@ -139,7 +139,7 @@ namespace CardModal
                 }
 
 
-                return num;
+                return operNo;
             }
             catch
             { }
@@ -149,7 +149,7 @@ namespace CardModal
 
         public int BatchAutoOperNo(int startOperNo, int operNoInterval)
         {
-            int num = startOperNo;
+            int operNo = startOperNo;
             try
             {
                 BritezaDataAttr dataAttrOperNo = null;
@@ -166,52 +166,52 @@ namespace CardModal
                     }
                 }
 
-                string partID = "";
-                string roleA_id = "";
+                string lastPartID = "";
+                string lastRoleA_id = "";
 
-                foreach (DataRow drw17 in DtTable.Rows)
+                foreach (DataRow drw in DtTable.Rows)
                 {
-                    String _partID17 = "";
-                    String _roleA_id17 = "";
-                    int iNewPart17 = 0;
+                    String curPartID = "";
+                    String curRoleA_id = "";
+                    int iNewPart = 0;
 
-                    _partID17 = drw17["PartID"].ToString();
-                    Object obj17 = drw17["roleA_id"];
-                    if (obj17 != null)
+                    curPartID = drw["PartID"].ToString();
+                    Object obj = drw["roleA_id"];
+                    if (obj != null)
                     {
-                        _roleA_id17 = obj17.ToString();
+                        curRoleA_id = obj.ToString();
                     }
 
-                    if (_partID17 != partID)
+                    if (curPartID != lastPartID)
                     {
-                        iNewPart17 = 1;
+                        iNewPart = 1;
                     }
-                    else if (_roleA_id17 != roleA_id && _roleA_id17 != "")
+                    else if (curRoleA_id != lastRoleA_id && curRoleA_id != "")
                     {
-                        iNewPart17 = 1;
+                        iNewPart = 1;
                     }
 
-                    partID = _partID17;
-                    roleA_id = _roleA_id17;
+                    lastPartID = curPartID;
+                    lastRoleA_id = curRoleA_id;
 
-                    if (iNewPart17 == 1)
+                    if (iNewPart == 1)
                     {
-                        num = startOperNo;
+                        operNo = startOperNo;
                     }
 
                     if (dataAttrName != null && dataAttrOperNo != null)
                     {
-                        Object objName = drw17[dataAttrName.AttrDisplayName];
+                        Object objName = drw[dataAttrName.AttrDisplayName];
                         if (objName != null)
                         {
                             if (objName.ToString() != String.Empty)
                             {
-                                drw17[dataAttrOperNo.AttrDisplayName] = num.ToString( );
-                                num = num+ operNoInterval;
+                                drw[dataAttrOperNo.AttrDisplayName] = operNo.ToString( );
+                                operNo = operNo+ operNoInterval;
                             }
                             else
                             {
-                                drw17[dataAttrOperNo.AttrDisplayName] = "";
+                                drw[dataAttrOperNo.AttrDisplayName] = "";
                             }
 
                         }
@@ -290,17 +290,17 @@ namespace CardModal
                     //修改子表数据的parentObjID
                     foreach (BritezaDataTable childTable in ChildList)
                     {
-                        string str17 = "roleA_id=" + parentObjID;
-                        DataRow[] drws17 = childTable.DtTable.Select(str17);
-                        if (drws17.Length >= 1)
+                        string strChildFilter = "roleA_id=" + parentObjID;
+                        DataRow[] childRows = childTable.DtTable.Select(strChildFilter);
+                        if (childRows.Length >= 1)
                         {
-                            foreach (DataRow drw17 in drws17)
+                            foreach (DataRow childRow in childRows)
                             {
-                                drw17["ParentObjID"] = otl_obj_id;
+                                childRow["ParentObjID"] = otl_obj_id;
                                 if (childTable.TabType == "-1")
                                 {
                                     string _roleA_id = "0";
-                                    Object _obj = drw17["roleB_id"];
+                                    Object _obj = childRow["roleB_id"];
                                     if (_obj != System.DBNull.Value)
                                     {
                                         _roleA_id = _obj.ToString();
@@ -308,11 +308,11 @@ namespace CardModal
                                     linkObjID = 0;
                                     foreach (BritezaDataTable _childTable in childTable.ChildList)
                                     {
-                                        string str = "roleA_id=" + _roleA_id;
-                                        DataRow[] drws = _childTable.DtTable.Select(str);
-                                        if (drws.Length >= 1)
+                                        string strGrandchildFilter = "roleA_id=" + _roleA_id;
+                                        DataRow[] grandchildRows = _childTable.DtTable.Select(strGrandchildFilter);
+                                        if (grandchildRows.Length >= 1)
                                         {
-                                            foreach (DataRow _drw in drws)
+                                            foreach (DataRow _drw in grandchildRows)
                                             {
                                                 _drw["ParentObjID"] = otl_obj_id;
                                                 String strED = _drw["EditObjID"].ToString();
@@ -335,27 +335,27 @@ namespace CardModal
 
                                     if (linkObjID > 0)
                                     {
-                                        drw17["OBJ_ID"] = linkObjID;
+                                        childRow["OBJ_ID"] = linkObjID;
                                     }
                                     continue;
                                 }
 
-                                String strEdObjId17 = drw17["EditObjID"].ToString();
-                                if (strEdObjId17.IndexOf("-") >= 0)
+                                String strEditObjID = childRow["EditObjID"].ToString();
+                                if (strEditObjID.IndexOf("-") >= 0)
                                 {
                                     continue;
                                 }
 
-                                uint editObjID17 = UInt32.Parse(strEdObjId17);
-                                ICxOtlObject otlObj17 = null;
-                                GetOtlObject(editObjID17, childTable.ClassName, out otlObj17);
-                                if (otlObj17 == null)
+                                uint editObjID = UInt32.Parse(strEditObjID);
+                                ICxOtlObject childOtlObj = null;
+                                GetOtlObject(editObjID, childTable.ClassName, out childOtlObj);
+                                if (childOtlObj == null)
                                 {
                                     return null;
                                 }
 
-                                int iRet17 = childTable.NewOtlLinkObjectEx(otl_obj, otlObj17, drw17, link_dt, out linkObjID);
-                                drw17["OBJ_ID"] = linkObjID;
+                                int iRet17 = childTable.NewOtlLinkObjectEx(otl_obj, childOtlObj, childRow, link_dt, out linkObjID);
+                                childRow["OBJ_ID"] = linkObjID;
                             }
                         }
                     }
@@ -368,12 +368,12 @@ namespace CardModal
                     //在EditObjID指定后，再修改父对象的的roleB_id的值。
                     if (String.Compare(DbTabName, "T_Process", true) != 0)
                     {
-                        String objID14 = "0";
-                        Object obj14 = drw["OBJ_ID"];
-                        if (obj14 != null)
+                        String strLinkObjID = "0";
+                        Object objLinkObjID = drw["OBJ_ID"];
+                        if (objLinkObjID != null)
                         {
-                            objID14 = obj14.ToString();
-                            UpdateRoleRoleBID(objID14, otl_obj_id.ToString());
+                            strLinkObjID = objLinkObjID.ToString();
+                            UpdateRoleRoleBID(strLinkObjID, otl_obj_id.ToString());
                         }
                     }
 
@@ -522,8 +522,8 @@ namespace CardModal
         {
             try
             {
-                string str = "roleA_id=" + roleAObjID;
-                DataRow[] drws =  DtTable.Select(str);
+                string strFilter = "roleA_id=" + roleAObjID;
+                DataRow[] drws =  DtTable.Select(strFilter);
                 if (drws.Length < 1)
                 {
                     return 0;
@@ -543,20 +543,20 @@ namespace CardModal
                         //当前表是工艺日志 的处理
                         foreach (BritezaDataMetaTable childTable in ChildList)
                         {
-                            string str17 = "roleA_id=" + roleAid;
-                            DataRow[] drws17 = childTable.DtTable.Select(str17);
-                            if (drws17.Length >= 1)
+                            string strChildFilter = "roleA_id=" + roleAid;
+                            DataRow[] childRows = childTable.DtTable.Select(strChildFilter);
+                            if (childRows.Length >= 1)
                             {
-                                foreach (DataRow drw17 in drws17)
+                                foreach (DataRow childRow in childRows)
                                 {
-                                    string objID17 = "0";
-                                    obj = drw17["roleB_id"];
+                                    string childObjID = "0";
+                                    obj = childRow["roleB_id"];
                                     if (obj != System.DBNull.Value)
                                     {
-                                        objID17 = obj.ToString();
+                                        childObjID = obj.ToString();
                                     }
 
-                                    ((BritezaDataTable)(childTable)).ReleaseOtlObject(objID17);
+                                    ((BritezaDataTable)(childTable)).ReleaseOtlObject(childObjID);
                                 }
                             }
                         }
@@ -728,10 +728,10 @@ namespace CardModal
                     Object obj = PlmDatabase.get_field("ObjState");
                     if (obj != null)
                     {
-                        String strNum = obj.ToString();
-                        if (strNum != String.Empty )
+                        String strState = obj.ToString();
+                        if (strState != String.Empty )
                         {
-                            processState = Int32.Parse(strNum);
+                            processState = Int32.Parse(strState);
                         }
                     }
                     break;
@@ -803,38 +803,38 @@ namespace CardModal
                         }
 
 
-                        string parentObjID16 = "0";
-                        Object obj16 = drw["roleB_id"];   //工序的时候
-                        if (obj16 != System.DBNull.Value)
+                        string strParentObjID = "0";
+                        Object objRoleBID = drw["roleB_id"];   //工序的时候
+                        if (objRoleBID != System.DBNull.Value)
                         {
-                            parentObjID16 = obj16.ToString();
+                            strParentObjID = objRoleBID.ToString();
                         }
 
                         //修改子表数据的parentObjID
                         foreach (BritezaDataTable childTable in ChildList)
                         {
-                            string str17 = "roleA_id=" + parentObjID16;
-                            DataRow[] drws17 = childTable.DtTable.Select(str17);
-                            if (drws17.Length >= 1)
+                            string strChildFilter = "roleA_id=" + strParentObjID;
+                            DataRow[] childRows = childTable.DtTable.Select(strChildFilter);
+                            if (childRows.Length >= 1)
                             {
-                                foreach (DataRow drw17 in drws17)
+                                foreach (DataRow childRow in childRows)
                                 {
-                                    drw17["ParentObjID"] = editObjID;
+                                    childRow["ParentObjID"] = editObjID;
                                     if (childTable.TabType == "-1")
                                     {
                                         string _roleA_id = "0";
-                                        Object _obj = drw17["roleB_id"];
+                                        Object _obj = childRow["roleB_id"];
                                         if (_obj != System.DBNull.Value)
                                         {
                                             _roleA_id = _obj.ToString();
                                         }
                                         foreach (BritezaDataTable _childTable in childTable.ChildList)
                                         {
-                                            string str = "roleA_id=" + _roleA_id;
-                                            DataRow[] drws = _childTable.DtTable.Select(str);
-                                            if (drws.Length >= 1)
+                                            string strGrandchildFilter = "roleA_id=" + _roleA_id;
+                                            DataRow[] grandchildRows = _childTable.DtTable.Select(strGrandchildFilter);
+                                            if (grandchildRows.Length >= 1)
                                             {
-                                                foreach (DataRow _drw in drws)
+                                                foreach (DataRow _drw in grandchildRows)
                                                 {
                                                     _drw["ParentObjID"] = editObjID;
                                                 }
@@ -895,11 +895,11 @@ namespace CardModal
                                     processObjID = obj.ToString();
                                 }
 
-                                string str = "roleB_id=" + processObjID;
-                                DataRow[] drws = link_dt.DtTable.Select(str);
-                                if (drws.Length != 0)
+                                string strFilter = "roleB_id=" + processObjID;
+                                DataRow[] linkRows = link_dt.DtTable.Select(strFilter);
+                                if (linkRows.Length != 0)
                                 {
-                                    obj = drws[0]["ParentObjID"];
+                                    obj = linkRows[0]["ParentObjID"];
                                     if (obj != System.DBNull.Value)
                                     {
                                         processObjID = obj.ToString();
@@ -932,38 +932,38 @@ namespace CardModal
                             drw["OBJ_ID"] = link_obj_id;
                             drw["EditObjID"] = editObjID;
 
-                            string parentObjID15 = "0";
-                            Object obj15 = drw["roleB_id"];
-                            if (obj15 != System.DBNull.Value)
+                            string strParentObjID = "0";
+                            Object objRoleBID = drw["roleB_id"];
+                            if (objRoleBID != System.DBNull.Value)
                             {
-                                parentObjID15 = obj15.ToString();
+                                strParentObjID = objRoleBID.ToString();
                             }
 
                             //修改子表数据的parentObjID
                             foreach (BritezaDataTable childTable in ChildList)
                             {
-                                string str16 = "roleA_id=" + parentObjID15;
-                                DataRow[] drws16 = childTable.DtTable.Select(str16);
-                                if (drws16.Length >= 1)
+                                string strChildFilter = "roleA_id=" + strParentObjID;
+                                DataRow[] childRows = childTable.DtTable.Select(strChildFilter);
+                                if (childRows.Length >= 1)
                                 {
-                                    foreach (DataRow drw16 in drws16)
+                                    foreach (DataRow childRow in childRows)
                                     {
-                                        drw16["ParentObjID"] = editObjID;
+                                        childRow["ParentObjID"] = editObjID;
                                         if (childTable.TabType == "-1")
                                         {
                                             string _roleA_id = "0";
-                                            Object _obj = drw16["roleB_id"];
+                                            Object _obj = childRow["roleB_id"];
                                             if (_obj != System.DBNull.Value)
                                             {
                                                 _roleA_id = _obj.ToString();
                                             }
                                             foreach (BritezaDataTable _childTable in childTable.ChildList)
                                             {
-                                                string str = "roleA_id=" + _roleA_id;
-                                                DataRow[] drws = _childTable.DtTable.Select(str);
-                                                if (drws.Length >= 1)
+                                                string strGrandchildFilter = "roleA_id=" + _roleA_id;
+                                                DataRow[] grandchildRows = _childTable.DtTable.Select(strGrandchildFilter);
+                                                if (grandchildRows.Length >= 1)
                                                 {
-                                                    foreach (DataRow _drw in drws)
+                                                    foreach (DataRow _drw in grandchildRows)
                                                     {
                                                         _drw["ParentObjID"] = editObjID;
                                                     }
@@ -1037,18 +1037,18 @@ namespace CardModal
                     return 0;
                 }
 
-                DataRow drw16 = null;
+                DataRow prevRow = null;
                 int i = 0;
                 while (!PlmDatabase.is_eof())
                 {
-                    DataRow drw17 = null;
+                    DataRow nodeRow = null;
                     int iNew = 0;
                     String objID = "";
                     int routeNodeID = 0;
-                    Object obj16 = PlmDatabase.get_field("OBJ_ID");
-                    if (obj16 != null)
+                    Object objNodeID = PlmDatabase.get_field("OBJ_ID");
+                    if (objNodeID != null)
                     {
-                        objID = obj16.ToString();
+                        objID = objNodeID.ToString();
                         if (objID != String.Empty)
                         {
                             routeNodeID = Int32.Parse(objID);
@@ -1056,10 +1056,10 @@ namespace CardModal
                     }
 
                     String routeNodeName = "";
-                    Object obj17 = PlmDatabase.get_field("NodeName");
-                    if (obj17 != null)
+                    Object objNodeName = PlmDatabase.get_field("NodeName");
+                    if (objNodeName != null)
                     {
-                        routeNodeName = obj17.ToString();
+                        routeNodeName = objNodeName.ToString();
                     }
 
                 //数据赋值
@@ -1067,40 +1067,40 @@ namespace CardModal
                     {
                         if (drw != null)
                         {
-                            drw17 = drw;
-                            drw16 = drw;
+                            nodeRow = drw;
+                            prevRow = drw;
                         }
                         else
                         {
-                            drw17 = DtTable.NewRow();
+                            nodeRow = DtTable.NewRow();
                             iNew = 1;
                         }
                     }
                     else
                     {
-                        drw17 = DtTable.NewRow();
+                        nodeRow = DtTable.NewRow();
                         iNew = 1;
                     }
 
                     int iNewOBJID = ProcessData.NewOBJID();
 
-                    drw17["PartID"] = nPartObjID;
-                    drw17["ProcessLinkID"] = nProcessLinkObjID;
-                    drw17["OBJ_ID"] = iNewOBJID;
-                    drw17["roleA_id"] = nProcessObjID;
-                    drw17["roleB_id"] = iNewOBJID;
-                    drw17["ParentObjID"] = nProcessObjID;
-                    drw17["EditObjID"] = iNewOBJID;
-                    drw17["RouteNodeID"] = routeNodeID;
+                    nodeRow["PartID"] = nPartObjID;
+                    nodeRow["ProcessLinkID"] = nProcessLinkObjID;
+                    nodeRow["OBJ_ID"] = iNewOBJID;
+                    nodeRow["roleA_id"] = nProcessObjID;
+                    nodeRow["roleB_id"] = iNewOBJID;
+                    nodeRow["ParentObjID"] = nProcessObjID;
+                    nodeRow["EditObjID"] = iNewOBJID;
+                    nodeRow["RouteNodeID"] = routeNodeID;
 
                     string fieldName = ProcessData.RouteNodeName;
-                    drw17[fieldName] = routeNodeName;
+                    nodeRow[fieldName] = routeNodeName;
 
                     if (iNew == 1)
                     {
                         if (drw != null)
                         {
-                            Object obj18 =  drw16["OBJ_ID"];
+                            Object obj18 =  prevRow["OBJ_ID"];
                             if (obj18 != null)
                             {
                                 String objIDStr18 = obj18.ToString();
@@ -1108,15 +1108,15 @@ namespace CardModal
         
                             
                             int index = 0;
-                            index =  DtTable.Rows.IndexOf(drw16);
+                            index =  DtTable.Rows.IndexOf(prevRow);
                             index++;
 
-                            DtTable.Rows.InsertAt(drw17, index);
-                            drw16 = drw17;
+                            DtTable.Rows.InsertAt(nodeRow, index);
+                            prevRow = nodeRow;
                         }
                         else
                         {
-                            DtTable.Rows.Add(drw17);
+                            DtTable.Rows.Add(nodeRow);
                         }
                     }
 
@@ -1140,8 +1140,8 @@ namespace CardModal
             {
                 int rowIndex = 0;
 
-                string str = "OBJ_ID=" + curObjID;
-                DataRow[] drws =  DtTable.Select(str);
+                string strFilter = "OBJ_ID=" + curObjID;
+                DataRow[] drws =  DtTable.Select(strFilter);
                 if (drws.Length != 0)
                 {
                     rowIndex = DtTable.Rows.IndexOf(drws[0]);
@@ -1153,19 +1153,19 @@ namespace CardModal
     
                 rowIndex++;
 
-                DataRow drw17 = DtTable.NewRow();
+                DataRow newRow = DtTable.NewRow();
 
 
-                drw17["PartID"] = partID;
-                drw17["ProcessLinkID"] = processLinkID;
-                drw17["RouteNodeID"] = routeNodeID;
-                drw17["OBJ_ID"] = newObjID;
-                drw17["roleA_id"] = roleA_id;
-                drw17["roleB_id"] = newObjID;
-                drw17["ParentObjID"] = parentObjID;
-                drw17["EditObjID"] = newObjID;
+                newRow["PartID"] = partID;
+                newRow["ProcessLinkID"] = processLinkID;
+                newRow["RouteNodeID"] = routeNodeID;
+                newRow["OBJ_ID"] = newObjID;
+                newRow["roleA_id"] = roleA_id;
+                newRow["roleB_id"] = newObjID;
+                newRow["ParentObjID"] = parentObjID;
+                newRow["EditObjID"] = newObjID;
 
-                DtTable.Rows.InsertAt(drw17, rowIndex);
+                DtTable.Rows.InsertAt(newRow, rowIndex);
 
                 return newObjID;
             }
@@ -1177,7 +1177,7 @@ namespace CardModal
 
         public int GetBatchProcessRouteNode()
         {
-            string _roleA_id = "";
+            string lastPartID = "";
             List<FcxDataRowAttr>  routeNodeList =  new List<FcxDataRowAttr>();
             try
             {
@@ -1188,8 +1188,8 @@ namespace CardModal
                     int nPartObjID = 0;
                     string roleA_id = "";
                     int nProcessObjID = 0;
-                    string _partID = drw["PartID"].ToString();
-                    nPartObjID = Int32.Parse(_partID);
+                    string partID = drw["PartID"].ToString();
+                    nPartObjID = Int32.Parse(partID);
                     Object obj = drw["roleA_id"];
                     if (obj != System.DBNull.Value)
                     {
@@ -1197,7 +1197,7 @@ namespace CardModal
                         nProcessObjID = Int32.Parse(roleA_id);
                     }
 
-                    if (_partID != _roleA_id && nProcessObjID < 0)
+                    if (partID != lastPartID && nProcessObjID < 0)
                     {
                         FcxDataRowAttr dataRowAttr = new FcxDataRowAttr();
                         dataRowAttr.PartObjID = nPartObjID;
@@ -1205,7 +1205,7 @@ namespace CardModal
                         dataRowAttr.Row = drw;
                         routeNodeList.Add(dataRowAttr);
                     }
-                    _roleA_id = _partID;
+                    lastPartID = partID;
                 }
 
 
@@ -1245,10 +1245,10 @@ namespace CardModal
                     }
 
                     string attrDisplayName = dataAttr.AttrDisplayName;
-                    Object obj19 = drw[attrDisplayName];
-                    if (obj19 != System.DBNull.Value)
+                    Object objValue = drw[attrDisplayName];
+                    if (objValue != System.DBNull.Value)
                     {
-                        string objStr = obj19.ToString();
+                        string objStr = objValue.ToString();
                         if (objStr != string.Empty)
                         {
                             return 0;
@@ -1257,10 +1257,10 @@ namespace CardModal
                 }
 
                 string parentObjID = "0";
-                Object obj20 = drw["roleB_id"];
-                if (obj20 != System.DBNull.Value)
+                Object objRoleBID = drw["roleB_id"];
+                if (objRoleBID != System.DBNull.Value)
                 {
-                    parentObjID =obj20.ToString();
+                    parentObjID =objRoleBID.ToString();
                 }
 
                 foreach (BritezaDataTable childTable in ChildList)
@@ -1320,7 +1320,7 @@ namespace CardModal
                 for (int i = 0; i < rowCount; ++i)
                 {
                     Exp_Init(ExpObj);
-                    DataRow drw19 = DtTable.Rows[i];
+                    DataRow drw = DtTable.Rows[i];
                     foreach (BritezaDataAttr dataAttr in DataAttrs)
                     {
                         if (dataAttr.CalExpress != String.Empty)
@@ -1332,13 +1332,13 @@ namespace CardModal
                         if (attrType == "1" || attrType == "2")
                         {
                             double dvalue = 0;
-                            Object obj21 = drw19[dataAttr.AttrDisplayName];
-                            if (obj21 != System.DBNull.Value)
+                            Object objValue = drw[dataAttr.AttrDisplayName];
+                            if (objValue != System.DBNull.Value)
                             {
-                                string _strNum = obj21.ToString();
-                                if (_strNum != string.Empty)
+                                string strValue = objValue.ToString();
+                                if (strValue != string.Empty)
                                 {
-                                    dvalue = Double.Parse(_strNum);
+                                    dvalue = Double.Parse(strValue);
                                     Exp_AddValueTable(ExpObj, 1, dataAttr.AttrName, "", dvalue);
                                 }
                             }
@@ -1346,20 +1346,20 @@ namespace CardModal
                     }
 
 
-                    DataRow _drw = ProcessData.ProcessTable.DtTable.Rows[0];
+                    DataRow processRow = ProcessData.ProcessTable.DtTable.Rows[0];
                     foreach (BritezaDataAttr dataAttr in ProcessData.ProcessTable.DataAttrs)
                     {
                         string attrType = dataAttr.AttrType;
                         if (attrType == "1" || attrType == "2")
                         {
                             double dvalue = 0;
-                            Object obj21 = _drw[dataAttr.AttrDisplayName];
-                            if (obj21 != System.DBNull.Value)
+                            Object objValue = processRow[dataAttr.AttrDisplayName];
+                            if (objValue != System.DBNull.Value)
                             {
-                                string _strNum = obj21.ToString();
-                                if (_strNum != string.Empty)
+                                string strValue = objValue.ToString();
+                                if (strValue != string.Empty)
                                 {
-                                    dvalue = Double.Parse(_strNum);
+                                    dvalue = Double.Parse(strValue);
                                     Exp_AddValueTable(ExpObj, 1, dataAttr.AttrName, "", dvalue);
                                 }
                             }
@@ -1370,10 +1370,10 @@ namespace CardModal
                     foreach (BritezaDataAttr dataAttr in CalAttrs)
                     {
                         string Value = "";
-                        Object obj22 = drw19[dataAttr.AttrDisplayName];
-                        if (obj22 != System.DBNull.Value)
+                        Object objValue = drw[dataAttr.AttrDisplayName];
+                        if (objValue != System.DBNull.Value)
                         {
-                            Value = obj22.ToString();
+                            Value = objValue.ToString();
                         }
 
                         double dcalexp = 0;
@@ -1400,7 +1400,7 @@ namespace CardModal
                                     Value = String.Format("{0:F" + dataAttr.DotLen.ToString() + "}", dcalexp);
                                 }
                             }
-                            drw19[dataAttr.AttrDisplayName] = Value;
+                            drw[dataAttr.AttrDisplayName] = Value;
                         }
                         Exp_AddValueTable(ExpObj, 1, dataAttr.AttrName, "", dcalexp);
                     }
