@@ -253,11 +253,8 @@ namespace CardModal
                 UInt32 linkObjID = 0;
                 int iRet = NewOtlLinkObjectEx(pOtlObj, otlObj, drw, null, out linkObjID);
 
-                int iProcessObjID = (int)editObjID;
-                int iProcessLinkObjID = (int)linkObjID;
-
-                ProcessData.ProcessObjID = iProcessObjID;
-                ProcessData.ProcessLinkObjID = iProcessLinkObjID;
+                ProcessData.ProcessObjID = (int)editObjID;
+                ProcessData.ProcessLinkObjID = (int)linkObjID;
                 return iRet;
             }
             catch
@@ -326,7 +323,7 @@ namespace CardModal
                                                         return null;
                                                     }
 
-                                                    int iRet = _childTable.NewOtlLinkObjectEx(otl_obj, pOtlObj, _drw, childTable, out linkObjID);
+                                                    _childTable.NewOtlLinkObjectEx(otl_obj, pOtlObj, _drw, childTable, out linkObjID);
                                                     _drw["OBJ_ID"] = linkObjID;
                                                 }
                                             }
@@ -354,7 +351,7 @@ namespace CardModal
                                     return null;
                                 }
 
-                                int iRet17 = childTable.NewOtlLinkObjectEx(otl_obj, childOtlObj, childRow, link_dt, out linkObjID);
+                                childTable.NewOtlLinkObjectEx(otl_obj, childOtlObj, childRow, link_dt, out linkObjID);
                                 childRow["OBJ_ID"] = linkObjID;
                             }
                         }
@@ -582,7 +579,6 @@ namespace CardModal
             try
             {
                 //从报表结果表中读取筛选出来的零件
-                String selectStrSQL = "";
                 String selectStr = "select " + bomTableName + ".OBJ_ID";
                 String fromStr = " from TPPMTempData," + bomTableName + ",T_PartProcess,T_Process";
                 String whereStr = " where " + bomTableName + ".OBJ_ID=TPPMTempData.ObjID and TPPMTempData.RptID='" + (rptID ?? "").Replace("'", "''") + "'";
@@ -598,13 +594,12 @@ namespace CardModal
                 {
                     if (batchCondition.IndexOf("T_Part.") >= 0)
                     {
-                        string replaceStr = bomTableName + ".";
-                        batchCondition = batchCondition.Replace("T_Part.", replaceStr);
+                        batchCondition = batchCondition.Replace("T_Part.", bomTableName + ".");
                     }
                     whereStr += " and " + batchCondition;
                 }
 
-                selectStrSQL = selectStr + fromStr + whereStr;
+                String selectStrSQL = selectStr + fromStr + whereStr;
                 try
                 {
                     PlmDatabase.initialize_sql(selectStrSQL);
@@ -653,8 +648,7 @@ namespace CardModal
                     return 0;
                 }
 
-                string strSql = "";
-                strSql = "update " + LinkTabName + " set roleB_id="+roleB_id+" where OBJ_ID=" + objID;
+                string strSql = "update " + LinkTabName + " set roleB_id="+roleB_id+" where OBJ_ID=" + objID;
 
                 try
                 {
@@ -755,14 +749,10 @@ namespace CardModal
                 for (int i = 0; i < rowCount; ++i)
                 {
                     DataRow drw =  DtTable.Rows[i];
-                    uint _parentObjID = 0;
-                    string  _pClassName = "";
-                    _parentObjID = parentObjID;
-                    _pClassName = pClassName;
                         ProcessData.ProcessName = procName;
 
                     uint link_obj_id = 0;
-                    if (NewOtlObjectAndLinkObject(_parentObjID, _pClassName, drw, 0, 1, 1, 0, null, out editObjID,out link_obj_id) == 1)
+                    if (NewOtlObjectAndLinkObject(parentObjID, pClassName, drw, 0, 1, 1, 0, null, out editObjID,out link_obj_id) == 1)
                     {
                         drw["OBJ_ID"] = link_obj_id;
                         drw["EditObjID"] = editObjID;
@@ -883,7 +873,6 @@ namespace CardModal
                     {
                         DataRow drw = DtTable.Rows[i];
                         uint _parentObjID = 0;
-                        string _pClassName = "";
                         Object obj = null;
                         String processObjID = "";
 
@@ -924,10 +913,8 @@ namespace CardModal
                             }
                         }
 
-                        _pClassName = ParentClassName;   
-
                         uint link_obj_id = 0; 
-                        if (NewOtlObjectAndLinkObject(_parentObjID, _pClassName, drw, 0, 1, 1, 0, link_dt,  out editObjID, out link_obj_id) == 1)
+                        if (NewOtlObjectAndLinkObject(_parentObjID, ParentClassName, drw, 0, 1, 1, 0, link_dt,  out editObjID, out link_obj_id) == 1)
                         {
                             drw["OBJ_ID"] = link_obj_id;
                             drw["EditObjID"] = editObjID;
@@ -994,7 +981,6 @@ namespace CardModal
         public int GetPartRouteNode( int nPartObjID,int nProcessLinkObjID,int nProcessObjID, ref DataRow drw)
         {
             String tableName = ProcessData.BomTableName;
-            String selectStrSQL = "";
             String selectStr = "select e.OBJ_ID,e.NodeName";
             String fromStr = " from " + tableName + " a,T_PartRoute b,T_PlanRoute c,T_RouteRouteNode d, T_PlanRouteNode e ";
             String whereStr = " where a.OBJ_ID=b.roleA_id and a.CLASS_ID=b.ROLEA_CLASS_ID ";
@@ -1004,7 +990,7 @@ namespace CardModal
             whereStr = whereStr + " and a.OBJ_ID=" + nPartObjID.ToString();
             whereStr += " and b.CURRENT_REVISION<>0 and b.IsAvai<>0";
             whereStr += " order by e.OrderNo";
-            selectStrSQL = selectStr + fromStr + whereStr;
+            String selectStrSQL = selectStr + fromStr + whereStr;
 
             try
             {
@@ -1093,22 +1079,13 @@ namespace CardModal
                     nodeRow["EditObjID"] = iNewOBJID;
                     nodeRow["RouteNodeID"] = routeNodeID;
 
-                    string fieldName = ProcessData.RouteNodeName;
-                    nodeRow[fieldName] = routeNodeName;
+                    nodeRow[ProcessData.RouteNodeName] = routeNodeName;
 
                     if (iNew == 1)
                     {
                         if (drw != null)
                         {
-                            Object obj18 =  prevRow["OBJ_ID"];
-                            if (obj18 != null)
-                            {
-                                String objIDStr18 = obj18.ToString();
-                            }
-        
-                            
-                            int index = 0;
-                            index =  DtTable.Rows.IndexOf(prevRow);
+                            int index =  DtTable.Rows.IndexOf(prevRow);
                             index++;
 
                             DtTable.Rows.InsertAt(nodeRow, index);
@@ -1244,8 +1221,7 @@ namespace CardModal
                         continue;
                     }
 
-                    string attrDisplayName = dataAttr.AttrDisplayName;
-                    Object objValue = drw[attrDisplayName];
+                    Object objValue = drw[dataAttr.AttrDisplayName];
                     if (objValue != System.DBNull.Value)
                     {
                         string objStr = objValue.ToString();
@@ -1408,7 +1384,7 @@ namespace CardModal
 
                 foreach (BritezaDataTable child in ChildList)
                 {
-                    ((BritezaDataTable)(child)).CalculateExpress();
+                    child.CalculateExpress();
                 }
                 return 1;
             }
