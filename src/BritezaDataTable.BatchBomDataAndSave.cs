@@ -102,21 +102,21 @@ namespace CardModal
                 int index = 8;
 
                 string strSQL = "select " + bomTableName + ".OBJ_ID as PartID,";//选择部件
-                string strSQLtmp = " from TPPMTempData," + bomTableName;
-                string strSQLtmp2 = " where " + bomTableName + ".OBJ_ID=TPPMTempData.ObjID and TPPMTempData.RptID='" + EscapeSqlLiteral(rptID) + "'";
-                string strSQLtmp3 = "  order by ";
+                string strSQLFrom = " from TPPMTempData," + bomTableName;
+                string strSQLWhere = " where " + bomTableName + ".OBJ_ID=TPPMTempData.ObjID and TPPMTempData.RptID='" + EscapeSqlLiteral(rptID) + "'";
+                string strSQLOrderBy = "  order by ";
 
 
                 string LinkTableName = LinkTabName;
                 string DBTabName = DbTabName;
                 string strSQLLink = "(a.roleA_id in (";
-                string LinktmpID = "";
+                string LinkIDList = "";
                 string LinkRoleBClassID = "0";
 
                 string lastPartID = "";
-                string lasetProcessID = "";
-                string routeNodeRoleB_id = "";                
-                string lastNodeRoleB_id = "";
+                string lastProcessID = "";
+                string routeNodeID = "";                
+                string lastRouteNodeID = "";
 
 
                 System.Collections.Generic.List<string> PartIDList = this.GetBatchProcessPartList(rptID, bomTableName, dynamicCondition, batchCondition);
@@ -143,31 +143,31 @@ namespace CardModal
                 }
 
                 //部件工艺连接属性
-                strSQLtmp = strSQLtmp + " left join T_PartProcess on("
+                strSQLFrom = strSQLFrom + " left join T_PartProcess on("
                     + bomTableName + ".OBJ_ID=T_PartProcess.roleA_id and "
                     + bomTableName + ".CLASS_ID=T_PartProcess.ROLEA_CLASS_ID) ";
                 //工艺属性
-                strSQLtmp = strSQLtmp + " left join T_Process on(T_PartProcess.roleB_id=T_Process.OBJ_ID and T_PartProcess.ROLEB_CLASS_ID=T_Process.CLASS_ID ";
+                strSQLFrom = strSQLFrom + " left join T_Process on(T_PartProcess.roleB_id=T_Process.OBJ_ID and T_PartProcess.ROLEB_CLASS_ID=T_Process.CLASS_ID ";
 
                
 
                 if (readOnly == 0)
                 {
-                    strSQLtmp = strSQLtmp + " and (T_Process.ObjState=1  and (T_Process.EditUser is null or T_Process.EditUser='' or T_Process.EditUser='" + EscapeSqlLiteral(BritezaProcessData.CurrentUser) + "') and T_Process.REGU='" + EscapeSqlLiteral(ProcessData.RegulationsName) + "' and T_PartProcess.IsWork=1 )";
+                    strSQLFrom = strSQLFrom + " and (T_Process.ObjState=1  and (T_Process.EditUser is null or T_Process.EditUser='' or T_Process.EditUser='" + EscapeSqlLiteral(BritezaProcessData.CurrentUser) + "') and T_Process.REGU='" + EscapeSqlLiteral(ProcessData.RegulationsName) + "' and T_PartProcess.IsWork=1 )";
                 }
-                strSQLtmp = strSQLtmp + ")";
+                strSQLFrom = strSQLFrom + ")";
 
                 //工序作业连接属性
-                strSQLtmp = strSQLtmp + " left join " + LinkTableName + " on(T_Process.OBJ_ID=" + LinkTableName + ".roleA_id and T_Process.CLASS_ID=" + LinkTableName + ".ROLEA_CLASS_ID) ";
+                strSQLFrom = strSQLFrom + " left join " + LinkTableName + " on(T_Process.OBJ_ID=" + LinkTableName + ".roleA_id and T_Process.CLASS_ID=" + LinkTableName + ".ROLEA_CLASS_ID) ";
                 //作业属性
-                strSQLtmp = strSQLtmp + " left join " + DBTabName + " on(" + LinkTableName + ".roleB_id=" + DBTabName + ".OBJ_ID and " + LinkTableName + ".ROLEB_CLASS_ID=" + DBTabName + ".CLASS_ID)";
+                strSQLFrom = strSQLFrom + " left join " + DBTabName + " on(" + LinkTableName + ".roleB_id=" + DBTabName + ".OBJ_ID and " + LinkTableName + ".ROLEB_CLASS_ID=" + DBTabName + ".CLASS_ID)";
 
                 if (this.TabType == "1" && ProcessData.RouteNodeProcessModel == 1 && String.Compare(this.ClassName, ProcessData.RouteNodeInClass, true) == 0)
                 {
                     strSQL = strSQL + ",T_PlanRouteNodeOper.OBJ_ID as RouteNodeLinkID,T_PlanRouteNode.OBJ_ID as RouteNodeID,T_PlanRouteNode.NodeName";
                     
-                    strSQLtmp = strSQLtmp + " left join T_PlanRouteNodeOper on(" + DBTabName + ".OBJ_ID=T_PlanRouteNodeOper.roleB_id and " + DBTabName + ".CLASS_ID=T_PlanRouteNodeOper.ROLEB_CLASS_ID)";
-                    strSQLtmp = strSQLtmp + " left join T_PlanRouteNode on(T_PlanRouteNodeOper.roleA_id=T_PlanRouteNode.OBJ_ID and T_PlanRouteNodeOper.ROLEA_CLASS_ID=T_PlanRouteNode.CLASS_ID)";
+                    strSQLFrom = strSQLFrom + " left join T_PlanRouteNodeOper on(" + DBTabName + ".OBJ_ID=T_PlanRouteNodeOper.roleB_id and " + DBTabName + ".CLASS_ID=T_PlanRouteNodeOper.ROLEB_CLASS_ID)";
+                    strSQLFrom = strSQLFrom + " left join T_PlanRouteNode on(T_PlanRouteNodeOper.roleA_id=T_PlanRouteNode.OBJ_ID and T_PlanRouteNodeOper.ROLEA_CLASS_ID=T_PlanRouteNode.CLASS_ID)";
 
                 }
 
@@ -202,11 +202,11 @@ namespace CardModal
                 }
                 if (readOnly == 1) // 显示所有工艺
                 {
-                    strSQLtmp2 = strSQLtmp2 + " and T_Process.REGU='" + EscapeSqlLiteral(ProcessData.RegulationsName) + "' and T_PartProcess.IsWork=1";
+                    strSQLWhere = strSQLWhere + " and T_Process.REGU='" + EscapeSqlLiteral(ProcessData.RegulationsName) + "' and T_PartProcess.IsWork=1";
                 }
                 if (dynamicCondition != string.Empty)
                 {
-                    strSQLtmp2 = strSQLtmp2 + " and " + dynamicCondition;
+                    strSQLWhere = strSQLWhere + " and " + dynamicCondition;
                 }
                 if (batchCondition != string.Empty)
                 {
@@ -215,7 +215,7 @@ namespace CardModal
                         string strBomTableName1 = bomTableName + ".";
                         batchCondition = batchCondition.Replace("T_Part.", strBomTableName1);
                     }
-                    strSQLtmp2 = strSQLtmp2 + " and " + batchCondition;
+                    strSQLWhere = strSQLWhere + " and " + batchCondition;
                 }
                 if (batchOrderBy != string.Empty)
                 {
@@ -224,19 +224,19 @@ namespace CardModal
                         string strBomTableName1 = bomTableName + ".";
                         batchOrderBy = batchOrderBy.Replace("T_Part.", strBomTableName1);
                     }
-                    strSQLtmp3 = strSQLtmp3 + batchOrderBy;
-                    strSQLtmp3 = strSQLtmp3 + ",";
+                    strSQLOrderBy = strSQLOrderBy + batchOrderBy;
+                    strSQLOrderBy = strSQLOrderBy + ",";
                 }
                 else
                 {
-                    strSQLtmp3 = strSQLtmp3 + "TPPMTempData.AssPath,";
+                    strSQLOrderBy = strSQLOrderBy + "TPPMTempData.AssPath,";
                 }
                
-                strSQLtmp3 = strSQLtmp3 + "T_Process.OBJ_ID,";
+                strSQLOrderBy = strSQLOrderBy + "T_Process.OBJ_ID,";
 
-                strSQLtmp3 = strSQLtmp3 + LinkTableName + ".OrderNoL," + LinkTableName + ".OrderNo," + LinkTableName + ".OBJ_ID";
+                strSQLOrderBy = strSQLOrderBy + LinkTableName + ".OrderNoL," + LinkTableName + ".OrderNo," + LinkTableName + ".OBJ_ID";
                 
-                g = strSQL + strSQLtmp + strSQLtmp2 + strSQLtmp3;
+                g = strSQL + strSQLFrom + strSQLWhere + strSQLOrderBy;
                                 
                 try
                 {
@@ -263,7 +263,7 @@ namespace CardModal
                 string lastOrderNoL = "";
 
 
-                int n = 0;
+                int linkIDCount = 0;
                 int m = 0;
                 while (!PlmDatabase.is_eof())
                 {
@@ -276,21 +276,21 @@ namespace CardModal
                     tmpValue = PlmDatabase.get_field("ProcessID");
                     if (tmpValue != null)
                     {
-                        lasetProcessID = tmpValue.ToString();
-                        iProcessID = int.Parse(lasetProcessID);
+                        lastProcessID = tmpValue.ToString();
+                        iProcessID = int.Parse(lastProcessID);
                         if (processIDList == "")
                         {
-                            processIDList = lasetProcessID;
+                            processIDList = lastProcessID;
                         }
                         else
                         {
-                            processIDList = processIDList + "," + lasetProcessID;
+                            processIDList = processIDList + "," + lastProcessID;
                         }
 
                     }
                     else
                     {
-                        lasetProcessID = "";
+                        lastProcessID = "";
                         iProcessID = ProcessData.NewOBJID();
 
                     }
@@ -300,7 +300,7 @@ namespace CardModal
                     {
 
 
-                        if (lasetProcessID == string.Empty)
+                        if (lastProcessID == string.Empty)
                         {
                             if (PartIDList.Contains(lastPartID))
                             {
@@ -309,9 +309,9 @@ namespace CardModal
                             }
                         }
 
-                        if (lasetProcessID != string.Empty)
+                        if (lastProcessID != string.Empty)
                         {
-                            if (ProcessData.ProcessVersionMap.ContainsKey(lasetProcessID))
+                            if (ProcessData.ProcessVersionMap.ContainsKey(lastProcessID))
                             {
                                 PlmDatabase.move_next();
                                 continue;
@@ -324,7 +324,7 @@ namespace CardModal
                                 if (nVer != string.Empty)
                                 {
                                     int Ver = int.Parse(nVer);
-                                    ProcessData.ProcessVersionMap.Add(lasetProcessID, Ver);
+                                    ProcessData.ProcessVersionMap.Add(lastProcessID, Ver);
 
                                 }
                             }                          
@@ -332,14 +332,14 @@ namespace CardModal
                     }
                     else
                     {
-                        if (lasetProcessID == string.Empty)
+                        if (lastProcessID == string.Empty)
                         {
                             PlmDatabase.move_next();
                             continue;
                         }
-                        if (lasetProcessID != OldProcessID && lasetProcessID != "")
+                        if (lastProcessID != OldProcessID && lastProcessID != "")
                         {
-                            if (ProcessData.ProcessVersionMap.ContainsKey(lasetProcessID))
+                            if (ProcessData.ProcessVersionMap.ContainsKey(lastProcessID))
                             {
                                 PlmDatabase.move_next();
                                 continue;
@@ -351,7 +351,7 @@ namespace CardModal
                                 if (nVer != string.Empty)
                                 {
                                     int Ver = int.Parse(nVer);
-                                    ProcessData.ProcessVersionMap.Add(lasetProcessID, Ver);
+                                    ProcessData.ProcessVersionMap.Add(lastProcessID, Ver);
                                 }
                             } 
                         }
@@ -392,10 +392,10 @@ namespace CardModal
                         object oRouteNodeID = PlmDatabase.get_field("RouteNodeID");
                         if (oRouteNodeID != null)
                         {
-                            routeNodeRoleB_id = oRouteNodeID.ToString();
-                            if (routeNodeRoleB_id != string.Empty)
+                            routeNodeID = oRouteNodeID.ToString();
+                            if (routeNodeID != string.Empty)
                             {
-                                table_row["RouteNodeID"] = int.Parse(routeNodeRoleB_id);
+                                table_row["RouteNodeID"] = int.Parse(routeNodeID);
                             }
 
                         }
@@ -411,7 +411,7 @@ namespace CardModal
                         object oNodeName = PlmDatabase.get_field("NodeName");
                         if (oNodeName != null)
                         {
-                            if (routeNodeRoleB_id != lastNodeRoleB_id && routeNodeRoleB_id != "")
+                            if (routeNodeID != lastRouteNodeID && routeNodeID != "")
                             {
                                 string NodeName = oNodeName.ToString();
                                 string AttrName = ProcessData.RouteNodeName;
@@ -430,7 +430,7 @@ namespace CardModal
                             OrderNoL = oTempID.ToString();
                         }
                         table_row["OrderNoL"] = int.Parse(OrderNoL);
-                        if (OrderNoL != lastOrderNoL || lastPartID != OldPartID || lasetProcessID != OldProcessID)
+                        if (OrderNoL != lastOrderNoL || lastPartID != OldPartID || lastProcessID != OldProcessID)
                         {
                             DataRow LinkRow = link_dt.DtTable.NewRow();
                             LinkRow["OBJ_ID"] = (oLinkOBJID != null) ? int.Parse(oLinkOBJID.ToString()) : ProcessData.NewOBJID();
@@ -509,12 +509,12 @@ namespace CardModal
                     {
                         this.GetBatchProcessAttrValue(ref ProcessData.PartAttrs,ref table_row);
 
-                        if (lasetProcessID != "")
+                        if (lastProcessID != "")
                         {
                             this.GetBatchProcessAttrValue(ref ProcessData.ProcessAttrs, ref table_row);
                         }
                     }
-                    else if (lasetProcessID != OldProcessID && lasetProcessID != "")
+                    else if (lastProcessID != OldProcessID && lastProcessID != "")
                     {
                         this.GetBatchProcessAttrValue(ref ProcessData.ProcessAttrs, ref table_row);
                     }
@@ -539,23 +539,23 @@ namespace CardModal
 
                         LinkRoleBClassID = oROLEB_CLASS_ID.ToString();
 
-                        if (LinktmpID == "")
+                        if (LinkIDList == "")
                         {
-                            LinktmpID = oroleB_id.ToString();
-                            n++;
+                            LinkIDList = oroleB_id.ToString();
+                            linkIDCount++;
                         }
                         else
                         {
-                            if (n < 998)
+                            if (linkIDCount < 998)
                             {
-                                LinktmpID = LinktmpID + "," + oroleB_id.ToString();
-                                n++;
+                                LinkIDList = LinkIDList + "," + oroleB_id.ToString();
+                                linkIDCount++;
                             }
                             else
                             {
-                                strSQLLink = strSQLLink + LinktmpID + ") or a.roleA_id in (";
-                                LinktmpID = oroleB_id.ToString();
-                                n = 0;
+                                strSQLLink = strSQLLink + LinkIDList + ") or a.roleA_id in (";
+                                LinkIDList = oroleB_id.ToString();
+                                linkIDCount = 0;
 
                             }
                         }
@@ -630,20 +630,20 @@ namespace CardModal
                     }
                     
                     OldPartID = lastPartID;
-                    OldProcessID = lasetProcessID;
-                    lastNodeRoleB_id = routeNodeRoleB_id;
+                    OldProcessID = lastProcessID;
+                    lastRouteNodeID = routeNodeID;
                     m++;
 
 
                     PlmDatabase.move_next();
                 }
-                if (LinktmpID == "")
+                if (LinkIDList == "")
                 {
                     strSQLLink = "";
                 }
                 else
                 {
-                    strSQLLink = strSQLLink + LinktmpID + "))";
+                    strSQLLink = strSQLLink + LinkIDList + "))";
                 }
                 
                 if(strSQLLink != "")
@@ -685,7 +685,7 @@ namespace CardModal
         {
 
             int result = 0;
-            System.UInt32 newprocessobjid = 0;
+            System.UInt32 newObjID = 0;
 
             string strOldPartID = "";
             string strOldProcessID = "";
@@ -822,11 +822,11 @@ namespace CardModal
                                 {
                                     continue;
                                 }
-                                result = ProcessData.ProcessTable.NewOtlObjectAndLinkObject(objID, ProcessData.BomClassName, table_row, 2,endEdit, 1, 0, null, out newprocessobjid, out ProcessLinkObjID);
+                                result = ProcessData.ProcessTable.NewOtlObjectAndLinkObject(objID, ProcessData.BomClassName, table_row, 2,endEdit, 1, 0, null, out newObjID, out ProcessLinkObjID);
 
                                 if (result == 1)
                                 {
-                                    strOldProcessID = newprocessobjid.ToString();
+                                    strOldProcessID = newObjID.ToString();
                                     if (ProcessData.NewProcessIDList == string.Empty)
                                     {
                                         ProcessData.NewProcessIDList = strOldProcessID;
@@ -836,7 +836,7 @@ namespace CardModal
                                         ProcessData.NewProcessIDList = ProcessData.NewProcessIDList + "," + strOldProcessID;
                                     }
                                     table_row["ProcessLinkID"] = ProcessLinkObjID;
-                                    table_row["ParentObjID"] = newprocessobjid;
+                                    table_row["ParentObjID"] = newObjID;
 
                                     string strFilter = "roleA_id=" + strProcessID;
                                     DataRow[] rows = DtTable.Select(strFilter);
@@ -845,8 +845,8 @@ namespace CardModal
                                     {
                                         DataRow dr = rows[n1];
                                         dr["ProcessLinkID"] = ProcessLinkObjID;
-                                        dr["roleA_id"] = newprocessobjid;
-                                        dr["ParentObjID"] = newprocessobjid;
+                                        dr["roleA_id"] = newObjID;
+                                        dr["ParentObjID"] = newObjID;
                                         
                                         if(this.TabType == "-1")
                                         {
@@ -865,7 +865,7 @@ namespace CardModal
                                                     foreach (DataRow dr_1 in rows1)
                                                     {
                                                         dr_1["OBJ_ID"] = ProcessLinkObjID;
-                                                        dr_1["ParentObjID"] = newprocessobjid;
+                                                        dr_1["ParentObjID"] = newObjID;
 
                                                     }                                                   
                                                    
@@ -879,8 +879,8 @@ namespace CardModal
                                     {
                                         foreach (DataRow linkRow in link_dt.DtTable.Select(strFilter))
                                         {
-                                            linkRow["roleA_id"] = newprocessobjid;
-                                            linkRow["ParentObjID"] = newprocessobjid;
+                                            linkRow["roleA_id"] = newObjID;
+                                            linkRow["ParentObjID"] = newObjID;
                                         }
                                     }
                                 }
@@ -1019,12 +1019,12 @@ namespace CardModal
                                     }
 
                                     outObjID = 0;
-                                    result = NewOtlObjectAndLinkObject(parentObjID, ParentClassName, table_row, 0,endEdit, 1, 1, link_dt, out newprocessobjid, out outObjID);
+                                    result = NewOtlObjectAndLinkObject(parentObjID, ParentClassName, table_row, 0,endEdit, 1, 1, link_dt, out newObjID, out outObjID);
 
                                     if (result == 1)
                                     {
                                         table_row["OBJ_ID"] = outObjID;
-                                        table_row["EditObjID"] = newprocessobjid;
+                                        table_row["EditObjID"] = newObjID;
                                         string linkRoleBID = "0";
                                         object linkRoleTemp = table_row["roleB_id"];
                                         if (linkRoleTemp != DBNull.Value)
@@ -1039,7 +1039,7 @@ namespace CardModal
                                             {
                                                 foreach (DataRow dr_1 in rows1)
                                                 {
-                                                    dr_1["ParentObjID"] = newprocessobjid;
+                                                    dr_1["ParentObjID"] = newObjID;
                                                     if(dt.TabType=="-1")
                                                     {
                                                         string strKeyID = "0";
@@ -1056,7 +1056,7 @@ namespace CardModal
                                                             {
                                                                 foreach (DataRow dr_2 in rows2)
                                                                 {
-                                                                    dr_2["ParentObjID"] = newprocessobjid;
+                                                                    dr_2["ParentObjID"] = newObjID;
 
                                                                 }
                                                             }
@@ -1075,20 +1075,20 @@ namespace CardModal
                         else if (nObjState == 2)
                         {
 
-                            int isEmpty = 0;
-                            string strEmpty = "0";
-                            object oEmpty = table_row["IsUpdate"];
-                            if (oEmpty != DBNull.Value)
+                            int isUpdate = 0;
+                            string strIsUpdate = "0";
+                            object oIsUpdate = table_row["IsUpdate"];
+                            if (oIsUpdate != DBNull.Value)
                             {
-                                strEmpty = oEmpty.ToString();
-                                if (strEmpty != string.Empty)
+                                strIsUpdate = oIsUpdate.ToString();
+                                if (strIsUpdate != string.Empty)
                                 {
-                                    isEmpty = int.Parse(strEmpty);
+                                    isUpdate = int.Parse(strIsUpdate);
                                 }
                             }
-                            if (isEmpty == 1)
+                            if (isUpdate == 1)
                             {
-                                NewReleaseOtlObject(ref table_row, 0, endEdit, link_dt, out newprocessobjid);
+                                NewReleaseOtlObject(ref table_row, 0, endEdit, link_dt, out newObjID);
                             }
                             else
                             {
