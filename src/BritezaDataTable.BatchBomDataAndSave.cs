@@ -45,22 +45,6 @@ namespace CardModal
                     int count = table_rows1.Count;
                     for (int i = 0; i < count; i++)
                     {
-                        object oTempID = table_rows1[i]["OBJ_ID"];
-                        if (oTempID != System.DBNull.Value)
-                        {
-                            string strOBJ_ID = oTempID.ToString();
-                        }
-                        oTempID = table_rows1[i]["roleA_id"];
-                        if (oTempID != System.DBNull.Value)
-                        {
-                            string strroleA_id = oTempID.ToString();
-                        }
-                        oTempID = table_rows1[i]["roleB_id"];
-                        if (oTempID != System.DBNull.Value)
-                        {
-                            string strroleB_id = oTempID.ToString();
-                        }
-                       
                         this.DtTable.Rows.Add(table_rows1[i]);
                     }
                     foreach (BritezaDataTable dt in this.ChildList)
@@ -176,28 +160,24 @@ namespace CardModal
                 {
                     dataAttr.IndexName = dataAttr.IndexName + index.ToString();
                     index++;
-                    string indexarg1 = bomTableName + "." + dataAttr.AttrName + " as " + dataAttr.IndexName;
-                    strSQL = strSQL + "," + indexarg1;
+                    strSQL = strSQL + "," + bomTableName + "." + dataAttr.AttrName + " as " + dataAttr.IndexName;
                 }
                 foreach (BritezaDataAttr dataAttr in ProcessData.ProcessAttrs)
                 {
                     dataAttr.IndexName = dataAttr.IndexName + index.ToString();
                     index++;
-                    string indexarg2 = "T_Process." + dataAttr.AttrName + " as " + dataAttr.IndexName;
-                    strSQL = strSQL + "," + indexarg2;
+                    strSQL = strSQL + ",T_Process." + dataAttr.AttrName + " as " + dataAttr.IndexName;
                 }
                 strSQL = strSQL + "," + DBTabName + ".SourceID";
                 strSQL = strSQL + "," + DBTabName + ".ObjState";
 
-                string g;
                 foreach (BritezaDataAttr dataAttr in this.DataAttrs)
                 {
                     if (dataAttr.AttrClass <= 0)
                     {
                         dataAttr.IndexName = dataAttr.IndexName + index.ToString();
                         index++;
-                        g = DBTabName + "." + dataAttr.AttrName + " as " + dataAttr.IndexName;
-                        strSQL = strSQL + "," + g;
+                        strSQL = strSQL + "," + DBTabName + "." + dataAttr.AttrName + " as " + dataAttr.IndexName;
                     }
                 }
                 if (readOnly == 1) // 显示所有工艺
@@ -212,8 +192,7 @@ namespace CardModal
                 {
                     if (batchCondition.IndexOf("T_Part.") >= 0)
                     {
-                        string strBomTableName1 = bomTableName + ".";
-                        batchCondition = batchCondition.Replace("T_Part.", strBomTableName1);
+                        batchCondition = batchCondition.Replace("T_Part.", bomTableName + ".");
                     }
                     strSQLWhere = strSQLWhere + " and " + batchCondition;
                 }
@@ -221,8 +200,7 @@ namespace CardModal
                 {
                     if (batchOrderBy.IndexOf("T_Part.") >= 0)
                     {
-                        string strBomTableName1 = bomTableName + ".";
-                        batchOrderBy = batchOrderBy.Replace("T_Part.", strBomTableName1);
+                        batchOrderBy = batchOrderBy.Replace("T_Part.", bomTableName + ".");
                     }
                     strSQLOrderBy = strSQLOrderBy + batchOrderBy;
                     strSQLOrderBy = strSQLOrderBy + ",";
@@ -236,11 +214,11 @@ namespace CardModal
 
                 strSQLOrderBy = strSQLOrderBy + LinkTableName + ".OrderNoL," + LinkTableName + ".OrderNo," + LinkTableName + ".OBJ_ID";
                 
-                g = strSQL + strSQLFrom + strSQLWhere + strSQLOrderBy;
+                string strFullSQL = strSQL + strSQLFrom + strSQLWhere + strSQLOrderBy;
                                 
                 try
                 {
-                    PlmDatabase.initialize_sql(g);
+                    PlmDatabase.initialize_sql(strFullSQL);
                     PlmDatabase.execute_sql();
                 }
                 catch
@@ -264,7 +242,6 @@ namespace CardModal
 
 
                 int linkIDCount = 0;
-                int m = 0;
                 while (!PlmDatabase.is_eof())
                 {
                     int iProcessID = 0;
@@ -413,9 +390,7 @@ namespace CardModal
                         {
                             if (routeNodeID != lastRouteNodeID && routeNodeID != "")
                             {
-                                string NodeName = oNodeName.ToString();
-                                string AttrName = ProcessData.RouteNodeName;
-                                table_row[AttrName] = NodeName;
+                                table_row[ProcessData.RouteNodeName] = oNodeName.ToString();
                             }
 
                         }
@@ -632,7 +607,6 @@ namespace CardModal
                     OldPartID = lastPartID;
                     OldProcessID = lastProcessID;
                     lastRouteNodeID = routeNodeID;
-                    m++;
 
 
                     PlmDatabase.move_next();
