@@ -140,10 +140,10 @@ namespace CardModal
                 if (!isAdd)
                 {
                     #region 非新增工序段时,则是修改工序卡
-                    int n = this.DtTable.Rows.Count;
+                    int nRowCount = this.DtTable.Rows.Count;
                     // The scan expects a part's rows to sit next to each other. Once the current
                     // row has been found, the first row of another part ends the scan.
-                    for (Int32 i = 0; i < n; i++)
+                    for (Int32 i = 0; i < nRowCount; i++)
                     {
                         DataRow row =this.DtTable.Rows[i];
                         objTmp = row["PartID"];
@@ -453,7 +453,7 @@ namespace CardModal
         /// <param name="changeRouteNodeList">需要改变工序段的行集合</param>
         public Int32 AddRouteNodeZeroID(string curObjID, Int32 nPartObjID, Int32 nProcessLinkObjID, Int32 nSelectRouteNodeID, Int32 parentObjID, Int32 roleA_id, ref DataRow start_row,ref List<DataRow> changeRouteNodeList)
         {
-            Int32 nAddRouteNodeID = 0;
+            Int32 nRouteNodeObjID = 0;
             string strRouteNodeID = "";
             string strOrderNo = "0";
             string strNodeName = "";
@@ -541,18 +541,18 @@ namespace CardModal
                 }
                 Int32 nResRouteNodeID = Int32.Parse(strResRouteNodeID);
                 string strResRouteNodeName = frmAddRouteNode.RouteNodeName;
-                nAddRouteNodeID = this.ProcessData.NewOBJID();
+                nRouteNodeObjID = this.ProcessData.NewOBJID();
                 DataRow newRow = this.DtTable.NewRow();
                 newRow["PartID"] = nPartObjID;
                 newRow["ProcessLinkID"] = nProcessLinkObjID;
                 newRow["RouteNodeID"] = nResRouteNodeID;
                 string strRouteNodeName = this.ProcessData.RouteNodeName;
                 newRow[strRouteNodeName] = strResRouteNodeName;
-                newRow["OBJ_ID"] = nAddRouteNodeID;
+                newRow["OBJ_ID"] = nRouteNodeObjID;
                 newRow["roleA_id"] = roleA_id;
-                newRow["roleB_id"] = nAddRouteNodeID;
+                newRow["roleB_id"] = nRouteNodeObjID;
                 newRow["ParentObjID"] = parentObjID;
-                newRow["EditObjID"] = nAddRouteNodeID;
+                newRow["EditObjID"] = nRouteNodeObjID;
                 // start_row decides where the new row goes: after that row, with the collected
                 // rows relinked, or when it is null, appended at the end with nothing relinked.
                 if (start_row != null)
@@ -596,7 +596,7 @@ namespace CardModal
         public Int32 ReplaceRouteNode(string curObjID, Int32 nPartObjID, Int32 nSelectRouteNodeID)
         {
             string strPartID = nPartObjID.ToString();
-            Int32 nSelectRouteNodeID1 = nSelectRouteNodeID;
+            Int32 nLookupRouteNodeID = nSelectRouteNodeID;
             Int32 nLastRouteNodeID = 0;
             string strRouteNodeID = "";
             // nPrevRouteNodeID holds the node of the row just before the current card, or 0 if
@@ -607,7 +607,7 @@ namespace CardModal
             Boolean isFound = false;
             Int32 nCurrRouteNodeNo = -1;
             Int32 nNextRouteNodeNo = -1;
-            List<DataRow> oldRow = new List<DataRow>();         //记录需要修改的行
+            List<DataRow> changeRouteNodeList = new List<DataRow>();         //记录需要修改的行
             List<string> curRouteNodeIDList = new List<string>();
             Object objTmp;
             string strBomTableName = this.ProcessData.BomTableName;
@@ -616,8 +616,8 @@ namespace CardModal
             {
                 this.ProcessData.EnableAutoSave = false;
                       #region 修改工序卡信息
-                     int n = this.DtTable.Rows.Count;
-                     for (Int32 i = 0; i < n; i++)
+                     int nRowCount = this.DtTable.Rows.Count;
+                     for (Int32 i = 0; i < nRowCount; i++)
                      {
                          DataRow row = this.DtTable.Rows[i];
                         objTmp = row["PartID"];
@@ -649,16 +649,16 @@ namespace CardModal
                         }
                         if (isFound)
                         {
-                            if (nSelectRouteNodeID1 <= 0)
+                            if (nLookupRouteNodeID <= 0)
                             {
-                                nSelectRouteNodeID1 = nLastRouteNodeID;
+                                nLookupRouteNodeID = nLastRouteNodeID;
                             }
                             // Rows are compared with the node passed in, not with
-                            // nSelectRouteNodeID1, so when no node is given only following rows
+                            // nLookupRouteNodeID, so when no node is given only following rows
                             // with node 0 are gathered.
                             if (nLastRouteNodeID == nSelectRouteNodeID)
                             {
-                                oldRow.Add(row);
+                                changeRouteNodeList.Add(row);
                             }
                             else
                             {
@@ -676,7 +676,7 @@ namespace CardModal
                         {
                             isFound = true;
                             // Unlike adding, replacing also changes the current card's own row.
-                            oldRow.Add(row);
+                            changeRouteNodeList.Add(row);
                             // The lower bound comes from the previous row's node when there is
                             // one, so the replacement can take any OrderNo after the previous
                             // stage and not only one after the current node.
@@ -694,17 +694,17 @@ namespace CardModal
                         }
                         nPrevRouteNodeID = nLastRouteNodeID;
                     }
-                    string strPlanRouteName = this.ProcessData.RouteNodeName;
+                    string strRouteNodeName = this.ProcessData.RouteNodeName;
                     // Without a node to find the route from, every node of the part's current
                     // route is offered, with no range.
-                    if (nSelectRouteNodeID1 > 0)
+                    if (nLookupRouteNodeID > 0)
                     {
                         ///读取粗略的工艺路线点
                         strSQL = "select c.OBJ_ID,e.OrderNo ";
                         strSQL += " from T_PlanRoute c,T_RouteRouteNode d, T_PlanRouteNode e ";
                         strSQL += " where c.OBJ_ID=d.roleA_id and c.CLASS_ID=d.ROLEA_CLASS_ID ";
                         strSQL += " and d.roleB_id=e.OBJ_ID and d.ROLEB_CLASS_ID=e.CLASS_ID";
-                        strSQL += " and e.OBJ_ID=" + nSelectRouteNodeID1.ToString();
+                        strSQL += " and e.OBJ_ID=" + nLookupRouteNodeID.ToString();
                         try
                         {
                             this.PlmDatabase.initialize_sql(strSQL);
@@ -855,10 +855,10 @@ namespace CardModal
                     Int32 nResRouteNodeID = Int32.Parse(strResRouteNodeID);
                     string strResRouteNodeName = frmAddRouteNode.RouteNodeName;
                     // Only the collected rows get the new node; no row is inserted or removed.
-                    foreach (DataRow row in oldRow)
+                    foreach (DataRow row in changeRouteNodeList)
                     {
                         row["RouteNodeID"] = nResRouteNodeID;
-                        row[strPlanRouteName] = strResRouteNodeName;
+                        row[strRouteNodeName] = strResRouteNodeName;
                         row["IsUpdateRouteNodeLink"] = 1;
                         row["IsUpdate"] = 1;
                     }
@@ -1247,11 +1247,11 @@ namespace CardModal
                             continue;
                         }
                         string strAttrName = DataAttrs[nColumn].AttrDisplayName;
-                        Object objTmp1 = row[strAttrName];
+                        Object objValue = row[strAttrName];
                         string strAttrValue = "";
-                        if (objTmp1 != System.DBNull.Value)
+                        if (objValue != System.DBNull.Value)
                         {
-                            strAttrValue = objTmp1.ToString();
+                            strAttrValue = objValue.ToString();
                         }
 
                         string strOutName = DataAttrs[nColumn].OutputColumnName;
