@@ -383,11 +383,10 @@ namespace CardModal
                         if (curRow != null)
                         {
                             ///求出当前edit行的位置
-                            Int32 nCurRow = 0;
                             // The new row goes straight after the current card. IndexOf is taken
                             // only now because the table may have changed while the modal dialog
                             // was open.
-                            nCurRow=this.DtTable.Rows.IndexOf(curRow);
+                            Int32 nCurRow=this.DtTable.Rows.IndexOf(curRow);
                             nCurRow++;
                             // The new row's OBJ_ID, roleB_id and EditObjID all share one freshly
                             // allocated ID.
@@ -558,8 +557,7 @@ namespace CardModal
                 if (start_row != null)
                 {
                     ///求出当前edit行的位置
-                    Int32 nCurRow = 0;
-                    nCurRow = this.DtTable.Rows.IndexOf(start_row);
+                    Int32 nCurRow = this.DtTable.Rows.IndexOf(start_row);
                     nCurRow++;
                     this.DtTable.Rows.InsertAt(newRow, nCurRow);
                     //更新现有工序卡的工序段
@@ -893,10 +891,9 @@ namespace CardModal
                 {
                     return 0;
                 }
-                string strSQL = "";
                 // Both IDs are parsed to Int32 before they go into the SQL. Returns 1 only when
                 // the update ran; parse and database failures give 0.
-                strSQL = "update T_PlanRouteNodeOper set roleA_id=" + nRoleAID.ToString() + " where OBJ_ID=" + nObjID.ToString();
+                string strSQL = "update T_PlanRouteNodeOper set roleA_id=" + nRoleAID.ToString() + " where OBJ_ID=" + nObjID.ToString();
                 try
                 {
                     this.PlmDatabase.initialize_sql(strSQL);
