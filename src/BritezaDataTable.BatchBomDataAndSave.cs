@@ -934,12 +934,12 @@ namespace CardModal
                                                     }
                                                     else
                                                     {
-                                                        System.UInt32 objIDTemp1 = System.UInt32.Parse(strOBJID);
-                                                        EAPLIB.ICxOtlObject ol = null;
-                                                        GetOtlObject(objIDTemp1, this.ClassName, out ol);
-                                                        if (ol != null)
+                                                        System.UInt32 editObjID = System.UInt32.Parse(strOBJID);
+                                                        EAPLIB.ICxOtlObject otlObj = null;
+                                                        GetOtlObject(editObjID, this.ClassName, out otlObj);
+                                                        if (otlObj != null)
                                                         {
-                                                            CreateRouteNodeAndOperationLink(ref table_row, ref ol);
+                                                            CreateRouteNodeAndOperationLink(ref table_row, ref otlObj);
                                                         }
                                                     }
                                                 }

@@ -316,14 +316,14 @@ namespace CardModal
                                                 if (strED.IndexOf("-") < 0)
                                                 {
                                                     uint editObj_id = UInt32.Parse(strED);
-                                                    ICxOtlObject pOtlObj = null;
-                                                    GetOtlObject(editObj_id, _childTable.ClassName, out pOtlObj);
-                                                    if (pOtlObj == null)
+                                                    ICxOtlObject grandchildOtlObj = null;
+                                                    GetOtlObject(editObj_id, _childTable.ClassName, out grandchildOtlObj);
+                                                    if (grandchildOtlObj == null)
                                                     {
                                                         return null;
                                                     }
 
-                                                    _childTable.NewOtlLinkObjectEx(otl_obj, pOtlObj, _drw, childTable, out linkObjID);
+                                                    _childTable.NewOtlLinkObjectEx(otl_obj, grandchildOtlObj, _drw, childTable, out linkObjID);
                                                     _drw["OBJ_ID"] = linkObjID;
                                                 }
                                             }
